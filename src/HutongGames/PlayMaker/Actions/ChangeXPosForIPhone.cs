@@ -1,0 +1,42 @@
+using UnityEngine;
+
+namespace HutongGames.PlayMaker.Actions
+{
+	[ActionCategory("BOX_Transform")]
+	public class ChangeXPosForIPhone : FsmStateAction {
+
+		public FsmOwnerDefault own;
+
+		public FsmFloat	MultipleKoef;			//Множитель, используемый для растяжение или сжатия по x
+
+		public override void OnEnter()
+		{
+			Transform tr = Fsm.GetOwnerDefaultTarget(own).transform;
+			DO(tr);		//Вызов рекурсивного метода, который начиная с го go и проходя по всем ее ребенкам, дельает этот метод
+			Finish();
+		}
+
+		void DO(Transform transform)
+		{
+			// Objects within 3 units of x=0 stay put, so centred items don't shift. Elsewhere
+			// world x is scaled, e.g. x=5 with factor 0.8 becomes 4.
+			if(Mathf.Abs(transform.position.x) > 3)
+			{
+				//Берется позиция и домнажается на множитель
+				Vector3 vect = transform.position;
+				vect.x = vect.x * MultipleKoef.Value;
+				transform.position = vect;
+			}
+
+			//вызывается для всех чайлдренов рекурсией, чтобы работать в любых положениях
+			foreach(Transform tr in transform)
+			{
+				// A Uni2DSmoothBindingBone child is skipped together with its whole subtree.
+				if(tr.GetComponent<Uni2DSmoothBindingBone>() == null) 
+					DO(tr);
+			}
+		}
+
+
+	}
+}

@@ -1,0 +1,6 @@
+namespace RemoteAssets
+{
+	public class BundleManager
+	{
+	}
+}
