@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using Alvevan;
-using Alvevan.UI;
 using UnityEngine;
 using RENNOVIA.Services.DynamicLinks;
 using UnityEngine.Analytics;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using RENNOVIA.Services.DynamicLinks;
 using Alvevan;
-using Alvevan.UI;
 using Alvevan.Effects;
 using UnityEngine;
 using FullInspector;

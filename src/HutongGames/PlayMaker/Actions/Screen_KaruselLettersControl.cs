@@ -1,7 +1,5 @@
 using Assets.Scripts.Lornetra;
 using Beldero.Utils;
-using ControlFreak2;
-using Stores;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;

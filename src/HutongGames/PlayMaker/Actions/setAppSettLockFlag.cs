@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Stores;
 
 namespace HutongGames.PlayMaker.Actions
 {

@@ -1,7 +1,5 @@
 using System;
 
-using Unity3dAzure.AppServices;
-using RENNOVIA.DataTypes.CrossPromotion;
 
 
 namespace RemoteAssets.CrossManagement.Utils
