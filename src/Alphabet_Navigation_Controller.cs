@@ -109,7 +109,7 @@ public class Alphabet_Navigation_Controller : MonoBehaviour
 		if (_curentLang == newLang) return;
 
 		// The first call, while the language is still the default, has nothing to tear down.
-		if (_curentLang != CyreDorUILang._) Clean();
+		if (_curentLang != CyreDorUILang.none) Clean();
 		_curentLang = newLang;
 		Init();
 	}

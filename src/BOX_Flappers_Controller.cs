@@ -138,7 +138,7 @@ public class BOX_Flappers_Controller : MonoBehaviour
 
 			BOX_Flapper_Control curFlapper = Par2.gameObject.GetComponent<BOX_Flapper_Control>();
 			curFlapper.index = x;
-			curFlapper.pc = persesName.Count == 1 ? BOX_Flapper_Control.PersCount.one : persesName.Count == 2 ? BOX_Flapper_Control.PersCount.two : BOX_Flapper_Control.PersCount.three;
+			curFlapper.pc = persesName.Count == 1 ? BOX_Flapper_Control.PersCount.One : persesName.Count == 2 ? BOX_Flapper_Control.PersCount.Two : BOX_Flapper_Control.PersCount.Three;
 			curFlapper.delta = currentDelta;
 			CurrentLetterFlappers.Add(curFlapper);
 		}

@@ -27,6 +27,7 @@ public enum CyreDorUIViewEvent
 [Flags]
 public enum CyreDorUIViewMode
 {
+    none                    = 0,
     InfoView                = 1 << 0,
     HelpView                = 1 << 1,
    

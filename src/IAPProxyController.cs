@@ -349,7 +349,7 @@ public class IAPProxyController : GlobalSingletonBehaviour<IAPProxyController>, 
 	
 	private GameObject _iapUIViewInstance = null;
 	
-	private CyreDorUIViewMode _iapUIViewMode = CyreDorUIViewMode.None;
+	private CyreDorUIViewMode _iapUIViewMode = CyreDorUIViewMode.none;
 	public CyreDorUIViewMode iapUIViewMode {
 		get { return _iapUIViewMode; }
 	}
@@ -363,7 +363,7 @@ public class IAPProxyController : GlobalSingletonBehaviour<IAPProxyController>, 
 		}
 		
 		
-		if ((_iapUIViewInstance != null) || (_iapUIViewMode != CyreDorUIViewMode.None)) {
+		if ((_iapUIViewInstance != null) || (_iapUIViewMode != CyreDorUIViewMode.none)) {
 			return false;
 		}
 		
@@ -429,8 +429,8 @@ public class IAPProxyController : GlobalSingletonBehaviour<IAPProxyController>, 
 		AppState appState = GlobalSingletonBehaviour<AppState>.instance;
 		appState.uiViewMode &= ~_iapUIViewMode;
 		
-		var retVal = _iapUIViewMode == CyreDorUIViewMode.None ? true : false;
-		_iapUIViewMode = CyreDorUIViewMode.None;
+		var retVal = _iapUIViewMode == CyreDorUIViewMode.none ? true : false;
+		_iapUIViewMode = CyreDorUIViewMode.none;
 
 		if (_iapUIViewInstance != null) {
 			Destroy(_iapUIViewInstance);

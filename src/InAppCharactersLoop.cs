@@ -111,7 +111,7 @@ public class InAppCharactersLoop : MonoBehaviour
 	{
 		// About 30% of letters jump, the rest run.
 		string tempString = Random.value < 0.3f ? letterJumpingAnim : letterRunningAnim;
-		Utils.Anim.PlayWithSound(currentLetter, tempString);
+		Beldero.Utils.Anim.PlayWithSound(currentLetter, tempString);
 	}
 	
 }

@@ -82,7 +82,7 @@ public class InAppProducts : BaseScriptableObject<FullSerializerSerializer> {
 					_productTiersByLang = new Dictionary<CyreDorUILang, string>();
 				}
 				foreach (CyreDorUILang lang in System.Enum.GetValues(typeof(CyreDorUILang))) {
-					if (lang == CyreDorUILang.None)
+					if (lang == CyreDorUILang.none)
 						continue;
 					
 					if (!_productTiersByLang.ContainsKey(lang)) {

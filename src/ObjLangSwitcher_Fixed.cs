@@ -38,7 +38,7 @@ public class ObjLangSwitcher_Fixed : MonoBehaviour
 		{	
 			return;
 		}
-		_curentLang = !settings.langObjects.ContainsKey(newLang)?AppSettings.instance.UI.defaultLang:newLang;
+		_curentLang = !settings.langObjects.ContainsKey(newLang)?AppSettings.instance.ui.defaultLang:newLang;
 
 		// Выключаем объект текущего языка и включаем все остальные.
 		foreach (var elementary in settings.langObjects.Keys)

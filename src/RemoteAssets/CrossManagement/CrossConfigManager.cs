@@ -46,8 +46,8 @@ namespace RemoteAssets.CrossManagement
 
         private void GetLatestConfig()
         {
-            var configFile = string.Format(Constants.azureConfigFileName, BannerState.revision);
-            var resourcePath = string.Format("{0}/{1}", Constants.azureConfigContainer, configFile);
+            var configFile = string.Format(Utils.Constants.azureConfigFileName, BannerState.revision);
+            var resourcePath = string.Format("{0}/{1}", Utils.Constants.azureConfigContainer, configFile);
             GetTextBlob((content) => {
                 var configContent = System.Text.Encoding.UTF8.GetString((byte[])content);
                 // The file is overwritten first so that CreateDefaultInstance reads the new
@@ -76,7 +76,7 @@ namespace RemoteAssets.CrossManagement
         {
             // Each request gets a new GameObject, which PromoConfigDownloader destroys when
             // finished.
-            GameObject downloader = new GameObject(Constants.configDownloaderGameobjectName);
+            GameObject downloader = new GameObject(Utils.Constants.configDownloaderGameobjectName);
             PromoConfigDownloader azureLoader = downloader.AddComponent<PromoConfigDownloader>();
             azureLoader.DownloadConfig(sucess, file, resourcePath);
         }

@@ -120,7 +120,7 @@ namespace RemoteAssets.CrossManagement
 					} 
 					else 
 					{
-                        throw new System.InvalidOperationException(Constants.noCallbackError);
+                        throw new System.InvalidOperationException(Utils.Constants.noCallbackError);
                     }
                 }
 
@@ -157,7 +157,7 @@ namespace RemoteAssets.CrossManagement
 						// delivered.
 						if(ActivePromosBehaviour.Instance == null)
                     	{
-                    	    GameObject managerGO = new GameObject(Constants.activePromosName);
+                    	    GameObject managerGO = new GameObject(Utils.Constants.activePromosName);
 							managerGO.AddComponent<ActivePromosBehaviour>();
                     	}
 						

@@ -76,7 +76,7 @@ namespace RemoteAssets.CrossManagement
         /// </summary>
         void InitWithDefaultBanner()
         {
-            _loadedBanner = Resources.Load<GameObject>(Constants.crossDefaultBannerPath);
+            _loadedBanner = Resources.Load<GameObject>(Utils.Constants.crossDefaultBannerPath);
         }
 
     }

@@ -15,7 +15,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void Reset ()
 		{
-			button = MouseButton.left;
+			button = MouseButton.Left;
 			storeResult = null;
 		}
 

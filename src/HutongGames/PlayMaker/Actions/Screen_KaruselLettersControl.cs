@@ -249,14 +249,14 @@ namespace HutongGames.PlayMaker.Actions
 				// Unparenting first makes childCount drop at once, since Destroy only removes the
 				// object at frame end.
 				gObj.transform.parent = null;
-				Destroy(gObj);
+				Object.Destroy(gObj);
 			}
 
 			if (currentCount > 1)
 			{
 				var gObj = _nameplateControls[indexOfTabl].transform.GetChild(0).gameObject;
 				gObj.transform.parent = null;
-				Destroy(gObj);
+				Object.Destroy(gObj);
 			}
 		}
 
@@ -265,12 +265,12 @@ namespace HutongGames.PlayMaker.Actions
 
 			GameObject gObj = _characterControls[neededIndex].transform.GetChild(0).gameObject;
 			gObj.transform.parent = null;
-			Destroy(gObj);
+			Object.Destroy(gObj);
 			if (_nameplateControls[neededIndex].transform.childCount > 1)
 			{
 				gObj = _nameplateControls[neededIndex].transform.GetChild(0).gameObject;
 				gObj.transform.parent = null;
-				Destroy(gObj);
+				Object.Destroy(gObj);
 			}
 		}
 		
@@ -295,7 +295,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		private GameObject CreatePlayebleCharacter(string characterName, int nameplateIndex, int neededLetterIndex)
 		{
-			GameObject shadowClone = Instantiate(Resources.Load("PREFABS/LettersCharacters/" + characterName)) as GameObject;
+			GameObject shadowClone = Object.Instantiate(Resources.Load("PREFABS/LettersCharacters/" + characterName)) as GameObject;
 
 			// The carousel copy is display-only, so its own state machine and collider are
 			// switched off.
@@ -313,10 +313,10 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			// Promo tiles are wrapped in a shared icon frame; the frame takes the promo's name so
 			// later "_Promo" checks still match it.
-			GameObject clone = Instantiate(Resources.Load("PREFABS/StartScreen/Promo/Icon/" + "Promo_Icon")) as GameObject;
+			GameObject clone = Object.Instantiate(Resources.Load("PREFABS/StartScreen/Promo/Icon/" + "Promo_Icon")) as GameObject;
 			Transform parent = clone.transform.GetChild(1).GetChild(0).GetChild(0);
 
-			GameObject shadowClone = Instantiate(Resources.Load("PREFABS/StartScreen/Promo/Icon/" + characterName)) as GameObject;
+			GameObject shadowClone = Object.Instantiate(Resources.Load("PREFABS/StartScreen/Promo/Icon/" + characterName)) as GameObject;
 			shadowClone.transform.SetParent(parent);
 			PromoInitialize.SetTransformParams(shadowClone.name.Replace("(Clone)", string.Empty), shadowClone);
 
@@ -349,7 +349,7 @@ namespace HutongGames.PlayMaker.Actions
 			nameplate.transform.rotation = nameplate.transform.parent.rotation;
 
 			var neededName = _alp.GetRightNameOfCharacter(characterIndexes[_alp.getNum(name)]);
-			var card = Instantiate(Resources.Load("PREFABS/StartScreen/Cards/" + neededName)) as GameObject;
+			var card = Object.Instantiate(Resources.Load("PREFABS/StartScreen/Cards/" + neededName)) as GameObject;
 			// The card's world scale is kept as its local scale under the nameplate.
 			var lossyScale = card.transform.lossyScale;
 			card.transform.parent = nameplate.transform;
@@ -366,7 +366,7 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				var path = "PREFABS/StartScreen/Locks/" + "LockContent_" + AppState.instance.currentLangStr;
 				Object _lock = Resources.Load(path);
-				GameObject lockClone = Instantiate(_lock) as GameObject;
+				GameObject lockClone = Object.Instantiate(_lock) as GameObject;
 
 				lockClone.transform.parent = letterGameObj.Find("LETTER/BODY_CONTROL/BODY/TELO_CONTROL/TELO");
 				lockClone.transform.localPosition = new Vector3(0, -50, -300);
