@@ -156,6 +156,20 @@ namespace UnityEngine
     public class LineRenderer : Renderer { }
     public class TrailRenderer : Renderer { }
 
+    /// <summary>Immediate-mode drawing; nothing is drawn.</summary>
+    public static class GL
+    {
+        public const int TRIANGLES = 4, QUADS = 7, LINES = 1;
+        public static void PushMatrix() { }
+        public static void PopMatrix() { }
+        public static void LoadOrtho() { }
+        public static void Begin(int mode) { }
+        public static void End() { }
+        public static void Color(Color c) { }
+        public static void TexCoord2(float x, float y) { }
+        public static void Vertex3(float x, float y, float z) { }
+    }
+
     /// <summary>A shader, found by name.</summary>
     public sealed class Shader : Object
     {

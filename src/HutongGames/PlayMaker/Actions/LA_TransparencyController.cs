@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using PriveNix.Easing;
+using AlvevanLA.Easing;
 using UnityEngine;
 
 namespace HutongGames.PlayMaker.Actions
