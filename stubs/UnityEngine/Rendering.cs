@@ -154,7 +154,15 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
     public class SpriteRenderer : Renderer { public Color color = Color.white; }
     public class LineRenderer : Renderer { }
-    public class TrailRenderer : Renderer { }
+    public class TrailRenderer : Renderer { public float startWidth = 1f, endWidth = 1f, time = 5f; }
+
+    /// <summary>The engine's named layers: Default (0), TransparentFX (1), Ignore Raycast (2), Water (4), UI (5).</summary>
+    public static class LayerMask
+    {
+        static readonly string[] _names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        public static int NameToLayer(string name) => System.Array.IndexOf(_names, name);
+        public static string LayerToName(int layer) => layer >= 0 && layer < _names.Length ? _names[layer] : "";
+    }
 
     /// <summary>Immediate-mode drawing; nothing is drawn.</summary>
     public static class GL
@@ -239,7 +247,8 @@ namespace UnityEngine
             return data[0] == 0xFF && data[1] == 0xD8;
         }
         public byte[] EncodeToPNG() => _data;
-        public void Apply() { }
+        public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
+        public void LoadRawTextureData(byte[] data) => _data = data;
         public void SetPixel(int x, int y, Color c) { }
         public Color GetPixel(int x, int y) => Color.clear;
     }

@@ -58,6 +58,7 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => _keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => _keys.Contains(key);
         public static bool GetKeyUp(KeyCode key) => _keys.Contains(key);
+        public static bool GetKeyUp(string name) => name == "escape" && _keys.Contains(KeyCode.Escape);
         public static void ResetInputAxes() { _keys.Clear(); }
     }
 
