@@ -180,7 +180,7 @@ namespace UnityEngine
         {
             for (var type = src.GetType(); type != null && !_engineBases.Contains(type); type = type.BaseType)
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly || true) f.SetValue(dst, CopyValue(f.GetValue(src), map));
+                    f.SetValue(dst, CopyValue(f.GetValue(src), map));
             if (src is Behaviour sb) ((Behaviour)dst).enabled = sb.enabled;
         }
         static object CopyValue(object v, Dictionary<object, object> map)
@@ -199,6 +199,15 @@ namespace UnityEngine
                 var list = (IList)Activator.CreateInstance(t);
                 foreach (var item in (IList)v) list.Add(CopyValue(item, map));
                 return list;
+            }
+            if (t.IsClass && t.IsSerializable && !(v is Object) && !(v is Delegate) && !(v is string))
+            {
+                var copy = Activator.CreateInstance(t, true);
+                map[v] = copy;
+                for (var type = t; type != null && type != typeof(object); type = type.BaseType)
+                    foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        f.SetValue(copy, CopyValue(f.GetValue(v), map));
+                return copy;
             }
             return v;
         }
