@@ -51,9 +51,7 @@ public class Caltavel_InAppTimer : GlobalSingletonBehaviour<Caltavel_InAppTimer>
 		string mode = "";
         while (true){
             yield return new WaitForSeconds(1);
-            // Post-increment stores the value from before this tick, so the saved count trails by
-            // one second.
-            PlayerPrefs.SetInt( "TimeToFirstPurchase", seconds++);
+            PlayerPrefs.SetInt( "TimeToFirstPurchase", ++seconds);
             // Adds each second to the letters or the syllables total, depending on the current
             // mode.
             mode = PlayerPrefs.GetInt("OneCharMode", 0) != 1 ? "SyllablesModeTime" : "LettersModeTime";

@@ -75,10 +75,9 @@ public class GetFullVersionButton : ButtonWidget
         var senderName = string.Empty;
         var targetName = name;
         if (senderEvent != null) {
-            senderName = senderEvent.name;
+            senderName = senderEvent.name.ToUnityAnalytics();
             eventName += "-" + senderName;
         }
-        senderName = senderName.ToUnityAnalytics();
         targetName = targetName.ToUnityAnalytics();
 
         // "touch" is logged before any gate; "open" is logged only once the store link is really

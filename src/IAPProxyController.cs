@@ -98,8 +98,6 @@ public class IAPProxyController : GlobalSingletonBehaviour<IAPProxyController>, 
 		if (Messenger.eventTable.ContainsKey("mg_iapReqProductComplete")) {
 			Messenger.Broadcast<bool>("mg_iapReqProductComplete", IsInitialized);
 		}
-		// PlayMaker
-		Messenger.Broadcast<bool>("mg_iapReqProductComplete", true);
 	} // public void OnInitialized(IStoreController controller, IExtensionProvider extensions) {
 
 
@@ -133,15 +131,14 @@ public class IAPProxyController : GlobalSingletonBehaviour<IAPProxyController>, 
 		} else {
 			OnRestoreProductsFinished(false);
 		}
-		
-		// PlayMaker
-		if (Messenger.eventTable.ContainsKey("mg_iapActionComplete")) {
-			Messenger.Broadcast<IAPAction, string, bool, string>("mg_iapActionComplete", IAPAction.Restore, string.Empty, true, "forceFlag");
-		}
 	} // public void RestoreProducts() {
 	
 
 	void OnRestoreProductsFinished(bool result) {
+		// PlayMaker
+		if (Messenger.eventTable.ContainsKey("mg_iapActionComplete")) {
+			Messenger.Broadcast<IAPAction, string, bool, string>("mg_iapActionComplete", IAPAction.Restore, string.Empty, true, "forceFlag");
+		}
 		if (!result) {
 			return;
 		}
@@ -279,6 +276,10 @@ public class IAPProxyController : GlobalSingletonBehaviour<IAPProxyController>, 
 	
 	public void OnAction(IAPAction cmd, string productId) {
 		switch (cmd) {
+		case IAPAction.Close:
+			OnCloseUIView(false);
+			break;
+
 		case IAPAction.Restore:
 			RestoreProducts();
 			break;
@@ -295,7 +296,7 @@ public class IAPProxyController : GlobalSingletonBehaviour<IAPProxyController>, 
 			if (InAppProducts.instance.CanIapPurchaseAll) {
 				// InApp ProductId оптововой покупки (купить все)
 				string tierProductId = string.Empty;
-				if (!InAppProducts.instance.productTiersByLang.TryGetValue(GlobalSingletonBehaviour<AppState>.instance.currentLang, out tierProductId)) {
+				if (!InAppProducts.instance.productTiersByLang.TryGetValue(GlobalSingletonBehaviour<AppState>.instance.currentLang, out tierProductId) || string.IsNullOrEmpty(tierProductId)) {
 					tierProductId = InAppProducts.instance.ProductIdPurchaseAll;
 				}
 				PurchaseNCP(tierProductId);

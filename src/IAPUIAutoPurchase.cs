@@ -27,7 +27,7 @@ public class IAPUIAutoPurchase : MonoBehaviour {
 		
 		if (aCanExecute && actions.Contains( action )) {
 			__doPurchase = true;
-			Messenger.Broadcast<IAPAction, string>("mg_iapUICommand", action, productId);
+			Messenger.Broadcast<IAPAction, string>("mg_iapAction", action, productId);
 		}
 	}
 	
@@ -42,7 +42,7 @@ public class IAPUIAutoPurchase : MonoBehaviour {
 		_doClose = true;
 		// даем немного времени для завершения анимаций
 		StartCoroutine(MgCoroutineHelper.WaitThenCallback(1.0f, () => {
-			Messenger.Broadcast<IAPAction, string>("mg_iapUICommand", IAPAction.Close, string.Empty);
+			Messenger.Broadcast<IAPAction, string>("mg_iapAction", IAPAction.Close, string.Empty);
 		}));
 	}
 	
@@ -59,7 +59,7 @@ public class IAPUIAutoPurchase : MonoBehaviour {
 		} else {
 			_doClose = true;
 			StartCoroutine(MgCoroutineHelper.WaitThenCallback(3.0f, () => {
-				Messenger.Broadcast<IAPAction, string>("mg_iapUICommand", IAPAction.Close, string.Empty);
+				Messenger.Broadcast<IAPAction, string>("mg_iapAction", IAPAction.Close, string.Empty);
 			}));
 		}
 	}

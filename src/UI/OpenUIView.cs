@@ -5,6 +5,7 @@ using UnityEngine;
 /// Opens a UI view: the view prefab is created under AppState's UI container, scaled by
 /// scaleUIView, and its mode is added to AppState.uiViewMode. The message
 /// "CyreDorUIViewEvent.CloseUIView" with that mode closes it. Refuses while any view is shown.
+/// With modeUIView BuyFullVersionView it asks GFVController for its view ("mg_gfvCreateUIView").
 /// </summary>
 public class OpenUIView : ButtonWidget
 {
@@ -27,6 +28,11 @@ public class OpenUIView : ButtonWidget
 
 	void CreateUIView()
 	{
+		if (modeUIView == CyreDorUIViewMode.BuyFullVersionView)
+		{
+			Messenger.Broadcast<GameObject, GameObject>("mg_gfvCreateUIView", AppState.instance.uiContainer, gameObject);
+			return;
+		}
 		var prefab = uiViewPrefab;
 		if (prefab == null || _uiView != null)
 			return;

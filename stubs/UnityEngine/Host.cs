@@ -149,7 +149,7 @@ namespace UnityEngine
                     if (worldPositionStays && position == null) { t.position = srcGo.transform.position; t.rotation = srcGo.transform.rotation; }
                 }
                 if (position != null) { t.position = position.Value; t.rotation = rotation.Value; }
-                foreach (var pair in map) if (pair.Key is Component sc) CopyFields(sc, (Component)pair.Value, map);
+                foreach (var pair in map.ToList()) if (pair.Key is Component sc) CopyFields(sc, (Component)pair.Value, map);
                 foreach (var g in Subtree(copy).Where(g => g.activeInHierarchy).ToList()) g.OnBecameActive();
                 return original is GameObject ? copy : (Object)map[original];
             }

@@ -361,8 +361,8 @@ namespace HutongGames.PlayMaker.Actions
 
 		private void CreateLock(int letterNumber, Transform letterGameObj)
 		{
-			// Items numbered past the free count get a lock in the current language.
-			if (letterNumber > _countOfFreeContent)
+			// In the lite version, items numbered past the free count get a lock in the current language.
+			if (!isItFullVer.Value && letterNumber > _countOfFreeContent)
 			{
 				var path = "PREFABS/StartScreen/Locks/" + "LockContent_" + AppState.instance.currentLangStr;
 				Object _lock = Resources.Load(path);
