@@ -14,7 +14,7 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			GameObject ownerDefaultTarget = Fsm.GetOwnerDefaultTarget(gameObject);
 			BoxCollider component = ownerDefaultTarget.GetComponent<BoxCollider>();
-			Vector2 vector = component.size;
+			Vector3 vector = component.size;
 			if (vector.x * ownerDefaultTarget.transform.localScale.x < minSize.Value)
 			{
 				// For example, with minSize 100 and a localScale.x of 2, the collider's x becomes

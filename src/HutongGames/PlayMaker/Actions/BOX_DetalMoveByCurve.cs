@@ -83,6 +83,7 @@ namespace HutongGames.PlayMaker.Actions
 			// With a Gravity of 0, t becomes NaN and the arc breaks.
 			vx = (x2 - x1) / t;
 			storeTime.Value = t;
+			time = 0f;
 		}
 
 		public override void OnUpdate()

@@ -116,14 +116,8 @@ namespace HutongGames.PlayMaker.Actions
               }
           }
 
-          // Pictures check distance to the bucket. Letters without a bucket look for a shadow only
-          // after timeToWait seconds.
-          if (Vedro.Value != null && !isLetter.Value)
-          {
-              CheckRangeToFinishObj(CheckedDistanceToVedro.Value);
-              SendUpdateTimerEvent();
-          }
-          else if(isLetter.Value && Vedro.Value == null)
+          // Letters without a bucket look for a shadow only after timeToWait seconds.
+          if(isLetter.Value && Vedro.Value == null)
           {
               // _time is not reset in OnEnter, so a later entry skips the wait.
               _time += Time.deltaTime;

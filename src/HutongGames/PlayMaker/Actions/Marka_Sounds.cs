@@ -36,6 +36,7 @@ namespace HutongGames.PlayMaker.Actions
 				if (!onlySyl.Value)
 				{
 					Finish();
+					return;
 				}
 				else
 				{

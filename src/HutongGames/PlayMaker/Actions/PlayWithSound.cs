@@ -146,8 +146,6 @@ namespace HutongGames.PlayMaker.Actions
             if (compA == null && compB == null)
                 return;
 
-            go.GetComponent<Animation>().wrapMode = WrapMode.Once;
-
             if (go == null || string.IsNullOrEmpty(animName.Value))
             {
                 Finish();
@@ -165,6 +163,7 @@ namespace HutongGames.PlayMaker.Actions
                 Finish();
                 return;
             }
+            go.GetComponent<Animation>().wrapMode = WrapMode.Once;
             anim = go.GetComponent<Animation>()[animName.Value];
             if (anim == null)
             {

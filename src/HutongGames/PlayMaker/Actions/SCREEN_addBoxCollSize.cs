@@ -15,9 +15,7 @@ namespace HutongGames.PlayMaker.Actions
         {
             var go = Fsm.GetOwnerDefaultTarget(gameObject);
             var coll = go.GetComponent<BoxCollider>();
-            // Assigning the Vector3 size to a Vector2 drops Z, and the assignment back sets Z to
-            // 0.
-            Vector2 size = coll.size;
+            Vector3 size = coll.size;
             size.x += addSize.Value.x;
             size.y += addSize.Value.y;
             coll.size = size;
