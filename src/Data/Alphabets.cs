@@ -241,8 +241,7 @@ public class Alphabets
 	public bool LockClick()
 	{
 		var now = Time.realtimeSinceStartup;
-		// A lock further ahead than ClickLockTime was set before the clock restarted.
-		if (now < _clickLockedUntil && _clickLockedUntil - now <= ClickLockTime)
+		if (now < _clickLockedUntil)
 			return false;
 		_clickLockedUntil = now + ClickLockTime;
 		return true;

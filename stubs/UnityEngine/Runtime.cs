@@ -162,7 +162,7 @@ namespace UnityEngine
     {
         static System.Random _rng = new System.Random(0);
         public static void InitState(int seed) => _rng = new System.Random(seed);
-        public static int Range(int min, int max) => max <= min ? min : _rng.Next(min, max);
+        public static int Range(int min, int max) => max == min ? min : max < min ? _rng.Next(max, min) : _rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)_rng.NextDouble() * (max - min);
         public static float value => (float)_rng.NextDouble();
         public static Vector2 insideUnitCircle { get { var a = value * 2 * Mathf.PI; var r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }

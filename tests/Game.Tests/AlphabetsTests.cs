@@ -96,6 +96,7 @@ namespace Game.Tests
         public void ClickGuardLetsOneClickThroughAtATime()
         {
             Host.Reset();
+            typeof(Alphabets).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             var alp = Alphabets.instance;
 
             Assert.True(alp.LockClick());

@@ -124,9 +124,7 @@ namespace Assets.Scripts.Lornetra
             GameObject tempCharacter = Resources.Load("PREFABS/MiniGames/SwimCatchGame/CharactersPart/" + neededName) as GameObject;
             GameObject finalCharacter = Object.Instantiate(tempCharacter, Vector3.zero, Quaternion.identity);
 
-            // Children are reparented while this loop enumerates them, which changes the sibling
-            // list under the enumerator and can cause parts to be skipped.
-            foreach (Transform part in currentCharacter.Value.transform)
+            foreach (Transform part in currentCharacter.Value.transform.Cast<Transform>().ToList())
             {
                 // Both casings are matched because part names in the prefabs use either.
                 if (part.name.Contains("Pers") || part.name.Contains("PERS"))

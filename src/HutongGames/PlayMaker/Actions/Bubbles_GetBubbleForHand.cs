@@ -36,9 +36,9 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				//ищем правильный объект
                 Transform right = parent.Value.transform.GetChild(i).GetChild(0).GetChild(3);
-              	// Each child must hold the letter at GetChild(0).GetChild(3).GetChild(0); a
-              	// shallower hierarchy throws.
-              	GameObject curObject = right.childCount <= 1 ? right.GetChild(0).gameObject : right.GetChild(0).gameObject;
+              	// Each child must hold the letter at GetChild(0).GetChild(3), as its first child or,
+              	// after another one, its second; a shallower hierarchy throws.
+              	GameObject curObject = right.childCount <= 1 ? right.GetChild(0).gameObject : right.GetChild(1).gameObject;
 				//Условие по тому, правильное ли имя и правильная ли позиция
                 if(curObject.name == rightName.Value)
 				{

@@ -96,9 +96,7 @@ namespace HutongGames.PlayMaker.Actions
         {
             do
             {
-                // The upper bound is exclusive for ints, so the last alphabet index is never drawn
-                // as a wrong letter.
-                _randomIndex = UnityEngine.Random.Range(0, global::Alphabets.instance.AlphabetLength - 1);
+                _randomIndex = UnityEngine.Random.Range(1, global::Alphabets.instance.AlphabetLength + 1);
             } while (_randomIndex == neededLetterNum.Value);
 
             currentLetter.Value = global::Alphabets.instance.getLetter(_randomIndex);
@@ -110,7 +108,7 @@ namespace HutongGames.PlayMaker.Actions
         {
             _currentLetterGo = Resources.Load<GameObject>("PREFABS/MiniGames/BubblesGame/3DLetters/" + currentLetter.Value);
 
-            if (currentLetter != null)
+            if (_currentLetterGo != null)
             {
                 do
                 {

@@ -241,10 +241,7 @@ namespace HutongGames.PlayMaker.Actions
             {
                 // Current colours are saved again so the fade starts from the present alpha, not
                 // the one at collection.
-                foreach (var materialData in _cachedMaterials)
-				{
-					materialData.SaveColor();
-				}
+                _cachedMaterials = _cachedMaterials.ConvertAll(materialData => { materialData.SaveColor(); return materialData; });
 
 				// The first material's alpha is the start for the whole group, so mixed alphas all
 				// jump to it on the first frame.

@@ -39,10 +39,11 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     store.Value = curr_GO;
                     Fsm.Event(CorrectShadowFounded);
+                    Finish();
+                    return;
                 }
             }
 
-            // Fsm.Event(Not) is always sent, even after a match has been found.
             Fsm.Event(Not);
             Finish();
         }

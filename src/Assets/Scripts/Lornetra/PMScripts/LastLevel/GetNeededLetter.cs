@@ -138,10 +138,9 @@ namespace Assets.Scripts.Lornetra.PMScripts.LastLevel
         {
             do
             {
-                // Unity's int Range excludes its upper bound, so the index drawn is 0 to
-                // AlphabetLength - 2. The loop keeps drawing until it differs from the target and
-                // never ends if no other value is possible.
-                this._randomIndex = UnityEngine.Random.Range(0, Alphabets.instance.AlphabetLength - 1);
+                // The loop keeps drawing until it differs from the target and never ends if no
+                // other value is possible.
+                this._randomIndex = UnityEngine.Random.Range(1, Alphabets.instance.AlphabetLength + 1);
             }
             while (this._randomIndex == this.neededLetterNum.Value);
 
@@ -153,9 +152,7 @@ namespace Assets.Scripts.Lornetra.PMScripts.LastLevel
 
         private void GameObjectInstatiate()
         {
-            // currentLetter is the FsmString object, not its value, so an empty letter string
-            // still goes on to load resources.
-            if (this.currentLetter != null)
+            if (Resources.Load<GameObject>("PREFABS/MiniGames/BubblesGame/3DLetters/" + this.currentLetter.Value) != null)
             {
                 this.GetPositionForInstantiateObject();
                 this.GetSkin();
