@@ -277,7 +277,7 @@ public class AppDomainController : GlobalSingletonBehaviour<AppDomainController>
     {
         // The first refresh is delayed 7 s after start; the installed checks from DoAwake stand
         // until then.
-        MgCoroutineHelper.WaitThenCallback(7f, () => RefreshAppLinks());
+        StartCoroutine(MgCoroutineHelper.WaitThenCallback(7f, () => RefreshAppLinks()));
     }
 
     void OnApplicationPause(bool pauseStatus)
@@ -287,6 +287,6 @@ public class AppDomainController : GlobalSingletonBehaviour<AppDomainController>
         if (pauseStatus || !_refreshStatus)
             return;
 
-        MgCoroutineHelper.WaitThenCallback(3f, () => RefreshAppLinks());
+        StartCoroutine(MgCoroutineHelper.WaitThenCallback(3f, () => RefreshAppLinks()));
     }
 }

@@ -66,6 +66,7 @@ public abstract class DLCLoader : MonoBehaviour
 	{
 		if (Application.internetReachability == NetworkReachability.NotReachable)
 		{
+			DoAfterLoadingPackage();
 			Destroy(gameObject);
 			yield break;
 		}

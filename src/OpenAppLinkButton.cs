@@ -46,8 +46,8 @@ public class OpenAppLinkButton : ButtonWidget
             if (storeAppLink != null)
                 storeAppLink.SetActive(!_appIsInstalled);
 
-            // This value is overwritten just below: the gate follows the inspector setting saved
-            // in DoAwake, and is always off on TV.
+            // This value is overwritten just below: the gate follows the setting saved in
+            // DoStart, and is always off on TV.
             widgetSettings.parentalGate = !_appIsInstalled;
 
             if (!SysUtilsProxy.isTV) widgetSettings.parentalGate = _parentalGateState ? true : false;
@@ -68,14 +68,13 @@ public class OpenAppLinkButton : ButtonWidget
 
         if (addListenerRefreshAppLink)
             Messenger.AddListener<string, bool>("mg_adChangeStateAppLink", OnRefreshAppLink);
-
-        // Stores the designer's gate choice before the appIsInstalled setter starts overwriting
-        // widgetSettings.parentalGate.
-        _parentalGateState = widgetSettings.parentalGate;
     }
 
     protected override void DoStart()
     {
+        // Stores the gate choice (the designer's, or one set by code after AddComponent) before
+        // the appIsInstalled setter starts overwriting widgetSettings.parentalGate.
+        _parentalGateState = widgetSettings.parentalGate;
         appIsInstalled = _appsIdentifiersController.IsInstalled(appKey, true);
     }
 

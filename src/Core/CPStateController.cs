@@ -43,8 +43,8 @@ public class CPStateController
     }
 
     /// <summary>
-    /// The primary then the slave places, skipping empty slots: the default state's one-slot arrays
-    /// hold null, and a place read without languages is for none.
+    /// The primary then the slave places, skipping empty slots (a null entry in the config); a place
+    /// read without languages is for none.
     /// </summary>
     static IEnumerable<BannerState.BannerPlaceInfo> Places()
     {

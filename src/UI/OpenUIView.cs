@@ -26,6 +26,14 @@ public class OpenUIView : ButtonWidget
 		get { return prefabUIView; }
 	}
 
+	/// <summary>
+	/// Whether the view takes its prefab's name; otherwise it keeps its clone's "name(Clone)".
+	/// </summary>
+	protected virtual bool viewTakesPrefabName
+	{
+		get { return true; }
+	}
+
 	void CreateUIView()
 	{
 		if (modeUIView == CyreDorUIViewMode.BuyFullVersionView)
@@ -39,7 +47,8 @@ public class OpenUIView : ButtonWidget
 
 		var appState = AppState.instance;
 		_uiView = Instantiate(prefab);
-		_uiView.name = prefab.name;
+		if (viewTakesPrefabName)
+			_uiView.name = prefab.name;
 		if (appState.uiContainer != null)
 		{
 			_uiView.transform.parent = appState.uiContainer.transform;

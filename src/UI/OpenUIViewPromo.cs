@@ -15,4 +15,13 @@ public class OpenUIViewPromo : OpenUIView
 			return promoIcon != null ? promoIcon.LoadedBanner : prefabUIView;
 		}
 	}
+
+	/// <summary>
+	/// The banner keeps its clone's name: AdditionalBanerComponentsBehaviour takes the app key from
+	/// the part before "(".
+	/// </summary>
+	protected override bool viewTakesPrefabName
+	{
+		get { return false; }
+	}
 }

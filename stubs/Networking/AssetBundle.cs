@@ -16,10 +16,13 @@ namespace UnityEngine
 
     /// <summary>A downloaded bundle. Its name is the requested file's name without the extension and without the
     /// last "-part" (the platform: files are requested as "&lt;bundle&gt;-&lt;platform&gt;.unity3d"). LoadAsset of a
-    /// GameObject gives an empty active GameObject with the asked name, the same one while it lives; other types give null.</summary>
+    /// GameObject gives an empty GameObject with the asked name, the same one while it lives; other types give null.
+    /// Like a prefab, it is out of the scene (under an inactive holder kept across loads): no script runs on it, Find
+    /// does not see it, Instantiate makes a scene copy.</summary>
     public sealed class AssetBundle : Object
     {
         readonly Dictionary<string, GameObject> _assets = new Dictionary<string, GameObject>();
+        GameObject _holder;
 
         internal static AssetBundle FromUrl(string url)
         {
@@ -32,7 +35,12 @@ namespace UnityEngine
         public T LoadAsset<T>(string name) where T : Object
         {
             if (typeof(T) != typeof(GameObject)) return null;
-            if (!_assets.TryGetValue(name, out var asset) || !asset) _assets[name] = asset = new GameObject(name);
+            if (!_assets.TryGetValue(name, out var asset) || !asset)
+            {
+                if (!_holder) { _holder = new GameObject(this.name); _holder.SetActive(false); DontDestroyOnLoad(_holder); }
+                _assets[name] = asset = new GameObject(name);
+                asset.transform.SetParent(_holder.transform, false);
+            }
             return (T)(Object)asset;
         }
     }

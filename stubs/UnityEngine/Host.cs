@@ -84,6 +84,10 @@ namespace UnityEngine
             return condition();
         }
 
+        /// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause to every active
+        /// behaviour. The engine also sends false just after Awake when play starts: a host starting play calls Pause(false).</summary>
+        public static void Pause(bool paused) { foreach (var mb in Behaviours().ToList()) if (mb.isActiveAndEnabled) mb.CallEngine("OnApplicationPause", paused); }
+
         static IEnumerable<MonoBehaviour> Behaviours() =>
             _objects.Where(g => !g._destroyed && g.activeInHierarchy).SelectMany(g => g._components).OfType<MonoBehaviour>().Where(m => !m._destroyed);
 

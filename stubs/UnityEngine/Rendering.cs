@@ -229,7 +229,9 @@ namespace UnityEngine
     public sealed class Texture2D : Texture
     {
         public TextureFormat format;
-        public static Texture2D blackTexture => new Texture2D(4, 4) { name = "blackTexture" };
+        static Texture2D _black;
+        /// <summary>The engine's built-in black texture: the same object each time.</summary>
+        public static Texture2D blackTexture => _black ?? (_black = new Texture2D(4, 4) { name = "blackTexture" });
         public static Texture2D whiteTexture => new Texture2D(4, 4) { name = "whiteTexture" };
         byte[] _data = new byte[0];
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }

@@ -47,9 +47,12 @@ namespace UnityEngine
                 if (!File.Exists(file)) continue;
                 if (typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(ScriptableObject))
                 {
-                    var so = ScriptableObject.CreateInstance(type);
+                    // As the engine loads an asset: its data first, then Awake and OnEnable.
+                    var so = (ScriptableObject)Activator.CreateInstance(type, true);
                     JsonMapper.Overwrite(JsonNode.Parse(File.ReadAllText(file)), so, true);
                     so.name = Path.GetFileName(path);
+                    Component.FindMethod(type, "Awake")?.Invoke(so, null);
+                    Component.FindMethod(type, "OnEnable")?.Invoke(so, null);
                     return so;
                 }
                 if (type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };

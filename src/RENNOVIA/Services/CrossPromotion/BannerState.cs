@@ -137,10 +137,10 @@ namespace RENNOVIA.Services.CrossPromotion
         }
       
         /// <summary>
-        /// Deserialized config replaces these arrays. The one-slot default holds a null entry.
+        /// Deserialized config replaces these arrays; empty by default.
         /// </summary>
-        public BannerPlaceInfo[] primaryTags = new BannerPlaceInfo[1];
-        public BannerPlaceInfo[] slaveTags = new BannerPlaceInfo[1];
+        public BannerPlaceInfo[] primaryTags = new BannerPlaceInfo[0];
+        public BannerPlaceInfo[] slaveTags = new BannerPlaceInfo[0];
 
         public bool isEqualVersion(string configVersionString)
         {

@@ -30,9 +30,8 @@ namespace RemoteAssets.CrossManagement.Utils
 			// throws. GetHashCode is not overridden to match.
 			var ent = (CrossEntity)obj;
 			if(string.IsNullOrEmpty(ent.Name)) return false;
-			// The name match ignores case, but the language check compares this entity with the
-			// current app language, not with the other entity's language.
-			return string.Compare(this.Name, ent.Name, StringComparison.OrdinalIgnoreCase) == 0 && AppState.instance.currentLang == this.Language;
+			// The name match ignores case.
+			return string.Compare(this.Name, ent.Name, StringComparison.OrdinalIgnoreCase) == 0 && ent.Language == this.Language;
         }
 	}
 
