@@ -205,9 +205,7 @@ public class Alphabet_Navigation_Controller : MonoBehaviour
 
 		for (int i = 0; i < newVert.Length; i++)
 		{
-			// The vertex test compares with the same fraction as the UVs, so it assumes the mesh's
-			// local x runs on the same 0..1 scale.
-			if (newVert[i].x < uvProcent)
+			if (newVert[i].x < vStart)
 				newVert[i].x = vStart;
 		}
 

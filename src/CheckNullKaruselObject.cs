@@ -25,11 +25,9 @@ public class CheckNullKaruselObject : FsmStateAction
         {
             Debug.LogError("NULL. TRY TO FIX;");
 
-            // These assign new FSM variable objects to this action's fields, replacing the
-            // references rather than setting Value.
-            neededNum = 1;
-            neededNumberNow = 1;
-            neededLetter = string.Empty;
+            neededNum.Value = 1;
+            neededNumberNow.Value = 1;
+            neededLetter.Value = string.Empty;
 
             Fsm.Event(refresh);
         }

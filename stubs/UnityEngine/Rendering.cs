@@ -137,7 +137,12 @@ namespace UnityEngine
         public string sortingLayerName = "Default";
         public bool isVisible => enabled && gameObject.activeInHierarchy;
         public Material sharedMaterial { get => _materials.Length > 0 ? _materials[0] : null; set { if (_materials.Length == 0) _materials = new Material[1]; _materials[0] = value; } }
-        public Material material { get => sharedMaterial; set => sharedMaterial = value; }
+        /// <summary>This renderer's own material: one it was given first, else a copy of the shared one made on first use, as the engine does, so changing it leaves other renderers alone.</summary>
+        public Material material
+        {
+            get { if (sharedMaterial != null && sharedMaterial._owner != this) sharedMaterial = new Material(sharedMaterial) { _owner = this }; return sharedMaterial; }
+            set { sharedMaterial = value; if (value != null && value._owner == null) value._owner = this; }
+        }
         public Material[] sharedMaterials { get => (Material[])_materials.Clone(); set => _materials = (Material[])value.Clone(); }
         public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
         public virtual Bounds bounds
@@ -190,6 +195,7 @@ namespace UnityEngine
         public Shader shader;
         public int renderQueue = 2000;
         readonly Dictionary<string, object> _props = new Dictionary<string, object>();
+        internal Renderer _owner;
         public Material(Shader shader) { this.shader = shader; name = shader?.name; }
         public Material(Material source) { shader = source.shader; name = source.name; foreach (var p in source._props) _props[p.Key] = p.Value; renderQueue = source.renderQueue; }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }

@@ -53,7 +53,7 @@ namespace Assets.Scripts.Lornetra
 
 			DeleteFromCollection(StringConstants.BOXES, StringConstants.BoxesAppKey);
 			DeleteFromCollection(StringConstants.SUPERNUMBERS, StringConstants.SuperNumbersAppKey);
-			DeleteFromCollection(StringConstants.MINI, StringConstants.Mini123AppKey);
+			DeleteFromCollection(StringConstants.MINI, StringConstants.BelderoMiniAppKey);
 			DeleteFromCollection(StringConstants.FF2, StringConstants.FF2AppKey);
 			DeleteFromCollection(StringConstants.DRAWABC, StringConstants.DrawingABCAppKey);
 			// DRAW123 is removed using the Mini123 key.

@@ -4,8 +4,8 @@ using HutongGames.PlayMaker;
 namespace Assets.Scripts.Lornetra
 {
     /// <summary>
-    /// Marks the letter, named without "(Clone)", as drawn for the current language, e.g. key
-    /// "A_en" set to 1.
+    /// Marks the letter, named without "(Clone)" and "Letter_", as drawn for the current language,
+    /// e.g. key "A_en" set to 1.
     /// </summary>
     [ActionCategory("Lornetra_Misc")]
     public class SaveIsDrawedParam : FsmStateAction
@@ -21,7 +21,7 @@ namespace Assets.Scripts.Lornetra
         private void SaveToPlayerPrefs()
         {
             var currentLang = GlobalSingletonBehaviour<AppState>.instance.currentLangStr;
-            var prefsTitle = letterGo.Value.name.Replace("(Clone)", string.Empty) + "_" + currentLang;
+            var prefsTitle = letterGo.Value.name.Replace("(Clone)", string.Empty).Replace("Letter_", string.Empty) + "_" + currentLang;
 
             // An existing key is left as it is.
             if (!PlayerPrefs.HasKey(prefsTitle))

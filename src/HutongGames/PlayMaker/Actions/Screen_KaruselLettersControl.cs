@@ -81,7 +81,7 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			if (!string.IsNullOrEmpty(neededLetter.Value))
 			{
-				if (neededLetter.Value != _alp.getLetter(_countOfFreeContent) || isItFullVer.Value )
+				if (neededLetter.Value != _alp.getLetter(_alp.MaxFreeLetterNum()) || isItFullVer.Value )
 				{
 					var number = needNum.Value;
 					// FindIndex is 0-based, so +2 lands one past the found letter; a promo tile
@@ -91,7 +91,7 @@ namespace HutongGames.PlayMaker.Actions
 					{
 						number++;
 					}
-					if (number - _lettersList.Count >= 0)
+					if (number - _lettersList.Count > 0)
 					{
 						number -= _lettersList.Count;
 					}
