@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -11,7 +9,7 @@ using Xunit;
 [Collection("Engine")]
 public class BootTests : IDisposable
 {
-	readonly HttpListener _server = new HttpListener();
+	readonly LocalServer _server;
 	int _requests;
 	Func<int, (int status, string body)> _answer = n => (404, "");
 
@@ -22,42 +20,16 @@ public class BootTests : IDisposable
 		Messenger.eventTable.Clear();
 		CPStateController.updateState = DLCLoader.LoadingState.None;
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid());
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		_server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-		_server.Start();
-		new Thread(Serve) { IsBackground = true }.Start();
-		Environment.SetEnvironmentVariable("STUB_URL_MAP", "https://promo.example/=http://127.0.0.1:" + port + "/");
-	}
-
-	public void Dispose()
-	{
-		Environment.SetEnvironmentVariable("STUB_URL_MAP", null);
-		_server.Close();
-	}
-
-	void Serve()
-	{
-		try
+		_server = new LocalServer(url =>
 		{
-			while (_server.IsListening)
-			{
-				var ctx = _server.GetContext();
-				var (status, body) = _answer(Interlocked.Increment(ref _requests));
-				ctx.Response.StatusCode = status;
-				var bytes = Encoding.UTF8.GetBytes(body);
-				ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-				ctx.Response.Close();
-			}
-		}
-		catch (Exception) { }
+			var (status, body) = _answer(Interlocked.Increment(ref _requests));
+			return (status, Encoding.UTF8.GetBytes(body));
+		}, "promo.example");
 	}
 
-	/// <summary>Frames at 30 per second, giving the downloads real time between frames.</summary>
-	static bool RunUntil(Func<bool> condition, float seconds) =>
-		Host.RunUntil(() => { Thread.Sleep(2); return condition(); }, (int)(seconds * 30), 1f / 30f);
+	public void Dispose() => _server.Dispose();
+
+	static bool RunUntil(Func<bool> condition, float seconds) => LocalServer.RunUntil(condition, seconds, 2);
 
 	static GameObject LoaderObject => GameObject.Find("_auto_RZ_RateLoader");
 

@@ -3,8 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -39,7 +37,7 @@ public class RemoteTests : IDisposable
 	/// <summary>A downloaded promotion config: Boxes first in every language, Super Numbers for Russian only.</summary>
 	const string Config = "{\"_configVersion\": \"2.0.0\", \"_assetBundleRevision\": 3, \"primaryTags\": [{\"_tagApp\": \"beldero-boxes-abc\", \"languages\": [1, 2]}], \"slaveTags\": [{\"_tagApp\": \"beldero-super-numbers\", \"languages\": [2]}]}";
 
-	readonly HttpListener _server = new HttpListener();
+	readonly LocalServer _server;
 	/// <summary>What the server holds, by the URL the game asks for; anything else answers 404.</summary>
 	readonly ConcurrentDictionary<string, byte[]> _files = new ConcurrentDictionary<string, byte[]>();
 	readonly ConcurrentQueue<string> _asked = new ConcurrentQueue<string>();
@@ -60,48 +58,22 @@ public class RemoteTests : IDisposable
 		_app = AppState.instance;
 		_app.uiContainer = new GameObject("UIContainer");
 
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		var local = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-		probe.Stop();
-		_server.Prefixes.Add(local);
-		_server.Start();
-		new Thread(Serve) { IsBackground = true }.Start();
 		var hosts = new[] { "promo.example", "YOUR_STORAGE_ACCOUNT.blob.core.windows.net", "storage-account.blob.core.windows.net", "push.example" };
-		Environment.SetEnvironmentVariable("STUB_URL_MAP", string.Join(";", hosts.Select(h => "https://" + h + "/=" + local + h + "/")));
-	}
-
-	public void Dispose()
-	{
-		Environment.SetEnvironmentVariable("STUB_URL_MAP", null);
-		_server.Close();
-	}
-
-	void Serve()
-	{
-		try
+		_server = new LocalServer(url =>
 		{
-			while (_server.IsListening)
-			{
-				var ctx = _server.GetContext();
-				var url = "https:/" + ctx.Request.Url.AbsolutePath;
-				_asked.Enqueue(url);
-				ctx.Response.StatusCode = _files.TryGetValue(url, out var body) ? 200 : 404;
-				if (body != null) ctx.Response.OutputStream.Write(body, 0, body.Length);
-				ctx.Response.Close();
-			}
-		}
-		catch (Exception) { }
+			_asked.Enqueue(url);
+			return _files.TryGetValue(url, out var body) ? (200, body) : (404, null);
+		}, hosts);
 	}
+
+	public void Dispose() => _server.Dispose();
 
 	void Put(string url, string text) => _files[url] = Encoding.UTF8.GetBytes(text);
 	int Asked(string url) => _asked.Count(u => u == url);
 
 	static void ClearStatic(Type type, string field) => type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
-	/// <summary>Frames at 30 per second, giving the downloads real time between frames.</summary>
-	static bool RunUntil(Func<bool> condition, float seconds) =>
-		Host.RunUntil(() => { Thread.Sleep(10); return condition(); }, (int)(seconds * 30), 1f / 30f);
+	static bool RunUntil(Func<bool> condition, float seconds) => LocalServer.RunUntil(condition, seconds);
 
 	static GameObject Child(GameObject parent, string name)
 	{
