@@ -17,7 +17,6 @@ namespace HutongGames.PlayMaker
         public static FsmEvent Finished { get; } = GetFsmEvent("FINISHED");
 
         public string Name { get; set; }
-        public bool IsGlobal { get; set; }
         public FsmEvent(string name) { Name = name; }
 
         public static FsmEvent GetFsmEvent(string name)
@@ -35,7 +34,7 @@ namespace HutongGames.PlayMaker
     /// <summary>Where Fsm.Event(target, event) sends an event.</summary>
     public class FsmEventTarget
     {
-        public enum EventTarget { Self, GameObject, GameObjectFSM, FSMComponent, BroadcastAll, HostFSM, SubFSMs }
+        public enum EventTarget { Self, GameObject, GameObjectFSM, FSMComponent, BroadcastAll }
         public EventTarget target;
         public FsmBool excludeSelf = new FsmBool();
         public FsmOwnerDefault gameObject = new FsmOwnerDefault();
@@ -53,7 +52,6 @@ namespace HutongGames.PlayMaker
         public Fsm Fsm { get; internal set; }
         public FsmStateAction[] Actions { get; internal set; } = new FsmStateAction[0];
         public Dictionary<string, string> Transitions { get; } = new Dictionary<string, string>();
-        public bool Active => Fsm != null && Fsm.ActiveState == this;
         /// <summary>True once all actions of the current visit finished (FINISHED was sent).</summary>
         public bool Finished { get; internal set; }
         public override string ToString() => Name;
@@ -77,7 +75,6 @@ namespace HutongGames.PlayMaker
         public string Name { get; set; } = "FSM";
         /// <summary>The component running this FSM (null for a template or a bare Fsm).</summary>
         public MonoBehaviour Owner { get; internal set; }
-        public PlayMakerFSM FsmComponent => Owner as PlayMakerFSM;
         public GameObject GameObject => Owner != null ? Owner.gameObject : null;
         public string OwnerName => GameObject != null ? GameObject.name : "";
         public FsmVariables Variables { get; set; } = new FsmVariables();
@@ -88,7 +85,6 @@ namespace HutongGames.PlayMaker
         public FsmState ActiveState { get; private set; }
         public string ActiveStateName => ActiveState?.Name;
         public FsmState PreviousActiveState { get; private set; }
-        public IReadOnlyList<FsmState> States => _states;
         public Dictionary<string, string> GlobalTransitions { get; } = new Dictionary<string, string>();
         /// <summary>Every event this FSM received, by name, in order (FINISHED included, with or without a transition).</summary>
         public List<string> EventsSent { get; } = new List<string>();
@@ -114,17 +110,9 @@ namespace HutongGames.PlayMaker
         }
         public void AddGlobalTransition(string eventName, string toState) => GlobalTransitions[eventName] = toState;
         public FsmState GetState(string name) => _states.FirstOrDefault(s => s.Name == name);
-        public bool HasState(string name) => GetState(name) != null;
 
         // ---- variable shortcuts
         public FsmFloat GetFsmFloat(string name) => Variables.GetFsmFloat(name);
-        public FsmInt GetFsmInt(string name) => Variables.GetFsmInt(name);
-        public FsmBool GetFsmBool(string name) => Variables.GetFsmBool(name);
-        public FsmString GetFsmString(string name) => Variables.GetFsmString(name);
-        public FsmGameObject GetFsmGameObject(string name) => Variables.GetFsmGameObject(name);
-        public FsmVector2 GetFsmVector2(string name) => Variables.GetFsmVector2(name);
-        public FsmVector3 GetFsmVector3(string name) => Variables.GetFsmVector3(name);
-        public FsmColor GetFsmColor(string name) => Variables.GetFsmColor(name);
 
         public GameObject GetOwnerDefaultTarget(FsmOwnerDefault ownerDefault)
         {

@@ -34,8 +34,6 @@ namespace HutongGames.PlayMaker
         public virtual void OnLateUpdate() { }
         public virtual void OnFixedUpdate() { }
         public virtual void OnExit() { }
-        public virtual void OnGUI() { }
-        public virtual string ErrorCheck() => null;
 
         /// <summary>Marks the action finished; when every action of the state is finished the state sends FINISHED.</summary>
         public void Finish()
@@ -45,12 +43,8 @@ namespace HutongGames.PlayMaker
             Fsm?.ActionFinished(this);
         }
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Fsm.Owner.StartCoroutine(routine);
-        public void StopCoroutine(Coroutine routine) => Fsm.Owner.StopCoroutine(routine);
-
         public void Log(string text) => Debug.Log(Name + ": " + text);
         public void LogWarning(string text) => Debug.LogWarning(Name + ": " + text);
-        public void LogError(string text) => Debug.LogError(Name + ": " + text);
 
         internal FsmStateAction CopyAction(Fsm.CopyContext ctx)
         {
@@ -66,17 +60,14 @@ namespace HutongGames.PlayMaker
 
     public enum ActionCategory
     {
-        Animation, Application, Audio, Camera, Color, Debug, Effects, Events, GameObject, GUI, Input, Level, Lights,
-        Logic, Material, Math, Physics, Physics2D, Renderer, ScriptControl, StateMachine, String, Time, Transform,
-        Vector2, Vector3,
+        Input,
     }
 
     public enum MouseButton { Left, Right, Middle, None }
 
     public enum UIHint
     {
-        None, TextArea, Behaviour, Script, Method, Coroutine, Animation, Tag, Layer, Description, Variable,
-        Comment, FsmName, FsmEvent, FsmFloat, FsmInt, FsmBool, FsmString, FsmVector2, FsmVector3, FsmGameObject, FsmColor,
+        None, Animation, Variable, FsmFloat, FsmBool,
     }
 
     /// <summary>The group an action is listed under in the editor.</summary>

@@ -22,7 +22,6 @@ public class PlayMakerFSM : MonoBehaviour
     public FsmVariables FsmVariables => Fsm.Variables;
     public string FsmName { get => Fsm.Name; set => Fsm.Name = value; }
     public string ActiveStateName => Fsm.ActiveStateName;
-    public FsmTemplate FsmTemplate => fsmTemplate;
 
     public void SendEvent(string eventName) => Fsm.Event(eventName);
     public void SetState(string stateName) => Fsm.SetState(stateName);
@@ -34,7 +33,6 @@ public class PlayMakerFSM : MonoBehaviour
         Broadcasts.Add(eventName);
         foreach (var f in FsmList) f.Fsm.Event(eventName);
     }
-    public static void BroadcastEvent(FsmEvent fsmEvent) { if (!FsmEvent.IsNullOrEmpty(fsmEvent)) BroadcastEvent(fsmEvent.Name); }
 
     /// <summary>Replaces the FSM with a fresh copy of the template's; starts it at once if the component has started.</summary>
     public void SetFsmTemplate(FsmTemplate template)
@@ -97,7 +95,6 @@ public class PlayMakerFSM : MonoBehaviour
 /// <summary>An FSM asset: build its states on fsm (or with Create), then PlayMakerFSM.SetFsmTemplate copies them.</summary>
 public class FsmTemplate : ScriptableObject
 {
-    public string category;
     public Fsm fsm = new Fsm();
 
     /// <summary>A template whose FSM the builder fills (AddState, AddTransition...).</summary>

@@ -278,8 +278,6 @@ namespace UnityEngine
         class InvokeEntry { public MonoBehaviour owner; public string method; public float time, repeat; }
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
             _invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time, repeat = repeat });
-        internal static void CancelInvoke(MonoBehaviour owner, string method) => _invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => _invokes.Any(i => i.owner == owner && i.method == method);
         static void RunInvokes()
         {
             foreach (var i in _invokes.Where(i => i.time <= Time.time + 1e-5f).ToList())
@@ -345,7 +343,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction { internal IEnumerator root; internal string methodName; internal bool done; }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     /// <summary>A yield instruction that waits while keepWaiting is true.</summary>
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -354,13 +351,9 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
     }
-    public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> _p; public WaitUntil(Func<bool> p) { _p = p; } public override bool keepWaiting => !_p(); }
-    public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> _p; public WaitWhile(Func<bool> p) { _p = p; } public override bool keepWaiting => _p(); }
     /// <summary>An operation that finishes later (resource loading, web requests).</summary>
     public class AsyncOperation : YieldInstruction
     {
         public virtual bool isDone { get; internal set; } = true;
-        public virtual float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation = true;
     }
 }

@@ -11,9 +11,7 @@ namespace UnityEngine
     {
         internal static Camera _main;
         public bool orthographic = true;
-        public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
-        public Color backgroundColor = Color.black;
-        public Rect rect = new Rect(0, 0, 1, 1);
+        public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, depth;
         public int cullingMask = -1;
 
         /// <summary>The first enabled camera tagged "MainCamera".</summary>
@@ -54,14 +52,12 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 p) { var v = WorldToViewportPoint(p); return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
         public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
         public Vector3 ScreenToViewportPoint(Vector3 s) => new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z);
-        public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
         public Ray ScreenPointToRay(Vector3 s)
         {
             var near = ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane));
             var far = ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane + 1));
             return new Ray(near, far - near);
         }
-        public Ray ViewportPointToRay(Vector3 v) => ScreenPointToRay(ViewportToScreenPoint(v));
     }
 
     public struct Ray
@@ -74,7 +70,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider; public Vector3 point; public float distance;
-        public Transform transform => collider?.transform;
     }
 
     /// <summary>Ray queries against the colliders' bounds.</summary>
@@ -89,7 +84,6 @@ namespace UnityEngine
             hit = new RaycastHit { collider = col, distance = d, point = ray.GetPoint(d) };
             return true;
         }
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity) => Raycast(ray, out _, maxDistance);
     }
 
     /// <summary>Triangles and vertices; bounds computed from the vertices.</summary>
@@ -97,10 +91,9 @@ namespace UnityEngine
     {
         Vector3[] _vertices = new Vector3[0];
         public Vector3[] vertices { get => (Vector3[])_vertices.Clone(); set { _vertices = (Vector3[])value.Clone(); RecalculateBounds(); } }
-        public Vector2[] uv = new Vector2[0], uv2 = new Vector2[0];
+        public Vector2[] uv = new Vector2[0];
         public int[] triangles = new int[0];
         public Vector3[] normals = new Vector3[0];
-        public Color[] colors = new Color[0];
         public Bounds bounds;
         public int vertexCount => _vertices.Length;
         public void RecalculateBounds()
@@ -111,8 +104,6 @@ namespace UnityEngine
             bounds = b;
         }
         public void RecalculateNormals() => normals = _vertices.Select(_ => Vector3.back).ToArray();
-        public void Clear() { _vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; bounds = default; }
-        public void MarkDynamic() { }
         /// <summary>A unit cube centred on the origin (for primitives and quads the tests build).</summary>
         public static Mesh Cube()
         {
@@ -133,9 +124,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         Material[] _materials = { new Material(Shader.Find("Standard")) };
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
         public Material sharedMaterial { get => _materials.Length > 0 ? _materials[0] : null; set { if (_materials.Length == 0) _materials = new Material[1]; _materials[0] = value; } }
         /// <summary>This renderer's own material: one it was given first, else a copy of the shared one made on first use, as the engine does, so changing it leaves other renderers alone.</summary>
         public Material material
@@ -144,7 +132,6 @@ namespace UnityEngine
             set { sharedMaterial = value; if (value != null && value._owner == null) value._owner = this; }
         }
         public Material[] sharedMaterials { get => (Material[])_materials.Clone(); set => _materials = (Material[])value.Clone(); }
-        public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
         public virtual Bounds bounds
         {
             get
@@ -156,29 +143,24 @@ namespace UnityEngine
         }
     }
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
-    public class SpriteRenderer : Renderer { public Color color = Color.white; }
-    public class LineRenderer : Renderer { }
-    public class TrailRenderer : Renderer { public float startWidth = 1f, endWidth = 1f, time = 5f; }
+    public class SkinnedMeshRenderer : Renderer { }
+    public class TrailRenderer : Renderer { public float startWidth = 1f; }
 
     /// <summary>The engine's named layers: Default (0), TransparentFX (1), Ignore Raycast (2), Water (4), UI (5).</summary>
     public static class LayerMask
     {
         static readonly string[] _names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
         public static int NameToLayer(string name) => System.Array.IndexOf(_names, name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < _names.Length ? _names[layer] : "";
     }
 
     /// <summary>Immediate-mode drawing; nothing is drawn.</summary>
     public static class GL
     {
-        public const int TRIANGLES = 4, QUADS = 7, LINES = 1;
         public static void PushMatrix() { }
         public static void PopMatrix() { }
         public static void LoadOrtho() { }
         public static void Begin(int mode) { }
         public static void End() { }
-        public static void Color(Color c) { }
         public static void TexCoord2(float x, float y) { }
         public static void Vertex3(float x, float y, float z) { }
     }
@@ -201,17 +183,12 @@ namespace UnityEngine
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
-        public Vector2 mainTextureScale { get => _props.TryGetValue("_MainTex_ST", out var v) ? (Vector2)v : Vector2.one; set => _props["_MainTex_ST"] = value; }
         /// <summary>Every property name is known once set; colour and texture always exist.</summary>
         public bool HasProperty(string name) => _props.ContainsKey(name) || name == "_Color" || name == "_MainTex";
         public Color GetColor(string name) => _props.TryGetValue(name, out var v) ? (Color)v : Color.white;
         public void SetColor(string name, Color value) => _props[name] = value;
         public float GetFloat(string name) => _props.TryGetValue(name, out var v) ? (float)v : 0f;
         public void SetFloat(string name, float value) => _props[name] = value;
-        public int GetInt(string name) => (int)GetFloat(name);
-        public void SetInt(string name, int value) => SetFloat(name, value);
-        public Vector4 GetVector(string name) => _props.TryGetValue(name, out var v) ? (Vector4)v : Vector4.zero;
-        public void SetVector(string name, Vector4 value) => _props[name] = value;
         public Texture GetTexture(string name) => _props.TryGetValue(name, out var v) ? (Texture)v : null;
         public void SetTexture(string name, Texture value) => _props[name] = value;
         public Vector2 GetTextureOffset(string name) => _props.TryGetValue(name + "_Offset", out var v) ? (Vector2)v : Vector2.zero;
@@ -219,16 +196,12 @@ namespace UnityEngine
         public bool SetPass(int pass) => true;
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33, ETC_RGB4 = 34 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5, PVRTC_RGBA4 = 33 }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode;
-        public TextureWrapMode wrapMode;
     }
 
     /// <summary>A texture; LoadImage keeps the bytes and reads PNG/JPEG sizes, nothing is decoded further.</summary>
@@ -254,20 +227,14 @@ namespace UnityEngine
             }
             return data[0] == 0xFF && data[1] == 0xD8;
         }
-        public byte[] EncodeToPNG() => _data;
         public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
         public void LoadRawTextureData(byte[] data) => _data = data;
-        public void SetPixel(int x, int y, Color c) { }
-        public Color GetPixel(int x, int y) => Color.clear;
     }
-
-    public sealed class Sprite : Object { public Texture2D texture; }
 
     /// <summary>Base of colliders; bounds in world space from the shape.</summary>
     public class Collider : Component
     {
         public bool enabled = true, isTrigger;
-        public Material sharedMaterial;
         internal virtual Bounds LocalBounds => new Bounds(Vector3.zero, Vector3.zero);
         public Bounds bounds => ToWorld(transform, LocalBounds);
         internal static Bounds ToWorld(Transform t, Bounds local)
@@ -279,36 +246,22 @@ namespace UnityEngine
                 b.Encapsulate(m.MultiplyPoint3x4(local.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
             return b;
         }
-        public Vector3 ClosestPointOnBounds(Vector3 p) => bounds.ClosestPoint(p);
     }
     public class BoxCollider : Collider
     {
         public Vector3 center, size = Vector3.one;
         internal override Bounds LocalBounds => new Bounds(center, size);
     }
-    public class SphereCollider : Collider
-    {
-        public Vector3 center; public float radius = 0.5f;
-        internal override Bounds LocalBounds => new Bounds(center, Vector3.one * radius * 2);
-    }
     public class MeshCollider : Collider
     {
-        public Mesh sharedMesh; public bool convex;
+        public Mesh sharedMesh;
         internal override Bounds LocalBounds => sharedMesh != null ? sharedMesh.bounds : base.LocalBounds;
     }
     public class Collider2D : Collider { public Vector2 offset; }
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size = Vector2.one;
-        internal override Bounds LocalBounds => new Bounds(offset, new Vector3(size.x, size.y, 0));
-    }
     public class CircleCollider2D : Collider2D
     {
         public float radius = 0.5f;
         internal override Bounds LocalBounds => new Bounds(offset, new Vector3(radius * 2, radius * 2, 0));
     }
-    public class Collision2D { public GameObject gameObject; public Collider2D collider; }
-    public class Collision { public GameObject gameObject; public Collider collider; }
-    public class Rigidbody : Component { public bool isKinematic, useGravity = true; public Vector3 velocity; }
-    public class Rigidbody2D : Component { public bool isKinematic; public Vector2 velocity; public float gravityScale = 1; }
+    public class Collision2D { }
 }

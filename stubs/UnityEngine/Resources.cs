@@ -69,9 +69,7 @@ namespace UnityEngine
             return folder == "Sounds" || folder == "Audio" ? typeof(AudioClip) : folder == "Textures" ? typeof(Texture2D) : folder == "Materials" ? typeof(Material) : null;
         }
         public static ResourceRequest LoadAsync(string path) => new ResourceRequest { asset = Load(path), isDone = true };
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest { asset = Load<T>(path), isDone = true };
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
-        public static void UnloadAsset(Object asset) { }
     }
 
     /// <summary>JSON of public and [SerializeField] fields, as the engine's JsonUtility.</summary>
@@ -86,7 +84,6 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(json)) return null;
             return JsonMapper.FromNode(JsonNode.Parse(json), type, false);
         }
-        public static void FromJsonOverwrite(string json, object target) => JsonMapper.Overwrite(JsonNode.Parse(json), target, false);
     }
 
     /// <summary>Maps objects to JSON by reflection: fields (public or [SerializeField]); with full, also public

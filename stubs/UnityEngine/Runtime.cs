@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's runtime services: Time, Input, Application, Screen, PlayerPrefs, Debug,
-// Random, SystemInfo and the script attributes.
+// Random and the script attributes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,11 +11,8 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime => deltaTime;
-        public static float unscaledTime => time;
         public static float realtimeSinceStartup => time;
         public static float timeSinceLevelLoad => time - _levelStart;
-        public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
         public static int frameCount { get; private set; }
         static float _levelStart;
@@ -25,9 +22,9 @@ namespace UnityEngine
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public struct Touch { public Vector2 position; public TouchPhase phase; public int fingerId; public Vector2 deltaPosition; }
+    public struct Touch { public Vector2 position; public TouchPhase phase; public int fingerId; }
 
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319, Mouse0 = 323 }
+    public enum KeyCode { None = 0, Escape = 27 }
 
     /// <summary>Pointer and keys, injected by the host (Host.PointerDown/PointerUp/Key).</summary>
     public static class Input
@@ -55,16 +52,13 @@ namespace UnityEngine
             position = mousePosition,
             phase = _down ? TouchPhase.Began : _up ? TouchPhase.Ended : TouchPhase.Stationary
         };
-        public static bool GetKey(KeyCode key) => _keys.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => _keys.Contains(key);
         public static bool GetKeyUp(KeyCode key) => _keys.Contains(key);
         public static bool GetKeyUp(string name) => name == "escape" && _keys.Contains(KeyCode.Escape);
         public static void ResetInputAxes() { _keys.Clear(); }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WindowsEditor = 7, LinuxEditor = 16, tvOS = 31 }
+    public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, tvOS = 31 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum SystemLanguage { English = 10, French = 14, German = 15, Russian = 30, Spanish = 34, Unknown = 42 }
 
     /// <summary>The running application: paths, URLs opened (recorded in Host.OpenedUrls), scene loading.</summary>
     public static class Application
@@ -80,37 +74,25 @@ namespace UnityEngine
             set { _persistent = value; Directory.CreateDirectory(value); }
         }
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-        public static string dataPath => AppContext.BaseDirectory;
         public static RuntimePlatform platform = RuntimePlatform.Android;
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static SystemLanguage systemLanguage = SystemLanguage.English;
         public static int targetFrameRate = -1;
-        public static bool isEditor => false;
         public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
-        public static bool isPlaying => true;
-        public static string version = "1.0";
-        public static string identifier = "com.example.alphabet";
-        public static string bundleIdentifier => identifier;
         public static int loadedLevel { get; internal set; }
-        public static string loadedLevelName => loadedLevel.ToString();
 
         public static void OpenURL(string url) { Host.OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
         /// <summary>Loads a scene at the end of the frame (Host runs its registered builder).</summary>
         public static void LoadLevel(int index) => Host.RequestScene(index);
-        public static void Quit() => Debug.Log("Application.Quit");
         internal static void Reset() { loadedLevel = 0; platform = RuntimePlatform.Android; internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
-    public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 
     /// <summary>The screen; the host sets its size.</summary>
     public static class Screen
     {
         public static int width = 2048, height = 1536;
-        public static float dpi = 264;
         public static int sleepTimeout = SleepTimeout.SystemSetting;
-        public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
         internal static void Reset() { width = 2048; height = 1536; }
     }
 
@@ -119,18 +101,12 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, object> _values = new Dictionary<string, object>();
         public static int GetInt(string key, int defaultValue = 0) => _values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => _values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => _values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => _values[key] = value;
-        public static void SetFloat(string key, float value) => _values[key] = value;
         public static void SetString(string key, string value) => _values[key] = value;
         public static bool HasKey(string key) => _values.ContainsKey(key);
-        public static void DeleteKey(string key) => _values.Remove(key);
         public static void DeleteAll() => _values.Clear();
-        public static void Save() { }
     }
-
-    public enum LogType { Error, Assert, Warning, Log, Exception }
 
     /// <summary>Logging to the console, kept in Host.Log.</summary>
     public static class Debug
@@ -144,16 +120,9 @@ namespace UnityEngine
         }
         public static void Log(object message) => Write("Log", message);
         public static void Log(object message, Object context) => Write("Log", message);
-        public static void LogFormat(string format, params object[] args) => Write("Log", string.Format(format, args));
         public static void LogWarning(object message) => Write("Warning", message);
-        public static void LogWarning(object message, Object context) => Write("Warning", message);
-        public static void LogWarningFormat(string format, params object[] args) => Write("Warning", string.Format(format, args));
         public static void LogError(object message) => Write("Error", message);
-        public static void LogError(object message, Object context) => Write("Error", message);
-        public static void LogErrorFormat(string format, params object[] args) => Write("Error", string.Format(format, args));
         public static void LogException(Exception e) => Write("Exception", e);
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0) { }
         public static void Assert(bool condition, string message = null) { if (!condition) Write("Assert", message); }
     }
 
@@ -165,17 +134,6 @@ namespace UnityEngine
         public static int Range(int min, int max) => max == min ? min : max < min ? _rng.Next(max, min) : _rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)_rng.NextDouble() * (max - min);
         public static float value => (float)_rng.NextDouble();
-        public static Vector2 insideUnitCircle { get { var a = value * 2 * Mathf.PI; var r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
-        public static Vector3 insideUnitSphere { get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1); return v; } }
-        public static Vector3 onUnitSphere => insideUnitSphere.normalized;
-        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
-    }
-
-    public static class SystemInfo
-    {
-        public static string deviceModel = "stub";
-        public static string deviceUniqueIdentifier = "stub-device";
-        public static string operatingSystem = "Linux";
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
@@ -183,15 +141,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class PropertyAttribute : Attribute { }
     public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
     public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-    public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-    public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-    public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } public RequireComponent(Type t1, Type t2) { } }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; }
     [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string item) { } }
-    [AttributeUsage(AttributeTargets.Method)] public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 }
