@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// App-wide event bus: listeners register under an event name with a Callback of zero to four
-/// arguments, and a broadcast calls those registered under its name. A broadcast that nobody
+/// App-wide event bus: listeners register under an event name with a Callback of zero, one, two
+/// or four arguments, and a broadcast calls those registered under its name. A broadcast that nobody
 /// listens to does nothing; one whose argument types differ from its listeners' throws
 /// InvalidCastException.
 /// </summary>
@@ -17,14 +17,11 @@ public static class Messenger
     public static void AddListener(string eventType, Callback handler) { Add(eventType, handler); }
     public static void AddListener<T>(string eventType, Callback<T> handler) { Add(eventType, handler); }
     public static void AddListener<T, U>(string eventType, Callback<T, U> handler) { Add(eventType, handler); }
-    public static void AddListener<T, U, V>(string eventType, Callback<T, U, V> handler) { Add(eventType, handler); }
     public static void AddListener<T, U, V, W>(string eventType, Callback<T, U, V, W> handler) { Add(eventType, handler); }
 
     public static void RemoveListener(string eventType, Callback handler) { Remove(eventType, handler); }
     public static void RemoveListener<T>(string eventType, Callback<T> handler) { Remove(eventType, handler); }
     public static void RemoveListener<T, U>(string eventType, Callback<T, U> handler) { Remove(eventType, handler); }
-    public static void RemoveListener<T, U, V>(string eventType, Callback<T, U, V> handler) { Remove(eventType, handler); }
-    public static void RemoveListener<T, U, V, W>(string eventType, Callback<T, U, V, W> handler) { Remove(eventType, handler); }
 
     public static void Broadcast(string eventType)
     {
@@ -42,12 +39,6 @@ public static class Messenger
     {
         Delegate d;
         if (eventTable.TryGetValue(eventType, out d)) ((Callback<T, U>)d)(arg1, arg2);
-    }
-
-    public static void Broadcast<T, U, V>(string eventType, T arg1, U arg2, V arg3)
-    {
-        Delegate d;
-        if (eventTable.TryGetValue(eventType, out d)) ((Callback<T, U, V>)d)(arg1, arg2, arg3);
     }
 
     public static void Broadcast<T, U, V, W>(string eventType, T arg1, U arg2, V arg3, W arg4)
