@@ -42,7 +42,7 @@ static class Program
 		Environment.Exit(loaded ? 0 : 1);
 	}
 
-	/// <summary>The boot scene's objects: camera, the logo with its intro and LoadScene, the remote settings loader.</summary>
+	/// <summary>The boot scene's objects: camera, the logo with its intro and LoadScene, the remote settings loader, the global services.</summary>
 	static void BuildBootScene()
 	{
 		Console.WriteLine($"[{Time.time:0.00}s] boot scene (index 0) loading");
@@ -56,6 +56,14 @@ static class Program
 		intro.clip = new AnimationClip("Intro", 3f);
 		logo.AddComponent<LoadScene>();
 		new GameObject("RemoteSettings").AddComponent<RZ_RateWindowRemoteController>();
+		// The global services the scenes expect, kept across scene loads.
+		var services = new GameObject("Services");
+		services.AddComponent<AppState>();
+		services.AddComponent<IAPProxyController>();
+		services.AddComponent<GFVController>();
+		services.AddComponent<CPController>();
+		services.AddComponent<AppDomainController>();
+		services.AddComponent<ZalteRex.Services.Push.OneSignalPushController>();
 		logo.SetActive(true);
 		Console.WriteLine($"[{Time.time:0.00}s] intro playing ({intro.clip.length}s)");
 	}

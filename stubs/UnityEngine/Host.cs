@@ -204,7 +204,7 @@ namespace UnityEngine
                 foreach (var item in (IList)v) list.Add(CopyValue(item, map));
                 return list;
             }
-            if (t.IsClass && t.IsSerializable && !(v is Object) && !(v is Delegate) && !(v is string))
+            if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !(v is Object) && !(v is Delegate) && !(v is string))
             {
                 var copy = Activator.CreateInstance(t, true);
                 map[v] = copy;
