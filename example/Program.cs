@@ -6,7 +6,7 @@ using System.Linq;
 using System.Threading;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
 	static void Main()
 	{
@@ -43,7 +43,7 @@ static class Program
 	}
 
 	/// <summary>The boot scene's objects: camera, the logo with its intro and LoadScene, the remote settings loader, the global services.</summary>
-	static void BuildBootScene()
+	public static void BuildBootScene()
 	{
 		Console.WriteLine($"[{Time.time:0.00}s] boot scene (index 0) loading");
 		var camera = new GameObject("Main Camera") { tag = "MainCamera" };
@@ -63,7 +63,10 @@ static class Program
 		services.AddComponent<GFVController>();
 		services.AddComponent<CPController>();
 		services.AddComponent<AppDomainController>();
+		services.AddComponent<RENNOVIA.Services.DynamicLinks.AppsIdentifiersContoller>();
 		services.AddComponent<ZalteRex.Services.Push.OneSignalPushController>();
+		services.AddComponent<RemoteAssets.CrossManagement.Utils.ApplicationPauseUpdateBehavior>();
+		services.AddComponent<Caltavel_InAppTimer>();
 		logo.SetActive(true);
 		Console.WriteLine($"[{Time.time:0.00}s] intro playing ({intro.clip.length}s)");
 	}

@@ -61,7 +61,7 @@ namespace UnityEngine
             Input.BeginFrame();
             DispatchPointer();
             foreach (var mb in Behaviours().Where(b => !b._started).ToList())
-                if (mb.isActiveAndEnabled && !mb._started) { mb._started = true; mb.CallEngine("Start"); }
+                if (mb.isActiveAndEnabled && !mb._started) { mb._started = true; mb.CallEngine("OnApplicationPause", false); mb.CallEngine("Start"); }
             foreach (var mb in Behaviours().ToList()) if (mb.isActiveAndEnabled && mb._started) mb.CallEngine("Update");
             RunInvokes();
             RunCoroutines(false);
@@ -85,7 +85,7 @@ namespace UnityEngine
         }
 
         /// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause to every active
-        /// behaviour. The engine also sends false just after Awake when play starts: a host starting play calls Pause(false).</summary>
+        /// behaviour. As the engine does, Step sends each behaviour false once as play starts, before its first Start.</summary>
         public static void Pause(bool paused) { foreach (var mb in Behaviours().ToList()) if (mb.isActiveAndEnabled) mb.CallEngine("OnApplicationPause", paused); }
 
         static IEnumerable<MonoBehaviour> Behaviours() =>

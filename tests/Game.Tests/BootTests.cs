@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -20,11 +21,13 @@ public class BootTests : IDisposable
 		Messenger.eventTable.Clear();
 		CPStateController.updateState = DLCLoader.LoadingState.None;
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid());
+		// The loader keeps its "loading" flag for the whole run.
+		typeof(RZ_RateLoader).GetField("__isLoading", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		_server = new LocalServer(url =>
 		{
 			var (status, body) = _answer(Interlocked.Increment(ref _requests));
 			return (status, Encoding.UTF8.GetBytes(body));
-		}, "promo.example");
+		}, "promo.example", "YOUR_STORAGE_ACCOUNT.blob.core.windows.net");
 	}
 
 	public void Dispose() => _server.Dispose();
@@ -54,6 +57,18 @@ public class BootTests : IDisposable
 		Assert.InRange(Time.time - introEnd, 5.2f, 5.5f);
 		Assert.NotNull(GameObject.Find("MainScene"));
 		Assert.Null(GameObject.Find("Logo"));
+	}
+
+	[Fact]
+	public void BootScene_AsTheStartBuildsIt_AsksForTheBannerStateOncePlayStarts_AndSendsTheSisterAppTags()
+	{
+		Program.BuildBootScene();
+		Host.Step();
+		Assert.NotNull(GameObject.Find("promo_config_downloader"));
+		Assert.True(Host.RunUntil(() => OneSignal.Tags.Count > 1, 90));
+		Assert.Equal("free", OneSignal.Tags["appType"]);
+		Assert.Equal("0", OneSignal.Tags["beldero-boxes-abc"]);
+		Assert.Equal("0", OneSignal.Tags["beldero-draw-abc"]);
 	}
 
 	[Fact]

@@ -135,12 +135,12 @@ public class RemoteTests : IDisposable
 	void PutBundle(string bundle) => _files[BundleUrl(bundle)] = new byte[] { 1, 2, 3 };
 	static bool Loaded(string bundle) => RuntimeBundleManager.CheckBundleLoaded(bundle);
 
-	/// <summary>Boxes installed, cross-promotion started as the engine starts it (OnApplicationPause(false) after Awake).</summary>
+	/// <summary>Boxes installed, cross-promotion started as the engine starts it (OnApplicationPause(false) in its first frame).</summary>
 	static void StartCrossPromotion()
 	{
 		SysUtilsProxy.installedApps.Add("com.example.boxesabc://");
 		new GameObject("CrossPromotion").AddComponent<ApplicationPauseUpdateBehavior>();
-		Host.Pause(false);
+		Host.Step();
 	}
 
 	/// <summary>Cross-promotion started with the config and Boxes' bundles served, its bundles downloaded.</summary>
@@ -386,9 +386,11 @@ public class RemoteTests : IDisposable
 		button.storeAppLink = Child(button.gameObject, "Store");
 		Host.Step();
 		Assert.False(button.localAppLink.activeSelf);
+		// Play starting counts as a resume: a first check 3 s in.
+		Host.RunSeconds(3.1f);
 
 		SysUtilsProxy.installedApps.Add("com.example.boxesabc.full://");
-		Host.RunSeconds(6.9f);
+		Host.RunSeconds(3.8f);
 		Assert.False(button.localAppLink.activeSelf);
 		Host.RunSeconds(0.2f);
 		Assert.True(button.localAppLink.activeSelf);
