@@ -117,10 +117,20 @@ public class GFVController : GlobalSingletonBehaviour<GFVController>
         }
     }
 
+    /// <summary>
+    /// The full version is installed: its view is the installed app itself.
+    /// </summary>
+    void OnFVTAction(FVTAction action)
+    {
+        if (action == FVTAction.CreateUIView || action == FVTAction.OpenApp)
+            SysUtilsProxy.OpenApp(AppSettings.instance.appInfo.GetFullVersionAppUrl());
+    }
+
     protected override void DoAwake()
     {
         Messenger.AddListener<GameObject, GameObject>("mg_gfvCreateUIView", OnCreateUIView);
         Messenger.AddListener("mg_gfvCloseUIView", OnCloseUIView);
+        Messenger.AddListener<FVTAction>("mg_fvtAction", OnFVTAction);
     }
 
     protected override void DoDestroy()
@@ -132,6 +142,9 @@ public class GFVController : GlobalSingletonBehaviour<GFVController>
         }
         if (Messenger.eventTable.ContainsKey("mg_gfvCloseUIView")) {
             Messenger.RemoveListener("mg_gfvCloseUIView", OnCloseUIView);
+        }
+        if (Messenger.eventTable.ContainsKey("mg_fvtAction")) {
+            Messenger.RemoveListener<FVTAction>("mg_fvtAction", OnFVTAction);
         }
     }
 }

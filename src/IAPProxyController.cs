@@ -98,6 +98,7 @@ public class IAPProxyController : GlobalSingletonBehaviour<IAPProxyController>, 
 		if (Messenger.eventTable.ContainsKey("mg_iapReqProductComplete")) {
 			Messenger.Broadcast<bool>("mg_iapReqProductComplete", IsInitialized);
 		}
+		BroadcastUICmdCanExecute();
 	} // public void OnInitialized(IStoreController controller, IExtensionProvider extensions) {
 
 
@@ -232,6 +233,13 @@ public class IAPProxyController : GlobalSingletonBehaviour<IAPProxyController>, 
 		if (Messenger.eventTable.ContainsKey("mg_iapActionComplete")) {
 			Messenger.Broadcast<IAPAction, string, bool, string>("mg_iapActionComplete", IAPAction.Purchase, e.purchasedProduct.definition.id, true, string.Empty);
 		}
+		// UIView
+		if (Messenger.eventTable.ContainsKey("mg_iapUIPurchaseComplete")) {
+			Messenger.Broadcast<string, bool>("mg_iapUIPurchaseComplete", e.purchasedProduct.definition.id, true);
+		}
+		if (Messenger.eventTable.ContainsKey("mg_iapUnlockProductComplete")) {
+			Messenger.Broadcast<string, GameObject>("mg_iapUnlockProductComplete", e.purchasedProduct.definition.id, _iapUIViewInstance);
+		}
 		
 		return PurchaseProcessingResult.Complete;
 	} // PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e) {
@@ -248,6 +256,10 @@ public class IAPProxyController : GlobalSingletonBehaviour<IAPProxyController>, 
 		// PlayMaker
 		if (Messenger.eventTable.ContainsKey("mg_iapActionComplete")) {
 			Messenger.Broadcast<IAPAction, string, bool, string>("mg_iapActionComplete", IAPAction.Purchase, product.definition.id, false, failureReason.ToString());
+		}
+		// UIView
+		if (Messenger.eventTable.ContainsKey("mg_iapUIPurchaseComplete")) {
+			Messenger.Broadcast<string, bool>("mg_iapUIPurchaseComplete", product.definition.id, false);
 		}
 	} // public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason) {
 	
@@ -268,6 +280,18 @@ public class IAPProxyController : GlobalSingletonBehaviour<IAPProxyController>, 
 			success = true;
 		}
 		Messenger.Broadcast<bool>("mg_iapShowUIView", success);
+		if (success) {
+			BroadcastUICmdCanExecute();
+		}
+	}
+	
+	/// <summary>
+	/// Tells an open UIView which actions OnAction handles and whether the store can run them
+	/// </summary>
+	void BroadcastUICmdCanExecute() {
+		if (_iapUIViewInstance != null && Messenger.eventTable.ContainsKey("mg_iapUICmdCanExecute")) {
+			Messenger.Broadcast<List<IAPAction>, bool>("mg_iapUICmdCanExecute", new List<IAPAction> { IAPAction.Close, IAPAction.Restore, IAPAction.Purchase, IAPAction.PurchasePick, IAPAction.PurchaseAll }, IsInitialized);
+		}
 	}
 	
 	void OnCloseUIView(bool refreshBoughtProducts) {

@@ -14,8 +14,7 @@ using Xunit;
 
 /// <summary>
 /// In-app purchase, locked content and get-full-version on the billing stand-in, which answers
-/// unpaid unless a test approves the product. The views' prefabs are the test's, and so is the
-/// purchase view's own UI side (which commands it offers, what it shows of a purchase).
+/// unpaid unless a test approves the product. The views' prefabs are the test's.
 /// </summary>
 [Collection("Engine")]
 public class PurchaseTests
@@ -302,38 +301,61 @@ public class PurchaseTests
 
 	// ---- The purchase view's parts
 
-	/// <summary>
-	/// The purchase view with an auto purchase of the product; the view's own UI offers the
-	/// purchase and shows its outcome.
-	/// </summary>
-	void AutoPurchaseView()
+	/// <summary>The purchase view with an auto purchase of the product.</summary>
+	static void AutoPurchaseView()
 	{
 		var view = Prefab("PREFABS/InApp/en/" + InAppView);
 		var auto = Child(view, "AutoPurchase").AddComponent<IAPUIAutoPurchase>();
 		auto.productId = Product;
-		Messenger.AddListener<IAPAction, string, bool, string>("mg_iapActionComplete", (action, id, ok, error) =>
-			Messenger.Broadcast<string, bool>("mg_iapUIPurchaseComplete", id, ok));
+	}
+
+	/// <summary>A tap on the product's lock behind the parental gate, the gate answered.</summary>
+	static void TapLockThroughTheGate()
+	{
+		var button = Button<IAPUILockButton>("Lock");
+		button.productId = Product;
+		button.widgetSettings.parentalGate = true;
+		Host.Tap(button.gameObject);
+		Host.RunSeconds(0.2f);
+		AnswerGate(true);
 	}
 
 	[Fact]
-	public void AutoPurchaseBuysWhenTheViewOffersItAndThenClosesTheView()
+	public void LockOpensTheAutoPurchaseViewWhichComesBackUnpaidClosesAndLeavesTheContentLocked()
 	{
 		var app = NewSession();
 		HearPurchases();
 		AutoPurchaseView();
 		StartStore();
+		_heard.Clear();
+
+		TapLockThroughTheGate();
+		Host.RunSeconds(2f);
+
+		Assert.Equal(new[] { "shown True", "Purchase " + Product + " False UserCancelled", "closing", "closed" }, _heard);
+		Assert.Equal(0, app.uiContainer.transform.childCount);
+		Assert.False(InAppProducts.instance.GetUnlock(Product));
+		Assert.False(Alphabets.instance.IsFullContent);
+	}
+
+	[Fact]
+	public void LockOpensTheAutoPurchaseViewWhichBuysWhenApprovedSendsTheAnalyticsAndCloses()
+	{
+		var app = NewSession();
+		HearPurchases();
+		AutoPurchaseView();
+		Assert.NotNull(Caltavel_InAppTimer.instance);
+		StartStore();
 		StandardPurchasingModule.ApprovePurchases(Product);
 		_heard.Clear();
 
-		Messenger.Broadcast<string, GameObject>("mg_iapCreateUIView", Product, app.uiContainer);
-		Messenger.Broadcast("mg_iapUICmdCanExecute", new List<IAPAction> { IAPAction.Restore, IAPAction.Purchase }, true);
-		Host.Step();
-		Assert.Equal(new[] { "shown True", "Purchase " + Product + " True " }, _heard);
-		Assert.True(Alphabets.instance.IsFullContent);
+		TapLockThroughTheGate();
+		Host.RunSeconds(2f);
 
-		Host.RunSeconds(1.6f);
 		Assert.Equal(new[] { "shown True", "Purchase " + Product + " True ", "closing", "closed" }, _heard);
 		Assert.Equal(0, app.uiContainer.transform.childCount);
+		Assert.True(Alphabets.instance.IsFullContent);
+		Assert.Equal("InApp_Buy_enFirstDay", Analytics.Events.Single(e => e.name.StartsWith("InApp_Buy_")).name);
 	}
 
 	[Fact]
@@ -347,7 +369,6 @@ public class PurchaseTests
 		_heard.Clear();
 
 		Messenger.Broadcast<string, GameObject>("mg_iapCreateUIView", Product, app.uiContainer);
-		Messenger.Broadcast("mg_iapUICmdCanExecute", new List<IAPAction> { IAPAction.Purchase }, true);
 		Host.RunSeconds(2.9f);
 		Assert.Equal(new[] { "shown True" }, _heard);
 		Host.RunSeconds(0.7f);
@@ -609,6 +630,20 @@ public class PurchaseTests
 		Assert.Equal(new[] { FVTAction.CreateUIView }, fvt);
 		Assert.False(AppState.instance.isShowParentalGate);
 		Assert.Single(Analytics.Events);
+		SysUtilsProxy.installedApps.Clear();
+	}
+
+	[Fact]
+	public void GetFullVersionButtonOpensTheInstalledFullVersion()
+	{
+		NewSession();
+		new GameObject("GFV").AddComponent<GFVController>();
+		var buy = Button<GetFullVersionButton>("Buy");
+		SysUtilsProxy.installedApps.Add("com.example.alphabet.full://");
+
+		Host.Tap(buy.gameObject);
+
+		Assert.Equal(new[] { "com.example.alphabet.full://" }, Host.OpenedUrls);
 		SysUtilsProxy.installedApps.Clear();
 	}
 
