@@ -152,8 +152,9 @@ public class Alphabet_Navigation_Controller : MonoBehaviour
 		{
 			var val = Alphabets.instance.MaxFreeLetterNum();
 			// Only the free version slices the overlay, at the last free letter, so it covers just
-			// the paid letters.
-			SliceMesh(UnAvailableL, ActiveParentL, val);
+			// the paid letters; with every letter free there are none and it is hidden.
+			if (val < _alp.AlphabetLength) SliceMesh(UnAvailableL, ActiveParentL, val);
+			else UnAvailableL.SetActive(false);
 		}
 
 		//get childs

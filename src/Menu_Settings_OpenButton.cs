@@ -16,7 +16,7 @@ public class Menu_Settings_OpenButton : ButtonWidget
 	{
 	    if(open)
 	    {
-			ScenarioUtils.PlayWithSound (gameObject, animName);
+			ScenarioUtils.PlayWithSound (gameObject, animName,-1);
 	    }
 	    else
 	    {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The carousel's horizontal scroll. This object's local x is the scroll position, which others
 /// read back (the carousel actions' PosBobruisk, FlagsAnimController); it moves by whole items of
-/// settings.itemWidth, a positive count moving it right.
+/// settings.itemWidth, a positive count moving it right, and follows a drag of the pointer.
 /// </summary>
 public class HScrollProxyWidget : MonoBehaviour
 {
@@ -16,6 +16,36 @@ public class HScrollProxyWidget : MonoBehaviour
 	}
 
 	public Settings settings = new Settings();
+
+	float? _pointerX;
+	bool _dragged;
+
+	/// <summary>
+	/// While the pointer is held and moves, x follows its horizontal movement in world units; on
+	/// release after a drag it eases to the nearest item boundary. A tap without movement moves
+	/// nothing, and AppState.breakScroll holds the drag as it holds MoveItems.
+	/// </summary>
+	void Update()
+	{
+		if (InputMT.GetMouseButton(0))
+		{
+			var x = Camera.main.ScreenToWorldPoint(InputMT.mousePosition).x;
+			if (_pointerX.HasValue && x != _pointerX.Value && !AppState.instance.breakScroll)
+			{
+				StopAllCoroutines();
+				SetX(transform.localPosition.x + x - _pointerX.Value);
+				_dragged = true;
+			}
+			_pointerX = x;
+		}
+		else if (_pointerX.HasValue)
+		{
+			_pointerX = null;
+			if (_dragged)
+				MoveItems(0, 0.3f);
+			_dragged = false;
+		}
+	}
 
 	/// <summary>
 	/// Scrolls count items from the nearest item boundary over time seconds, easing in and out,

@@ -96,6 +96,9 @@ namespace UnityEngine
         public Vector3[] normals = new Vector3[0];
         public Bounds bounds;
         public int vertexCount => _vertices.Length;
+        internal MeshFilter _owner;
+        public Mesh() { }
+        internal Mesh(Mesh source) { name = source.name; _vertices = source._vertices; uv = (Vector2[])source.uv.Clone(); triangles = (int[])source.triangles.Clone(); normals = (Vector3[])source.normals.Clone(); bounds = source.bounds; }
         public void RecalculateBounds()
         {
             if (_vertices.Length == 0) { bounds = default; return; }
@@ -116,7 +119,12 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         public Mesh sharedMesh;
-        public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
+        /// <summary>This filter's own mesh: one it was given, else a copy of the shared one made on first use, as the engine does, so changing it leaves the shared mesh alone.</summary>
+        public Mesh mesh
+        {
+            get { if (sharedMesh != null && sharedMesh._owner != this) sharedMesh = new Mesh(sharedMesh) { _owner = this }; return sharedMesh; }
+            set { sharedMesh = value; if (value != null && value._owner == null) value._owner = this; }
+        }
     }
 
     /// <summary>Draws an object with materials; bounds are the mesh's bounds in world space.</summary>

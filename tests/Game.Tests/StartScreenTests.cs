@@ -290,6 +290,46 @@ public class StartScreenTests
 	}
 
 	[Fact]
+	public void WithEveryLetterFreeNoCarouselItemIsLocked()
+	{
+		PlayerPrefs.SetInt("Free_en", 26);
+		CarouselPrefabs();
+		var fsm = Carousel(26, "");
+		Host.Step();
+
+		Assert.Equal(new[] { "X", "Y", "Z", "A" }, Shown(fsm.gameObject));
+		Assert.All(new[] { 4, 1, 2, 3 }, n => Assert.Null(Telo(fsm.gameObject, n).FindChild("LockContent_en(Clone)")));
+	}
+
+	[Fact]
+	public void CarouselDraggedByOneAndAHalfItemsSettlesOnTheNextItem()
+	{
+		MainCamera().GetComponent<Camera>().orthographicSize = 800f;
+		CarouselPrefabs();
+		var fsm = Carousel(3, "");
+		var swiper = new GameObject("Swiper").AddComponent<HScrollProxyWidget>();
+		// The scroll position is read into PosBobruisk each frame, as the carousel's graph does.
+		Action frame = () => { fsm.FsmVariables.GetFsmFloat("PosBobruisk").Value = swiper.transform.localPosition.x; Host.Step(); };
+		frame();
+		Assert.Equal(new[] { "A", "B", "C", "D" }, Shown(fsm.gameObject));
+
+		var camera = Camera.main;
+		Host.PointerDown(camera.WorldToScreenPoint(Vector3.zero));
+		frame();
+		Host.PointerMove(camera.WorldToScreenPoint(new Vector3(-0.7f * ItemWidth, 0f, 0f)));
+		frame();
+		Host.PointerMove(camera.WorldToScreenPoint(new Vector3(-1.4f * ItemWidth, 0f, 0f)));
+		frame();
+		Assert.Equal(-1.4f * ItemWidth, swiper.transform.localPosition.x, 2);
+		Host.PointerUp();
+		for (int i = 0; i < 30; i++)
+			frame();
+
+		Assert.Equal(-ItemWidth, swiper.transform.localPosition.x);
+		Assert.Equal(new[] { "B", "C", "D", "E" }, Shown(fsm.gameObject));
+	}
+
+	[Fact]
 	public void PromoTilesFollowTheCrossStringLeavingOutInstalledApps()
 	{
 		var list = new List<string>();
@@ -392,15 +432,15 @@ public class StartScreenTests
 
 	// ---- the letter strip
 
-	[Fact]
-	public void TappedStripLetterScrollsTheCarouselToItAndTheStripIsCutAfterTheFreeLetters()
+	/// <summary>
+	/// The letter strip over the carousel's items in a row, the fourth in the middle. The strip's
+	/// letters are named by number, one unit apart; the overlay over the locked ones is a strip of
+	/// four columns.
+	/// </summary>
+	Alphabet_Navigation_Controller Strip(params string[] items)
 	{
 		MainCamera();
 		new GameObject("InputMT", typeof(InputMT));
-		PlayerPrefs.SetInt("CrossAtAll", 1);
-		PlayerPrefs.SetString("LiteCross_en", "01");
-		// The strip's letters are named by number, one unit apart; the overlay over the locked ones
-		// is a strip of four columns.
 		var active = Prefab("PREFABS/StartScreen/Navigation/Active_en", new GameObject("Active_en"));
 		for (int num = 1; num <= 26; num++)
 		{
@@ -414,26 +454,39 @@ public class StartScreenTests
 		mesh.uv = xs.SelectMany(x => new[] { new Vector2((x + 6f) / 12f, 0f), new Vector2((x + 6f) / 12f, 1f) }).ToArray();
 		overlay.GetComponent<MeshFilter>().mesh = mesh;
 
-		// The carousel's items in a row, C in the middle, moving with the scroll.
-		var swiper = new GameObject("Swiper").AddComponent<HScrollProxyWidget>();
 		var boxes = new GameObject("Boxes");
-		foreach (var item in new[] { "A", "B", StringConstants.BOXES, "C", "D", "E", "F", "G" })
+		foreach (var item in items)
 			Child(Child(boxes, item + "(Clone)"), "Body");
-		Action layout = () =>
-		{
-			for (int i = 0; i < boxes.transform.childCount; i++)
-				boxes.transform.GetChild(i).localPosition = new Vector3((i - 3) * ItemWidth + swiper.transform.localPosition.x, 0f, 0f);
-		};
 		var strip = new GameObject("Navigation");
 		strip.SetActive(false);
 		var controller = strip.AddComponent<Alphabet_Navigation_Controller>();
 		controller.PassiveL = new GameObject("Passive", typeof(MeshRenderer));
 		controller.marker = new GameObject("Marker");
 		controller.BoxesParent = boxes;
-		controller.Bobruisk = swiper;
+		controller.Bobruisk = new GameObject("Swiper").AddComponent<HScrollProxyWidget>();
 		strip.SetActive(true);
-		layout();
+		Layout(controller);
 		Host.Step();
+		return controller;
+	}
+
+	/// <summary>Places the carousel's items as the scroll stands.</summary>
+	static void Layout(Alphabet_Navigation_Controller strip)
+	{
+		var boxes = strip.BoxesParent.transform;
+		for (int i = 0; i < boxes.childCount; i++)
+			boxes.GetChild(i).localPosition = new Vector3((i - 3) * ItemWidth + strip.Bobruisk.transform.localPosition.x, 0f, 0f);
+	}
+
+	[Fact]
+	public void TappedStripLetterScrollsTheCarouselToItAndTheStripIsCutAfterTheFreeLetters()
+	{
+		PlayerPrefs.SetInt("CrossAtAll", 1);
+		PlayerPrefs.SetString("LiteCross_en", "01");
+		// C in the middle.
+		var controller = Strip("A", "B", StringConstants.BOXES, "C", "D", "E", "F", "G");
+		var strip = controller.gameObject;
+		var swiper = controller.Bobruisk;
 
 		var letters = strip.transform.Find("Active_en(Clone)");
 		Func<string, bool> lit = num => letters.Find(num).GetComponent<MeshRenderer>().enabled;
@@ -445,7 +498,7 @@ public class StartScreenTests
 		Host.Tap(letters.Find("6").gameObject);
 		Host.RunSeconds(1.2f);
 		Assert.Equal(-3 * ItemWidth, swiper.transform.localPosition.x);
-		layout();
+		Layout(controller);
 		Host.Step();
 		Assert.True(lit("6"));
 		Assert.False(lit("3"));
@@ -455,6 +508,22 @@ public class StartScreenTests
 		var cut = strip.transform.Find("UnAvailable_en(Clone)").GetComponent<MeshFilter>().mesh;
 		Assert.Equal(new[] { -3f, -3f, 0f, 3f, 6f }, cut.vertices.Where(v => v.y > 0f).Select(v => v.x));
 		Assert.Equal(new[] { 0.25f, 0.25f, 0.5f, 0.75f, 1f }, cut.uv.Where(v => v.y > 0f).Select(v => v.x));
+	}
+
+	[Fact]
+	public void WithEveryLetterFreeTheStripIsUncoveredAndEveryLetterTaps()
+	{
+		PlayerPrefs.SetInt("Free_en", 26);
+		var controller = Strip("A", "B", "C", "D", "E");
+		var letters = controller.transform.Find("Active_en(Clone)");
+
+		Assert.False(controller.transform.Find("UnAvailable_en(Clone)").gameObject.activeSelf);
+		Assert.All(letters.Cast<Transform>(), t => Assert.NotNull(t.GetComponent<Alphabet_Navigation_Letter>()));
+		// Z is four items back from D.
+		Host.Tap(letters.Find("26").gameObject);
+		Host.RunSeconds(1.2f);
+		Assert.Equal(4 * ItemWidth, controller.Bobruisk.transform.localPosition.x);
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception"));
 	}
 
 	[Fact]
@@ -792,7 +861,7 @@ public class StartScreenTests
 	}
 
 	[Fact]
-	public void SettingsButtonPlaysItsPanelAndTakesNoTouchWhilePlaying()
+	public void SettingsButtonOpensThenClosesItsPanelAndTakesNoTouchWhilePlaying()
 	{
 		MainCamera();
 		var button = new GameObject("Settings", typeof(BoxCollider), typeof(Animation));
@@ -803,13 +872,17 @@ public class StartScreenTests
 		Host.Tap(button);
 		Host.RunSeconds(0.2f);
 		Assert.True(panel.IsPlaying("Settings_Open"));
+		Assert.True(panel["Settings_Open"].speed > 0f);
 		Host.Tap(button);
 		Host.RunSeconds(0.5f);
 		Assert.False(panel.isPlaying);
 
+		// The next tap plays it back from the end: the panel closes.
 		Host.Tap(button);
 		Host.RunSeconds(0.2f);
 		Assert.True(panel.IsPlaying("Settings_Open"));
+		Assert.True(panel["Settings_Open"].speed < 0f);
+		Assert.InRange(panel["Settings_Open"].time, 0.25f, 0.45f);
 	}
 
 	// ---- screen effects

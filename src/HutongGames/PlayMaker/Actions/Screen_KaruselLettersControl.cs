@@ -66,10 +66,9 @@ namespace HutongGames.PlayMaker.Actions
                 // A zero free count falls back to 12 letters open for the lite version.
                 maxOpenNumForLite.Value = _countOfFreeContent != 0 ? _countOfFreeContent : 12;
                 var lastNeededLetter = Alphabets.instance.getLetter(_countOfFreeContent + 1);
-                // FindIndex returns -1 if the letter is absent, which would put every item behind
-                // a lock.
+                // No letter past the free ones (every letter free): the whole list is free.
                 var index = _lettersList.FindIndex(x => x == lastNeededLetter);
-                _countOfFreeContent = index;
+                _countOfFreeContent = index != -1 ? index : _lettersList.Count;
             }
         }
 
