@@ -21,7 +21,8 @@ namespace UnityEngine
         public AnimationClip(string name, float length) { this.name = name; this.length = length; }
     }
 
-    /// <summary>The play state of one clip in an Animation.</summary>
+    /// <summary>The play state of one clip in an Animation; Serializable so that Instantiate gives each clone its own.</summary>
+    [Serializable]
     public sealed class AnimationState
     {
         public AnimationClip clip;

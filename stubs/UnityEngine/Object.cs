@@ -110,6 +110,8 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c._gameObject = this;
             _components.Add(c);
+            // A box collider fits the object's mesh as it is added, as the engine does.
+            if (c is BoxCollider box && GetComponent<MeshFilter>()?.sharedMesh is Mesh mesh) { box.center = mesh.bounds.center; box.size = mesh.bounds.size; }
             if (runLifecycle && activeInHierarchy)
             {
                 c._awoken = true;

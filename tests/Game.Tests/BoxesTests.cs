@@ -166,6 +166,23 @@ public class BoxesTests
 		Assert.Equal(10 * 0.15f + 0.7f + 0.5f + 0.1f + 0.5f + 0.15f * 8, init.storeWaitTime.Value, 4);
 	}
 
+	[Fact]
+	public void BoxesInit_EnteredAgainForTheNextLetter_WaitsForThatRoundsLettersOnly()
+	{
+		MainCamera();
+		BoxesPrefabs("APPLE", "A", "P", "L", "E");
+		var init = BoxesInit(1, 1);
+		var fsm = Run(Obj("BOXI"), init);
+		// The round ends: its boxes and letters go; the next letter's round starts.
+		foreach (Transform box in init.parentForCreated.Value.transform) Object.Destroy(box.gameObject);
+		Host.Step();
+		BoxesPrefabs("BIRD", "B", "I", "R", "D");
+		init.letterNum.Value = 2;
+		fsm.SetState("Run");
+		NoErrors();
+		Assert.Equal(1 * 0.15f + 0.7f + 1.15f + 0.1f + 0.5f + 0.15f * 4, init.storeWaitTime.Value, 4);
+	}
+
 	[Theory]
 	[InlineData(1, 1, false, "Part100 Part80 Part50|Part30 Part10")]
 	[InlineData(1, 1, true, "Part100|Part80|Part50|Part30|Part10")]
@@ -186,6 +203,21 @@ public class BoxesTests
 			Assert.Equal("Detal", f.ActiveStateName);
 			Assert.NotNull(f.GetComponent<BoxCollider>());
 		});
+	}
+
+	[Fact]
+	public void DetaliPickByLetter_FitsTheCollidersToTheParts_SoOnlyTheBigPartTakesLonger()
+	{
+		var parts = Obj("Parts");
+		GameObject big = Obj("Part100", parts, 100f, typeof(PlayMakerFSM)), small = Obj("Part30", parts, 30f, typeof(PlayMakerFSM));
+		Run(Obj("BOXI"), new BOX_DetaliPickByLetter { partsParent = parts, LetterNum = 1, PersKey = 1, detal = FsmTemplate.Create("Detal", f => f.AddState("Detal")) });
+
+		foreach (var (part, time) in new[] { (big, 2f), (small, 1f) })
+		{
+			var change = new BOX_ChangeTimeForBigPart { owner = new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = part }, time = 1f, maxSize = 50f, timeMuliply = 2f };
+			Run(Obj("Timer"), change);
+			Assert.Equal(time, change.time.Value);
+		}
 	}
 
 	[Fact]
@@ -642,6 +674,26 @@ public class BoxesTests
 		Host.RunSeconds(1.5f);
 		Assert.InRange(rockets[0].transform.position.y, 0f, centre.y);
 		Host.RunSeconds(1.5f);
+		Assert.All(rockets, r => Assert.False(r));
+	}
+
+	[Fact]
+	public void FireCrackerInit_EachRocketBurstsForItsWholeClip()
+	{
+		MainCamera();
+		var shelf = Obj("Assets");
+		shelf.SetActive(false);
+		var rocket = Obj("Rocket", shelf, 0f, typeof(Raketa_Controller), typeof(Animation));
+		var burst = rocket.GetComponent<Animation>();
+		burst.playAutomatically = false;
+		burst.AddClip(new AnimationClip("Burst", 1f), "Burst");
+		Run(Obj("Boxes"), new FireCracker_Init { owner = new FsmOwnerDefault(), FireCracker = rocket, Salute = rocket });
+
+		// Rocket i arrives after 2 + 0.1 i seconds and bursts for 1 s.
+		var rockets = Object.FindObjectsOfType<Raketa_Controller>();
+		Host.RunSeconds(2.8f);
+		Assert.All(rockets, r => Assert.True(r.GetComponent<Animation>().isPlaying));
+		Host.RunSeconds(1f);
 		Assert.All(rockets, r => Assert.False(r));
 	}
 

@@ -367,6 +367,26 @@ public class MiniGamesTests
 		NoErrors();
 	}
 
+	[Fact]
+	public void LastLevel_EveryEnglishMainCharacterGetsItsScaleAndAnimations()
+	{
+		MainCamera();
+		foreach (var (num, entry) in Alphabets.instance.GetCharactersByCurrentLanguage())
+		{
+			var name = Alphabets.instance.GetRightNameOfCharacter(entry);
+			Prefab(new GameObject(name), "PREFABS/MiniGames/SwimCatchGame/CharactersPart/" + name);
+			var character = new FsmGameObject { Value = new GameObject("Placeholder") };
+			var move = new FsmString();
+			Chain(new GameObject("LastLevel"), A(new SetNeededParams { neededCharacterInt = num, currentCharacter = character, centerPosition = new FsmVector3() },
+				new GetNeededAnimation { characterName = name + "(Clone)", moveAnim = move, positiveReactAnim = new FsmString(), negativeReactAnim = new FsmString() }));
+			Host.Step();
+			Assert.Equal(name + "(Clone)", character.Value.name);
+			Assert.NotEqual(0f, character.Value.transform.localScale.y);
+			Assert.False(string.IsNullOrEmpty(move.Value), name);
+		}
+		NoErrors();
+	}
+
 	// ---- hide-and-seek
 
 	[Fact]
@@ -386,7 +406,7 @@ public class MiniGamesTests
 		var hidden = hideouts.transform.Cast<Transform>().ToList();
 		var names = hidden.Select(h => h.name.Split('_')[0]).ToList();
 		Assert.Equal(3, names.Distinct().Count());
-		Assert.All(names, n => Assert.Contains(n, new[] { "BIRD", "COW", "DINOZAVR", "EXCAVATOR", "FAN", "GIRAFFE", "HEN", "JAGUAR", "KOALA", "LADYBUG" }));
+		Assert.All(names, n => Assert.Contains(n, new[] { "BIRD", "COW", "DINOZAVR", "EXCAVATOR", "FOX", "GIRAFFE", "HEN", "JAGUAR", "KOALA", "LION" }));
 		Assert.All(hidden, h => Assert.Equal(new Vector3(10000f, 10000f, 0f), h.position));
 		Assert.All(hidden, h => Assert.Equal(h.name.EndsWith("_L") ? -1f : 1f, h.localScale.x));
 
@@ -417,6 +437,22 @@ public class MiniGamesTests
 		Assert.Equal(new[] { "LADYBUG_PERS_Golova", "LADYBUG_PERS", "UR" }, new[] { anim.Value, animGo.Value, peek.Value });
 		bottom.Value = true;
 		for (int i = 0; i < 10; i++) { peeks.SetState("S0"); Assert.Equal(right.Value ? "DR" : "DL", peek.Value); }
+		NoErrors();
+	}
+
+	[Fact]
+	public void HideAndSeek_ACharacterWithUnderscoreInItsNameIsNotHiddenTwice()
+	{
+		AppState.instance.currentLangStr = "ru";
+		foreach (var name in Alphabets.instance.GetCharactersByCurrentLanguage().Values.Select(Alphabets.instance.GetRightNameOfCharacter))
+			Prefab(new GameObject(name), "PREFABS/MiniGames/Characters/" + name);
+		var hideouts = new GameObject("Hideouts");
+		var hide = Chain(new GameObject("Game"), A(new CreateIncorrectCharacters { neededParent = hideouts, correctCharacterIndex = 29 }));
+		Host.Step();
+		for (int i = 0; i < 100; i++) hide.SetState("S0");
+		var rounds = hideouts.transform.Cast<Transform>().Select(h => h.GetChild(0).name).Chunk(3).ToList();
+		Assert.Contains(rounds, r => r.Contains("PODJOMNIY_KRAN(Clone)"));
+		Assert.All(rounds, r => Assert.Equal(3, r.Distinct().Count()));
 		NoErrors();
 	}
 
@@ -679,6 +715,21 @@ public class MiniGamesTests
 		NoErrors();
 	}
 
+	[Fact]
+	public void Letters_CrossTheScreenInTheBottomMiddleAndTopLanes()
+	{
+		MainCamera();
+		var letter = new GameObject("Letter");
+		Art(letter, 200f, 100f);
+		FsmVector3 from = new FsmVector3(), to = new FsmVector3();
+		var route = Chain(letter, A(new LetterMovements { parentForBoxes = new GameObject("Boxes"), storeEndPosition = to, storeStartPosition = from, globalSameStartDirection = new FsmInt() }));
+		Host.Step();
+		var lanes = new HashSet<float>();
+		for (int i = 0; i < 30; i++) { route.SetState("S0"); lanes.Add(from.Value.y); lanes.Add(to.Value.y); }
+		// A letter 100 high: the bottom lane 85 above the bottom edge, the top one 100 below the top edge, the middle halfway.
+		Assert.Equal(new[] { -683f, -7.5f, 668f }, lanes.OrderBy(y => y).Select(y => Mathf.Round(y * 10f) / 10f));
+	}
+
 	// ---- steering and parallax
 
 	[Fact]
@@ -725,6 +776,22 @@ public class MiniGamesTests
 		Chain(new GameObject("None"), A(new Caltavel_Uni_GetNearestToPoint { objects = new FsmGameObject[0] }));
 		Host.Step();
 		Assert.Contains("Error: NullCountOfArray", Host.Log);
+	}
+
+	[Fact]
+	public void Swimmer_HeldPastItsBordersStopsAtThem()
+	{
+		var camera = MainCamera();
+		var hedgehog = new GameObject("EZZ(Clone)");
+		Art(hedgehog, 300f, 200f);
+		hedgehog.transform.position = new Vector3(0f, 0f, -500f);
+		Chain(hedgehog, A(new Caltavel_UniGoToPoint { freezeZPos = 0f, spd = 600f, minDistanceToPoint = 5f, storeDeltaV3Value = new FsmVector3(), neededPosition = new FsmVector3() }));
+		Host.Step();
+		Host.PointerDown(camera.WorldToScreenPoint(new Vector3(1000f, -700f, 0f)));
+		Host.RunSeconds(2.5f);
+		// EZZ keeps its half width from the side and its height from the bottom.
+		Near(new Vector3(1024f - 150f, -768f + 200f, -500f), hedgehog.transform.position, 10f);
+		NoErrors();
 	}
 
 	// ---- fades

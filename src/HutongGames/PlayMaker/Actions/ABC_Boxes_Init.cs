@@ -39,6 +39,7 @@ namespace HutongGames.PlayMaker.Actions
 		//Основной метод
 		public override void OnEnter()
 		{
+			_letters.Clear();
 			//Подготовка данных
 			_alp = Alphabets.instance;
 			// persNum is 1-based; a value of 0 or past the character count for the letter throws.

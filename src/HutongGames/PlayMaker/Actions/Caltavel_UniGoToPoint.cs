@@ -84,27 +84,26 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				_newPos = neededPosition.Value;
 			}
-			_oldPos = _transform.position;
-			_deltaPos = _newPos - _oldPos;
-			if (freezeX.Value)
-			{
-				_deltaPos.x = 0f;
-			}
-			if (freezeY.Value)
-			{
-				_deltaPos.y = 0f;
-			}
-			_deltaPos.z = 0f;
 			// Marks two 300-unit corner zones at the top; a target inside either one skips
 			// movement for that frame.
 			float num = _cameraWidth - 300f;
 			float num2 = _cameraHeight - 300f;
 			if ((!(_newPos.x < 0f - num) || !(_newPos.y > num2)) && (!(_newPos.x > num) || !(_newPos.y > num2)))
 			{
-				MoveToNewPos();
-				// Clamping runs after the move, so the new limits only take effect on the next
-				// frame's step.
+				// The target is held inside the borders before the step toward it is computed.
 				IsOutside();
+				_oldPos = _transform.position;
+				_deltaPos = _newPos - _oldPos;
+				if (freezeX.Value)
+				{
+					_deltaPos.x = 0f;
+				}
+				if (freezeY.Value)
+				{
+					_deltaPos.y = 0f;
+				}
+				_deltaPos.z = 0f;
+				MoveToNewPos();
 			}
 		}
 

@@ -90,10 +90,9 @@ namespace HutongGames.PlayMaker.Actions
 			if (currentCount > 0)
 			{
 				bool isSame = false;
-				// Spawned names look like NAME_1_tag, and the part before the first '_' is
-				// compared. Character names must not contain '_'.
+				// Spawned names look like NAME_1_tag, so the name followed by '_' is compared.
 				for (int i = 0; i < currentCount; i++)
-				   if (Alphabets.instance.GetRightNameOfCharacter(characterIndexes[index]) == incorrectCharacters[i].name.Split('_')[0])
+				   if (incorrectCharacters[i].name.StartsWith(Alphabets.instance.GetRightNameOfCharacter(characterIndexes[index]) + "_"))
 					   isSame = true;
 				if (isSame)
 					return true;

@@ -52,16 +52,12 @@ namespace HutongGames.PlayMaker.Actions
 
 			_topScreenHeight = _screenHeight - _onwnerBounds.extents.y * 2f;
 			_bottomScreenHeight = -_screenHeight + _onwnerBounds.extents.y * 1.7f;
-			// This is the span between the two limits, not a midpoint; for example, top 400 and
-			// bottom -380 give 780.
-			_middleScreenHeight = _topScreenHeight - _bottomScreenHeight;
+			_middleScreenHeight = (_topScreenHeight + _bottomScreenHeight) / 2f;
 
 			_screenWidth += _onwnerBounds.extents.x;
 
-			// The exclusive upper bound allows only 1 or 2, so the top lane in TypeOfMovement is
-			// never chosen.
-			_rightRandomPosType = UnityEngine.Random.Range(1, 3);
-			_leftRandomPosType = UnityEngine.Random.Range(1, 3);
+			_rightRandomPosType = UnityEngine.Random.Range(1, 4);
+			_leftRandomPosType = UnityEngine.Random.Range(1, 4);
 
 			do
 			{
