@@ -37,7 +37,7 @@ namespace RemoteAssets
 
 		public bool CheckAllBundlesSynced()
 		{
-			return false;
+			return System.Array.TrueForAll(_fileManager.GetAllRecords(), r => r.DeployedToCloud);
 		}
 	}
 }

@@ -66,6 +66,8 @@ namespace RemoteAssets
 
 		private void SaveExactBundleNames()
 		{
+			var names = new BundleNamesArray{BundleNames = Array.ConvertAll(GetAllRecords(), r => r.BundleName)};
+			IO.File.WriteAllText(GetBundleNamesFilePath(), JsonUtility.ToJson(names));
 		}
 
 		private string GetBundlesInfoFilePath()

@@ -135,10 +135,9 @@ public class RemoteTests : IDisposable
 	void PutBundle(string bundle) => _files[BundleUrl(bundle)] = new byte[] { 1, 2, 3 };
 	static bool Loaded(string bundle) => RuntimeBundleManager.CheckBundleLoaded(bundle);
 
-	/// <summary>Boxes installed, cross-promotion started as the engine starts it (OnApplicationPause(false) in its first frame).</summary>
+	/// <summary>No sister app installed, cross-promotion started as the engine starts it (OnApplicationPause(false) in its first frame).</summary>
 	static void StartCrossPromotion()
 	{
-		SysUtilsProxy.installedApps.Add("com.example.boxesabc://");
 		new GameObject("CrossPromotion").AddComponent<ApplicationPauseUpdateBehavior>();
 		Host.Step();
 	}
@@ -206,7 +205,7 @@ public class RemoteTests : IDisposable
 	}
 
 	[Fact]
-	public void CrossPromotion_PromoIconOpensItsDownloadedBanner_WhoseButtonOpensTheApp()
+	public void CrossPromotion_PromoIconOpensItsDownloadedBanner_WhoseButtonOpensTheStore()
 	{
 		StartWithBundles();
 		BannerSettings();
@@ -230,7 +229,7 @@ public class RemoteTests : IDisposable
 		Host.RunSeconds(0.2f);
 		Assert.Empty(Host.OpenedUrls);
 		AnswerGate(true);
-		Assert.Equal(new[] { "com.example.boxesabc://" }, Host.OpenedUrls);
+		Assert.Equal(new[] { "market://details?id=com.example.boxesabc" }, Host.OpenedUrls);
 
 		Messenger.Broadcast("CyreDorUIViewEvent.CloseUIView", CyreDorUIViewMode.CrossPromotionView);
 		Host.Step();
@@ -314,7 +313,7 @@ public class RemoteTests : IDisposable
 	}
 
 	[Fact]
-	public void CrossPromotion_BannerDownloadFails_TheDefaultBannerOpensTheAppThroughTheGate_ARestartFollows()
+	public void CrossPromotion_BannerDownloadFails_TheDefaultBannerOpensTheStoreThroughTheGate_ARestartFollows()
 	{
 		Put(ConfigUrl, Config);
 		PutBundle(IconBundle(Boxes, 3));
@@ -333,7 +332,7 @@ public class RemoteTests : IDisposable
 		Assert.Same(button.transform.parent.parent.gameObject, ActivePromosBehaviour.Instance.ActiveBanner);
 		button.OnTouch();
 		AnswerGate(true);
-		Assert.Equal(new[] { "com.example.boxesabc://" }, Host.OpenedUrls);
+		Assert.Equal(new[] { "market://details?id=com.example.boxesabc" }, Host.OpenedUrls);
 		// 10 s after the failed download the manager starts again.
 		Assert.True(RunUntil(() => Asked(ConfigUrl) == 2, 11));
 
@@ -628,13 +627,12 @@ public class RemoteTests : IDisposable
 	}
 
 	[Fact]
-	public void BundleRecords_AnUpdatedRecordIsSavedToTheRecordsFile_BundleNamesRead()
+	public void BundleRecords_UpdatedRecordsAreSaved_AllSyncedOnceAllAreDeployed_TheirNamesRead()
 	{
 		var project = Application.persistentDataPath;
 		var configuration = Path.Combine(project, "Assets/Resources/Configuration");
 		Directory.CreateDirectory(configuration);
 		File.WriteAllText(Path.Combine(configuration, "bundles_info.json"), "{\"Records\": [{\"BundleName\": \"icons\", \"DeployedToCloud\": false}, {\"BundleName\": \"banners\", \"DeployedToCloud\": false}]}");
-		File.WriteAllText(Path.Combine(configuration, "bundle_names.json"), "{\"BundleNames\": [\"icons\", \"banners\"]}");
 		var cwd = Directory.GetCurrentDirectory();
 		var root = Resources.Root;
 		Directory.SetCurrentDirectory(project);
@@ -647,6 +645,9 @@ public class RemoteTests : IDisposable
 			var saved = JsonUtility.FromJson<BundleRecordsArray>(File.ReadAllText(Path.Combine(configuration, "bundles_info.json")));
 			Assert.Equal(new[] { false, true }, saved.Records.Select(r => r.DeployedToCloud));
 			Assert.False(sync.CheckAllBundlesSynced());
+			sync.UpdateInfo(new BundleRecordData { BundleName = "icons", DeployedToCloud = true });
+			sync.Save();
+			Assert.True(sync.CheckAllBundlesSynced());
 			Assert.Equal(new[] { "icons", "banners" }, RuntimeBundleManager.GetBundleNames());
 		}
 		finally

@@ -103,8 +103,8 @@ namespace RENNOVIA.Services.CrossPromotion
             [SerializeField] public CyreDorUILang[] languages;
 
             /// <summary>
-            /// True only for another app that IsInstalled(tagApp, true) reports and whose languages
-            /// include the current language. languages must not be null, since Any throws on null.
+            /// True only for another app that IsInstalled(tagApp, true) does not report and whose
+            /// languages include the current language. languages must not be null, since Any throws on null.
             /// </summary>
             public bool IsLegit()
             {
@@ -118,7 +118,7 @@ namespace RENNOVIA.Services.CrossPromotion
                 bool langExsists = languages.Any(lang => lang == AppState.instance.currentLang);
                 bool isEntityReady = false;
 
-                return isInstalled && langExsists && !isEntityReady;
+                return !isInstalled && langExsists && !isEntityReady;
             }
         }
         [SerializeField] private int _assetBundleRevision;
