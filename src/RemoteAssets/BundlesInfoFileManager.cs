@@ -21,7 +21,7 @@ namespace RemoteAssets
 			if (!IO.File.Exists(GetBundlesInfoFilePath()))
 			{
 				IO.Directory.CreateDirectory("Assets/Resources/Configuration");
-				CreateFileWithData();
+				CreateFileWithData(JsonUtility.ToJson(new BundleRecordsArray{Records = new BundleRecordData[0]}));
 			}
 		}
 

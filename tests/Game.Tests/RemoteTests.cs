@@ -631,8 +631,6 @@ public class RemoteTests : IDisposable
 	{
 		var project = Application.persistentDataPath;
 		var configuration = Path.Combine(project, "Assets/Resources/Configuration");
-		Directory.CreateDirectory(configuration);
-		File.WriteAllText(Path.Combine(configuration, "bundles_info.json"), "{\"Records\": [{\"BundleName\": \"icons\", \"DeployedToCloud\": false}, {\"BundleName\": \"banners\", \"DeployedToCloud\": false}]}");
 		var cwd = Directory.GetCurrentDirectory();
 		var root = Resources.Root;
 		Directory.SetCurrentDirectory(project);
@@ -640,6 +638,10 @@ public class RemoteTests : IDisposable
 		try
 		{
 			var sync = new BundleSyncInfo();
+			Assert.Equal("{\"Records\":[]}", File.ReadAllText(Path.Combine(configuration, "bundles_info.json")));
+			Assert.Equal("{\"BundleNames\":[]}", File.ReadAllText(Path.Combine(configuration, "bundle_names.json")));
+			sync.UpdateInfo(new[] { new BundleRecordData { BundleName = "icons" }, new BundleRecordData { BundleName = "banners" } });
+			sync.Save();
 			sync.UpdateInfo(new BundleRecordData { BundleName = "banners", DeployedToCloud = true });
 			sync.Save();
 			var saved = JsonUtility.FromJson<BundleRecordsArray>(File.ReadAllText(Path.Combine(configuration, "bundles_info.json")));
@@ -648,6 +650,7 @@ public class RemoteTests : IDisposable
 			sync.UpdateInfo(new BundleRecordData { BundleName = "icons", DeployedToCloud = true });
 			sync.Save();
 			Assert.True(sync.CheckAllBundlesSynced());
+			new BundleSyncInfo();
 			Assert.Equal(new[] { "icons", "banners" }, RuntimeBundleManager.GetBundleNames());
 		}
 		finally
