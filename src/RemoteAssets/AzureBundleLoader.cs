@@ -54,7 +54,7 @@ namespace RemoteAssets
 				{
 					if (DownloadFailed != null)
 					{
-						DownloadFailed(new BundleDownloadEventArgs(bundleName, request.request.error, 0f, request.request.downloadedBytes));
+						DownloadFailed(new BundleDownloadEventArgs(bundleName, request.request.error, request.request.downloadedBytes, 0f));
 					}
 					yield break;
 				}
@@ -79,7 +79,7 @@ namespace RemoteAssets
 				{
 					if (DownloadFailed != null)
 					{
-						DownloadFailed(new BundleDownloadEventArgs(bundleName, request.request.error, 0f, request.request.downloadedBytes));
+						DownloadFailed(new BundleDownloadEventArgs(bundleName, request.request.error, request.request.downloadedBytes, 0f));
 					}
 					yield break;
 				}

@@ -30,8 +30,9 @@ namespace RemoteAssets
 			if (_cachedData == null)
 			{
 				var records = Resources.Load<TextAsset>("Configuration/bundles_info");
-				var recordsArray = JsonUtility.FromJson<BundleRecordsArray>(records.text);
-				return recordsArray.Records;
+				// Read from the file itself while it is not imported as a resource yet.
+				var recordsArray = JsonUtility.FromJson<BundleRecordsArray>(records != null ? records.text : IO.File.ReadAllText(GetBundlesInfoFilePath()));
+				return recordsArray != null ? recordsArray.Records : new BundleRecordData[0];
 			}
 			return _cachedData.Records;
 			
@@ -51,6 +52,7 @@ namespace RemoteAssets
 
 		public void FlushDataToDisk()
 		{
+			if (_cachedData == null) return;
 			CreateFileWithData(JsonUtility.ToJson(_cachedData));
 		}
 

@@ -165,7 +165,7 @@ namespace RemoteAssets
 		private void OnDownloadCompleted(BundleDownloadEventArgs args)
 		{
 			_state = ERuntimeBundleManagerState.Idle;
-			_cachedBundles.Add(args.BundleName, args.Bundle);
+			_cachedBundles[args.BundleName] = args.Bundle;
 
 			if (!HasCallback(args.BundleName, args))
 			{

@@ -45,9 +45,6 @@ namespace Unity3dAzure.StorageServices
     {
         public StorageRequest(UnityWebRequest request) { this.request = request; }
         public UnityWebRequest request { get; }
-
-        /// <summary>Hands the finished request (error, responseCode, downloadHandler) to callback; nothing when it is null.</summary>
-        public void Result(Action<UnityWebRequest> callback) => callback?.Invoke(request);
     }
 
     public static class UrlHelper

@@ -38,8 +38,8 @@ namespace RemoteAssets.CrossManagement
             }
             else
             {
-                // When online, the handler runs only if the download succeeds. On error the
-                // success action is never called.
+                // When online, the handler runs once the download ends; on error with the current
+                // state, as when offline.
                 GetLatestConfig();
             }
         }
@@ -49,6 +49,7 @@ namespace RemoteAssets.CrossManagement
             var configFile = string.Format(Utils.Constants.azureConfigFileName, BannerState.revision);
             var resourcePath = string.Format("{0}/{1}", Utils.Constants.azureConfigContainer, configFile);
             GetTextBlob((content) => {
+                if (content == null) { SafeCallback(_currentState); return; }
                 var configContent = System.Text.Encoding.UTF8.GetString((byte[])content);
                 // The file is overwritten first so that CreateDefaultInstance reads the new
                 // content back.
@@ -57,8 +58,8 @@ namespace RemoteAssets.CrossManagement
                 writer.Write(configContent);
                 writer.Close();
                 var newState = BannerState.CreateDefaultInstance();
-                // True when the new config's version string equals the previous one.
-                IsUpdated = newState.isEqualVersion(_currentState);
+                // True when the new config's version string differs from the previous one.
+                IsUpdated = !newState.isEqualVersion(_currentState);
                 _currentState = newState;
                 SafeCallback(_currentState);
             }, configFile, resourcePath);

@@ -27,11 +27,10 @@ namespace RemoteAssets.CrossManagement
             yield return request.request.Send();
             if (request.request.isDone)
             {
-                // On error the success action is never called, and request.Result(null) runs
-                // instead.
+                // On error the action is called with null, so the caller learns of the failure.
                 if (!string.IsNullOrEmpty(request.request.error))
                 {
-                    request.Result(null);
+                    sucess(null);
                 } else {
                     sucess(request.request.downloadHandler.data);
                 }

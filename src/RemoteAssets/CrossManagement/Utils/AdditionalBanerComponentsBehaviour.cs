@@ -37,6 +37,7 @@ namespace RemoteAssets.CrossManagement.Utils
 
         void OnDisable()
         {
+            if (ActivePromosBehaviour.Instance == null) return;
             ActivePromosBehaviour.Instance.ActiveBannerTag = string.Empty;
             ActivePromosBehaviour.Instance.SetActiveBanner(gameObject, false);
         }
