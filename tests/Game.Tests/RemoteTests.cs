@@ -280,15 +280,15 @@ public class RemoteTests : IDisposable
 		PutBundle(IconBundle(Boxes, 7));
 		StartCrossPromotion();
 		Assert.True(RunUntil(() => Asked(ConfigUrl) == 1 && GameObject.Find("promo_config_downloader") == null, 5));
-		// No config on the server: nothing is predownloaded, promos come from the Resources default.
-		Assert.Equal(1, _asked.Count);
+		// No config on the server: cross-promotion goes on with the Resources default and predownloads its bundles.
+		Assert.True(RunUntil(() => Loaded(IconBundle(Boxes, 0)), 5));
 		Promo(0);
 		Assert.Equal(1, Asked(BundleUrl(IconBundle(Boxes, 0))));
 
 		// A config saved by an earlier run wins over the default.
 		BannerState.CreateFromString(Config.Replace("\"_assetBundleRevision\": 3", "\"_assetBundleRevision\": 7")).SaveToFile();
 		Host.Pause(false);
-		Assert.True(RunUntil(() => Asked(ConfigUrl) == 2, 5));
+		Assert.True(RunUntil(() => Asked(ConfigUrl) == 2 && Loaded(IconBundle(Boxes, 7)), 5));
 		Promo(0);
 		Assert.Equal(1, Asked(BundleUrl(IconBundle(Boxes, 7))));
 	}
@@ -428,13 +428,18 @@ public class RemoteTests : IDisposable
 		Host.Step();
 		Assert.Same(state, AppSettings.instance.dynamicLinks.appsIndetifersState);
 
-		Put(remote, "{\"_codeVersion\": 1001, \"_identifiers\": [{\"_tag\": \"beldero-boxes-abc\", \"_bundleId\": \"com.example.boxes2\"}]}");
+		Put(remote, "{\"_codeVersion\": 1001, \"_identifiers\": [{\"_tag\": \"beldero-boxes-abc\", \"_bundleId\": \"com.example.boxes2\", \"_iosBundleId\": \"com.example.boxes.ios\"}]}");
 		RemoteSettings.RaiseUpdated();
 		Assert.True(RunUntil(() => AppSettings.instance.dynamicLinks.appsIndetifersState.codeVersion == 1001, 5));
 		Assert.False(ids.IsInstalled(Boxes));
 		SysUtilsProxy.installedApps.Add("com.example.boxes2://");
 		Assert.True(ids.IsInstalled(Boxes));
 		Assert.Equal(1001, AppsIdentifiersState.CreateDefaultInstance().codeVersion);
+		// On iOS the entry's iOS id serves.
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Assert.False(ids.IsInstalled(Boxes));
+		SysUtilsProxy.installedApps.Add("com.example.boxes.ios://");
+		Assert.True(ids.IsInstalled(Boxes));
 	}
 
 	[Fact]
@@ -469,9 +474,9 @@ public class RemoteTests : IDisposable
 		return png;
 	}
 
-	static void Deliver(Dictionary<string, object> data) => OneSignal.DeliverOpened(new OSNotificationOpenedResult
+	static void Deliver(Dictionary<string, object> data, string bigPicture = "") => OneSignal.DeliverOpened(new OSNotificationOpenedResult
 	{
-		notification = new OSNotification { payload = new OSNotificationPayload { title = "New", body = "Come and play", bigPicture = "", additionalData = data } }
+		notification = new OSNotification { payload = new OSNotificationPayload { title = "New", body = "Come and play", bigPicture = bigPicture, additionalData = data } }
 	});
 
 	static List<object> PushStates() => Events(OneSignalPushController.eventPushName, "state");
@@ -531,7 +536,9 @@ public class RemoteTests : IDisposable
 		Assert.True(RunUntil(() => PushStates().Count == 4, 5));
 		Deliver(null);
 		Host.Step();
-		Assert.Equal(new object[] { "push_opened", "banner_is_null", "push_opened", "appID_is_null", "push_opened", "data_is_null" }, PushStates());
+		Deliver(new Dictionary<string, object> { ["bundleID"] = "com.example.boxesabc" }, null);
+		Host.Step();
+		Assert.Equal(new object[] { "push_opened", "banner_is_null", "push_opened", "appID_is_null", "push_opened", "data_is_null", "push_opened", "banner_path_is_null" }, PushStates());
 		Assert.Empty(Host.LoadedScenes);
 		Assert.Equal("", PushNotificationState.body);
 	}
@@ -652,6 +659,11 @@ public class RemoteTests : IDisposable
 			Assert.True(sync.CheckAllBundlesSynced());
 			new BundleSyncInfo();
 			Assert.Equal(new[] { "icons", "banners" }, RuntimeBundleManager.GetBundleNames());
+			// Before the editor imports the records file, it is read from disk; a save with no update keeps it.
+			Resources.Root = configuration;
+			new BundleSyncInfo().Save();
+			saved = JsonUtility.FromJson<BundleRecordsArray>(File.ReadAllText(Path.Combine(configuration, "bundles_info.json")));
+			Assert.Equal(new[] { "icons", "banners" }, saved.Records.Select(r => r.BundleName));
 		}
 		finally
 		{

@@ -26,9 +26,10 @@ namespace RENNOVIA.Services.DynamicLinks
         {
             get
             {
-                // The Android-specific value wins whenever it is set; otherwise the generic one is
-                // used.
-                if (!string.IsNullOrEmpty(_androidShortBundleId)) return _androidShortBundleId;
+                // The running platform's value (iOS or Android) wins whenever it is set; otherwise
+                // the generic one is used.
+                string platformId = MgUnityHelper.platform == CyreDorPlatform.ios ? _iosShortBundleId : _androidShortBundleId;
+                if (!string.IsNullOrEmpty(platformId)) return platformId;
                 return _shortBundleId;
             }
         }
@@ -36,13 +37,14 @@ namespace RENNOVIA.Services.DynamicLinks
         {
             get
             {
-                if (!string.IsNullOrEmpty(_androidPackageName)) return _androidPackageName;
+                string platformId = MgUnityHelper.platform == CyreDorPlatform.ios ? _iosBundleId : _androidPackageName;
+                if (!string.IsNullOrEmpty(platformId)) return platformId;
                 return _bundleId;
             }
         }
         public string appleId { get { return _appleId; } }
         /// <summary>
-        /// appId always resolves through bundleId, so Android package names take precedence.
+        /// appId always resolves through bundleId, so the running platform's id takes precedence.
         /// </summary>
         public string appId { get { return bundleId; } }
         public string tag { get { return _tag; } }

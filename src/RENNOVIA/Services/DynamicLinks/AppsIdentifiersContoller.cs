@@ -175,9 +175,8 @@ namespace RENNOVIA.Services.DynamicLinks
         public void RefreshAppLinks()
         {
             if (_appLinksInDevice == null) return;
-            // Assigning to existing keys while enumerating Keys changes the dictionary during
-            // enumeration; Mono's Dictionary may throw here.
-            foreach (string tag in _appLinksInDevice.Keys)
+            // The keys are copied first, since assigning while enumerating Keys may throw.
+            foreach (string tag in new List<string>(_appLinksInDevice.Keys))
             {
                 _appLinksInDevice[tag] = CheckAppLinkInDevice(tag);
             }

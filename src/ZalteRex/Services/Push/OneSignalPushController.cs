@@ -92,7 +92,7 @@ namespace ZalteRex.Services.Push
             }
             if (string.IsNullOrEmpty(uri))
             {
-                uri = payload.additionalData.SafeGet("banner", payload.bigPicture).ToString();
+                uri = payload.additionalData.SafeGet("banner", payload.bigPicture)?.ToString();
             }
             if (string.IsNullOrEmpty(uri))
             {
