@@ -961,6 +961,16 @@ public class MiniGamesTests
 	}
 
 	[Fact]
+	public void BoxesRow_AHigherRowSortedLastByXComesFirst()
+	{
+		var row = new GameObject("Row");
+		foreach (var (x, y) in new[] { (-100f, 0f), (0f, 0f), (100f, 0f), (300f, 200f) }) Child(row, x + "_" + y, x, y);
+		Chain(row, A(new BOX_SortChildByXPos { owner = Target(row), needToTestYPos = true }));
+		Host.Step();
+		Assert.Equal(new[] { "300_200", "-100_0", "0_0", "100_0" }, row.transform.Cast<Transform>().Select(t => t.name));
+	}
+
+	[Fact]
 	public void SharedActions_LettersResourcesAndScenarioVariables()
 	{
 		var kLetter = Prefab(new GameObject("K"), "PREFABS/Letters/K");

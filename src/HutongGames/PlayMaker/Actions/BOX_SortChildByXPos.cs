@@ -68,10 +68,9 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			for (int i = 0; i < count - 1; i++)
 			{
-				// Runs a single bubbling pass starting from each i, so rows more than 3 units
-				// apart end up with higher y first. This pass isn't stable with respect to the
-				// earlier x order.
-				for (int j = i; j < count - 1; j++)
+				// Bubbles rows more than 3 units apart so the higher y comes first; within a row the
+				// earlier x order is kept.
+				for (int j = 0; j < count - 1 - i; j++)
 				{
 					Vector3 position = transforms[j].position;
 					float y = position.y;
