@@ -882,6 +882,8 @@ public class MiniGamesTests
 		var middle = Child(row, "Middle", 2f);
 		var bone = Child(row, "Bone", 10f);
 		bone.AddComponent<Uni2DSmoothBindingBone>();
+		var shelf = Child(row, "Shelf", 10f);
+		var cup = Child(shelf, "Cup", 5f);
 		FsmFloat aspect = 1.4f, width = new FsmFloat();
 		var v3 = new FsmVector3();
 		Chain(new GameObject("Shape"), A(new SetMainCameraParams { orthographicSize = 384f, fieldOfView = 0f },
@@ -898,6 +900,9 @@ public class MiniGamesTests
 		Near(new Vector3(5f, 0f, 0f), v3.Value);
 		Assert.Equal(5f, width.Value, 3);
 		Assert.Equal(new[] { 4f, 2f, 10f }, new[] { far, middle, bone }.Select(g => g.transform.position.x));
+		// A child is scaled from where it stood, not again from where its moved parent took it.
+		Assert.Equal(8f, shelf.transform.position.x, 3);
+		Assert.Equal(12f, cup.transform.position.x, 3);
 		NoErrors();
 	}
 

@@ -16,15 +16,18 @@ namespace HutongGames.PlayMaker.Actions
 			Finish();
 		}
 
-		void DO(Transform transform)
+		void DO(Transform transform, float shift = 0f)
 		{
-			// Objects within 3 units of x=0 stay put, so centred items don't shift. Elsewhere
-			// world x is scaled, e.g. x=5 with factor 0.8 becomes 4.
-			if(Mathf.Abs(transform.position.x) > 3)
+			// Objects within 3 units of x=0 are not moved themselves, so centred items don't
+			// shift. Elsewhere world x is scaled, e.g. x=5 with factor 0.8 becomes 4. shift is how
+			// far the parents' moves have carried this object already, so its x is taken from
+			// before them.
+			float x = transform.position.x - shift;
+			if(Mathf.Abs(x) > 3)
 			{
 				//Берется позиция и домнажается на множитель
 				Vector3 vect = transform.position;
-				vect.x = vect.x * MultipleKoef.Value;
+				vect.x = x * MultipleKoef.Value;
 				transform.position = vect;
 			}
 
@@ -33,7 +36,7 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				// A Uni2DSmoothBindingBone child is skipped together with its whole subtree.
 				if(tr.GetComponent<Uni2DSmoothBindingBone>() == null) 
-					DO(tr);
+					DO(tr, transform.position.x - x);
 			}
 		}
 
