@@ -955,6 +955,11 @@ public class BoxesTests
 		Assert.Equal("Run", fsm.ActiveStateName);
 		Host.RunSeconds(0.1f);
 		Assert.Equal("Done", fsm.ActiveStateName);
+
+		// At double speed the clip ends in half its length.
+		fsm = Run(Obj("Fast"), new PlayAudioClip { clipName = "Boom", speed = 2f, finishEvent = FsmEvent.GetFsmEvent("END") }, "END");
+		Host.RunSeconds(0.3f);
+		Assert.Equal("Done", fsm.ActiveStateName);
 	}
 
 	[Fact]

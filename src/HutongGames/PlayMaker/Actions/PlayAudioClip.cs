@@ -32,7 +32,8 @@ namespace HutongGames.PlayMaker.Actions
                 Finish();
                 return;
             }
-            length = res.length;
+            // speed is the pitch, so the sound lasts the clip length over the speed.
+            length = res.length / Mathf.Abs(speed.Value);
             time = 0;
 
             ScenarioUtils.PlaySound(res, volume.Value, speed.Value);
@@ -48,8 +49,6 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnUpdate()
         {
             time += Time.deltaTime;
-            // Time is counted in unscaled clip seconds, so the playback speed is not taken into
-            // account.
             if (time > length)
             {
                 Fsm.Event(finishEvent);
