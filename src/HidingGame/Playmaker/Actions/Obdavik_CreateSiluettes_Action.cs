@@ -79,7 +79,7 @@ namespace HidingGame.Playmaker.Actions
 		{
 			ObjCntr++;
 			// Only renderers with a main texture are converted; children are visited regardless.
-			if (Parent.GetComponent<Renderer> () != null && Parent.GetComponent<Renderer> ().material != null && Parent.GetComponent<Renderer> ().material.mainTexture != null)
+			if (Parent.GetComponent<Renderer> () != null && Parent.GetComponent<Renderer> ().sharedMaterial != null && Parent.GetComponent<Renderer> ().sharedMaterial.mainTexture != null)
 				this.CreateSiluette (Parent.gameObject);
 			foreach (Transform child in Parent) {
 				MakeObjSiluette (child);
