@@ -18,6 +18,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		private Vector3 size;
 		private Vector3 center;
+		private Mesh _mesh;
 
 		public override void OnEnter()
 		{
@@ -68,6 +69,10 @@ namespace HutongGames.PlayMaker.Actions
 			var m_Filter = go.GetComponent<MeshFilter>();
 
 			m_Filter.mesh = m_Mesh;
+			// The mesh built on an earlier entry is replaced, so it is released.
+			if (_mesh != null)
+				Object.Destroy(_mesh);
+			_mesh = m_Mesh;
 
 			Finish();
 		}
