@@ -48,6 +48,7 @@ namespace HutongGames.PlayMaker.Actions
 		//When start we finding all shadows 
       public override void OnEnter()
       {
+          _time = 0;
           if (isLetter.Value)
           {
               // The parent name must be at least 7 characters long; everything after the seventh
@@ -119,7 +120,6 @@ namespace HutongGames.PlayMaker.Actions
           // Letters without a bucket look for a shadow only after timeToWait seconds.
           if(isLetter.Value && Vedro.Value == null)
           {
-              // _time is not reset in OnEnter, so a later entry skips the wait.
               _time += Time.deltaTime;
               if (_time > timeToWait.Value)
               {
