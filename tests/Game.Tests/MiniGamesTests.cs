@@ -364,6 +364,11 @@ public class MiniGamesTests
 		Assert.Equal(Color.white, oldColor.Value);
 		Host.RunSeconds(1f / 3f);
 		Assert.InRange(raketa.transform.Find("Pers_Body").GetComponent<Renderer>().material.color.b, 0.2f, 0.45f);
+		// Each frame's tint replaces the last frame's material, which is released.
+		var tinted = raketa.transform.Find("Pers_Body").GetComponent<Renderer>().material;
+		Host.Step();
+		Assert.False(tinted);
+		Assert.True(raketa.transform.Find("Pers_Body").GetComponent<Renderer>().material);
 		NoErrors();
 	}
 

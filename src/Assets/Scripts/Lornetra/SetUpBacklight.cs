@@ -101,6 +101,8 @@ namespace Assets.Scripts.Lornetra
             var basicMat = new Material(_basicMat);
             basicMat.SetFloat("_TexInfluence", 0f);
 
+            // The renderer's own instance being replaced is released, so each frame leaves none behind.
+            Object.Destroy(child.GetComponent<Renderer>().material);
             child.GetComponent<Renderer>().material = basicMat;
             child.GetComponent<Renderer>().material.mainTexture = texture;
             child.GetComponent<Renderer>().material.SetTexture("_AlphaMap", alpha);
