@@ -38,8 +38,9 @@ public static class TD_ScenarioPWS
         }
         audio.loop = loop;
         if (synchronAudio) audio.pitch = speed;
-        // Non-looping sources destroy themselves half a second after the end.
-        if (!loop) Object.Destroy(audio_obj, length + 0.5f);
+        // Non-looping sources destroy themselves half a second after the end; a reversed (negative)
+        // duration lasts as long.
+        if (!loop) Object.Destroy(audio_obj, Mathf.Abs(length) + 0.5f);
         audio.Play();
         return audio;
     }

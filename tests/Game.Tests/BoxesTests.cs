@@ -1018,5 +1018,12 @@ public class BoxesTests
 		Host.RunSeconds(0.1f);
 		Assert.Empty(Said());
 		Assert.Null(TD_ScenarioPWS.PlaySound("Hero", "Jump", "", 0f));
+
+		// Played backwards, the sound lasts as long.
+		TD_ScenarioPWS.PlayWithSound(hero, "Hero", "Jump", "", -1f);
+		Host.RunSeconds(0.95f);
+		Assert.Single(Said());
+		Host.RunSeconds(0.1f);
+		Assert.Empty(Said());
 	}
 }
