@@ -192,8 +192,8 @@ public class Start123Beldero : MonoBehaviour {
         }
 
         // Characters up to _numPersVisibility are fully opaque. If it reaches the last index,
-        // fading starts at the last character.
-        int visibleIndex = _numPersVisibility < personsCount - 1 ? _numPersVisibility + 1 : personsCount - 1;
+        // every character is.
+        int visibleIndex = _numPersVisibility < personsCount - 1 ? _numPersVisibility + 1 : personsCount;
         for (int i = 0; i < visibleIndex; i++)
         {
             SetTransparent(tapObjects[i].pers, 1f);

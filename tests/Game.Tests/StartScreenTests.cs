@@ -613,6 +613,10 @@ public class StartScreenTests
 		Host.RunSeconds(0.7f);
 		Assert.Equal(new[] { 1f, 1f, 0.65f }, screen.tapObjects.Select(g => alpha(g.pers)));
 		Assert.Equal(0.5f, alpha(screen.tapObjects[2].figure));
+		// Drawing the last one makes it stand out too.
+		ScenarioPlayer.global_vars["[endpers]"] = "2";
+		Host.Step();
+		Assert.Equal(new[] { 1f, 1f, 1f }, screen.tapObjects.Select(g => alpha(g.figure)));
 		Assert.True(ui.activeSelf);
 		Assert.False(AppState.instance.lockWidgets);
 		Assert.Equal("0.5", ScenarioPlayer.global_vars["[t_fade]"]);
