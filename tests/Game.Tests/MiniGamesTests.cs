@@ -861,6 +861,17 @@ public class MiniGamesTests
 	// ---- screen shape
 
 	[Fact]
+	public void ScreenShape_ThreeToTwoScreenTakesThePhoneSet()
+	{
+		MainCamera(960, 640);
+		var panel = new GameObject("Panel");
+		panel.SetActive(false);
+		panel.AddComponent<SetScaleDependsOnApsect>().iPhoneScale = new Vector3(3f, 3f, 1f);
+		panel.SetActive(true);
+		Assert.Equal(new Vector3(3f, 3f, 1f), panel.transform.localScale);
+	}
+
+	[Fact]
 	public void ScreenShape_WideScreenPicksItsPositionsScalesAndCameraSize()
 	{
 		var camera = MainCamera(1920, 1080);

@@ -19,14 +19,14 @@ namespace Assets.Scripts.Lornetra
 		void Awake()
 		{
 			float tempCameraAspect = Camera.main.aspect;
-			// Aspect 1.75 and above, for example 16:9 at 1.78, uses the iPhone5 set; 1.6 to 1.75
+			// Aspect 1.75 and above, for example 16:9 at 1.78, uses the iPhone5 set; 1.5 (3:2) to 1.75
 			// the iPhone set; anything narrower, such as 4:3 at 1.33, the iPad set.
 			if(tempCameraAspect >= 1.75f) 
 			{
 				transform.localScale = iPhone5Scale;
 				transform.localPosition = iPhone5Position;
 			} 
-			else if(tempCameraAspect >= 1.6f) 
+			else if(tempCameraAspect >= 1.5f) 
 			{
 				transform.localScale = iPhoneScale;
 				transform.localPosition = iPhonePosition;
