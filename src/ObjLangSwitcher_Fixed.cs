@@ -19,7 +19,7 @@ public class ObjLangSwitcher_Fixed : MonoBehaviour
 
     }
     public ObjectLangSwitcherSettings settings;
-	CyreDorUILang _curentLang;
+	CyreDorUILang? _curentLang;
 
 	/// <summary>
 	/// Deactivates the object for the current language and activates all others; a language missing
@@ -32,8 +32,7 @@ public class ObjLangSwitcher_Fixed : MonoBehaviour
 		{	
 			return;
 		}
-		// Skips repeat calls for the same language; on the first call _curentLang holds the enum's
-		// default value.
+		// Skips repeat calls for the same language; on the first call _curentLang is still unset.
 		if(_curentLang == newLang)
 		{	
 			return;

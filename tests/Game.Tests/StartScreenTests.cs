@@ -734,6 +734,20 @@ public class StartScreenTests
 	}
 
 	[Fact]
+	public void LanguageSwitcherWakingWithoutALanguageShowsTheDefaultLanguagesLook()
+	{
+		AppState.instance.currentLang = CyreDorUILang.none;
+		var flags = new GameObject("Flags");
+		GameObject flagEn = Child(flags, "en"), flagRu = Child(flags, "ru");
+		Placed<ObjLangSwitcher_Fixed>("Switcher", s => s.settings = new ObjLangSwitcher_Fixed.ObjectLangSwitcherSettings
+		{
+			langObjects = new Dictionary<CyreDorUILang, GameObject> { { CyreDorUILang.en, flagEn }, { CyreDorUILang.ru, flagRu } },
+		});
+		Assert.False(flagEn.activeSelf);
+		Assert.True(flagRu.activeSelf);
+	}
+
+	[Fact]
 	public void SavedLanguageIsKeptOrWrittenAndUnknownCodesFallBack()
 	{
 		var fsm = new GameObject("Language").AddComponent<PlayMakerFSM>();
