@@ -38,8 +38,8 @@ namespace Assets.Scripts.Lornetra
             _currentColor = primaryColor.Value;
             _neededColor = secondaryColor.Value;
 
-            // Only direct children and their children are searched. The first direct child with a
-            // renderer ends the search, and its colour replaces secondaryColor.
+            // Only direct children and their children are searched. The first renderer found ends the
+            // search, and its colour replaces secondaryColor.
             foreach (Transform child in _currentGo.transform)
             {
                 var isOldColorChanged = CheckOldColor(child.transform);
@@ -55,6 +55,10 @@ namespace Assets.Scripts.Lornetra
                     {
                         break;
                     }
+                }
+                if (isOldColorChanged)
+                {
+                    break;
                 }
             }
 
