@@ -112,11 +112,10 @@ public class BOX_Flappers_Controller : MonoBehaviour
 		currentDelta = persesName.Count <= 3 ? persesName.Count: 3;
 		for (int x = 0; x < persesName.Count; x++)
 		{
-			string path = persesName[x];
 			// A random frame from FlapperParent's children wraps each card.
-			Transform Par1 = (Instantiate(FlapperParent.transform.GetChild(Random.Range(0, FlapperParent.transform.childCount)).gameObject) as GameObject).transform;
-			Transform Par2 = (Instantiate(Box) as GameObject).transform;
-			Transform PersSpawn = (Instantiate(Resources.Load<GameObject>(CardsPath + persesName[x])) as GameObject).transform;
+			Transform Par1 = Instantiate(FlapperParent.transform.GetChild(Random.Range(0, FlapperParent.transform.childCount)).gameObject).transform;
+			Transform Par2 = Instantiate(Box).transform;
+			Transform PersSpawn = Instantiate(Resources.Load<GameObject>(CardsPath + persesName[x])).transform;
 			
 			// The card prefab's own position and scale are reapplied as local values so it keeps
 			// its layout inside the frame.
