@@ -113,29 +113,29 @@ public class BOX_Flappers_Controller : MonoBehaviour
 		for (int x = 0; x < persesName.Count; x++)
 		{
 			// A random frame from FlapperParent's children wraps each card.
-			Transform Par1 = Instantiate(FlapperParent.transform.GetChild(Random.Range(0, FlapperParent.transform.childCount)).gameObject).transform;
-			Transform Par2 = Instantiate(Box).transform;
-			Transform PersSpawn = Instantiate(Resources.Load<GameObject>(CardsPath + persesName[x])).transform;
+			Transform frame = Instantiate(FlapperParent.transform.GetChild(Random.Range(0, FlapperParent.transform.childCount)).gameObject).transform;
+			Transform box = Instantiate(Box).transform;
+			Transform card = Instantiate(Resources.Load<GameObject>(CardsPath + persesName[x])).transform;
 			
 			// The card prefab's own position and scale are reapplied as local values so it keeps
 			// its layout inside the frame.
-			Vector3 lPos = PersSpawn.position;
-			Vector3 lScale = PersSpawn.localScale;
-			PersSpawn.parent = Par1;
-			PersSpawn.localScale = lScale;
-			PersSpawn.localPosition = lPos;
-			Par1.parent = Par2;
-			Par1.localPosition = Vector3.down*80;
-			PersSpawn.rotation = Par1.rotation;
-			Par1.rotation = Par2.rotation;
+			Vector3 lPos = card.position;
+			Vector3 lScale = card.localScale;
+			card.parent = frame;
+			card.localScale = lScale;
+			card.localPosition = lPos;
+			frame.parent = box;
+			frame.localPosition = Vector3.down*80;
+			card.rotation = frame.rotation;
+			frame.rotation = box.rotation;
 			
-			Par1.localScale = Vector3.one;
+			frame.localScale = Vector3.one;
 
 
-			Par2.parent = transform;
-			Par2.localScale = Vector3.one;
+			box.parent = transform;
+			box.localScale = Vector3.one;
 
-			BOX_Flapper_Control curFlapper = Par2.gameObject.GetComponent<BOX_Flapper_Control>();
+			BOX_Flapper_Control curFlapper = box.gameObject.GetComponent<BOX_Flapper_Control>();
 			curFlapper.index = x;
 			curFlapper.pc = persesName.Count == 1 ? BOX_Flapper_Control.PersCount.One : persesName.Count == 2 ? BOX_Flapper_Control.PersCount.Two : BOX_Flapper_Control.PersCount.Three;
 			curFlapper.delta = currentDelta;
