@@ -43,17 +43,17 @@ public class Alphabet_Navigation_Controller : MonoBehaviour
         // marker where they are.
         if (boxTrans.childCount > 0 && !_crossItems.Contains(boxTrans.name.Replace("(Clone)", string.Empty)))
 	    {
-            var obj = boxTrans.name.Replace("(Clone)", string.Empty);
-            var num = Alphabets.instance.getNum(obj);
+            var boxName = boxTrans.name.Replace("(Clone)", string.Empty);
+            var letterNum = Alphabets.instance.getNum(boxName);
             // A name the alphabet does not know leaves the current highlight unchanged.
-            if (num == -1) return;
+            if (letterNum == -1) return;
 
             if (_letter != null && _letter.GetComponent<MeshRenderer>() != null) _letter.GetComponent<MeshRenderer>().enabled = false;
-		    _letter = ActiveParentL.FindChild(num.ToString());
+		    _letter = ActiveParentL.FindChild(letterNum.ToString());
 		    _letter.GetComponent<MeshRenderer>().enabled = true;
-		    Vector3 pos2 = marker.transform.position;
-		    pos2.x = _letter.transform.position.x;
-		    marker.transform.position = pos2;
+		    Vector3 markerPos = marker.transform.position;
+		    markerPos.x = _letter.transform.position.x;
+		    marker.transform.position = markerPos;
 		}
 	}
 
@@ -99,7 +99,7 @@ public class Alphabet_Navigation_Controller : MonoBehaviour
 	    if (diff < -(_swiperList.Count/2)) diff += _swiperList.Count;
 
         // Longer jumps scroll for longer, e.g. a diff of 4 takes 0.8 + 0.2 = 1.0 s.
-        float speedTime = 0.8f + 0.05f * Mathf.Abs((float)diff);
+        float speedTime = 0.8f + 0.05f * Mathf.Abs(diff);
 
         Bobruisk.MoveItems(diff, speedTime);
 	}
