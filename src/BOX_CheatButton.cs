@@ -21,7 +21,7 @@ public class BOX_CheatButton : ButtonWidget
 	
 	protected override void DoAwake (){
 		Vector3 pos;
-		pos = Camera.main.transform.transform.position + Vector3.forward * 10;
+		pos = Camera.main.transform.position + Vector3.forward * 10;
 		// Places the button near the top-right corner of the orthographic view, inset by 120 units
 		// sideways and 240 down.
 		pos += Vector3.up * (Camera.main.orthographicSize - 240f) + Vector3.right * (Camera.main.orthographicSize * Camera.main.aspect - 120f);
