@@ -60,15 +60,15 @@ public class BOX_CheatButton : ButtonWidget
 	
 	IEnumerator boxEvent(){
 
-			for (int j1 = 0; j1 < boxesPar.transform.childCount; j1++) {
-				var par = boxesPar.transform.GetChild(j1);
+			for (int boxIndex = 0; boxIndex < boxesPar.transform.childCount; boxIndex++) {
+				var par = boxesPar.transform.GetChild(boxIndex);
 				int k = 1;
 				// Counts the Letter_Control_ children; k ends one past the last index, so each box
 				// gets one event more than that count.
 				while (par.gameObject.FindChild("Letter_Control_"+k) != null){
 					k++;
 				}
-				for (int j2 = 0; j2 < k; j2++) {
+				for (int eventNum = 0; eventNum < k; eventNum++) {
 					par.GetComponent<PlayMakerFSM>().SendEvent("Kaboom");
 					// One event per frame lets the FSM handle each event in turn.
 					yield return new WaitForEndOfFrame();	
