@@ -15,10 +15,10 @@ public class BOX_Position_Scale_Saver : MonoBehaviour
 	{
 		pos = transform.position;
 		scale = transform.localScale;
-		StartCoroutine(gogo());
+		StartCoroutine(MoveToScreen());
 	}
 	
-	IEnumerator gogo()
+	IEnumerator MoveToScreen()
 	{
 		// t/T runs from one frame's time up to below 1; the lines after the loop set the exact end
 		// values.
