@@ -77,15 +77,15 @@ public class BOX_Flapper_Control : ButtonWidget
 		return Mathf.Lerp(frames[pos], frames[pos + 1], (realPos - pos));
 	}
 	
-	private void setAnimTime(float f){
+	private void setAnimTime(float time){
 		// Wraps the time into the clip's length before sampling.
-		while(f < 0){
-			f += length;
+		while(time < 0){
+			time += length;
 		}
-		while(f > length){
-			f -= length;
+		while(time > length){
+			time -= length;
 		}
-		state.time = f;
+		state.time = time;
 		state.enabled = true;
 		anim.Sample();
 		state.enabled = false;		
