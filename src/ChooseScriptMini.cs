@@ -24,8 +24,7 @@ public class ChooseScriptMini : MonoBehaviour {
     /// </summary>
     int GetValue(string NameVar) {
         if (!ScenarioPlayer.global_vars.ContainsKey(NameVar)) return 0;
-        int Value = System.Convert.ToInt32(ScenarioPlayer.global_vars[NameVar]);
-        return Value;
+        return System.Convert.ToInt32(ScenarioPlayer.global_vars[NameVar]);
     }
 
     /// <summary>
