@@ -88,8 +88,7 @@ public class DLCUtils
 			{
 				return string.Empty;
 			}
-			var str = System.Text.Encoding.UTF8.GetString(data);
-			return str;
+			return System.Text.Encoding.UTF8.GetString(data);
 		}
 		catch
 		{
