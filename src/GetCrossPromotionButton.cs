@@ -141,8 +141,7 @@ public class GetCrossPromotionButton : ButtonWidget
     protected override bool DoBreakTouch()
     {
 		// Must match the guard at the top of DoTouch so a break and an ignored touch agree.
-		bool result = !widgetSettings.canExecute ||  _appState.isShowUIView || _appState.lockWidgets;
-        return result;
+		return !widgetSettings.canExecute ||  _appState.isShowUIView || _appState.lockWidgets;
     }
 
     protected override void DoTouch()
