@@ -137,7 +137,7 @@ public class Caltavel_InAppTimer : GlobalSingletonBehaviour<Caltavel_InAppTimer>
 		
 	    // The event name holds the language and whether the purchase came on the first
 	    // calendar-span day.
-	    string iapproduct = "InApp_Buy_" + AppState.instance.currentLangStr + (((DateTime.Now - date).Days == 0) ? "FirstDay" : "MoreThatOneDay");
+	    string eventName = "InApp_Buy_" + AppState.instance.currentLangStr + (((DateTime.Now - date).Days == 0) ? "FirstDay" : "MoreThatOneDay");
         Dictionary<string, object> parram = new Dictionary<string, object>();
 
         parram.Add("TimeInAppAll", GroupLongName);
@@ -145,6 +145,6 @@ public class Caltavel_InAppTimer : GlobalSingletonBehaviour<Caltavel_InAppTimer>
         parram.Add("LetterModeTime", ModeTime(PlayerPrefs.GetInt("LettersModeTime", 0)));
         parram.Add("Sounds/SylModeTime", ModeTime(PlayerPrefs.GetInt("SyllablesModeTime", 0)));
 
-		UnityEngine.Analytics.Analytics.CustomEvent (iapproduct, parram);
+		UnityEngine.Analytics.Analytics.CustomEvent (eventName, parram);
 	}
 }
