@@ -14,25 +14,22 @@ public class ScreenDimmer : MonoBehaviour
 
     public static void EnableDimmingAfter(float delay=180f)
     {
-	float num = 0f;
-        if (Screen.sleepTimeout != -1)
+        if (Screen.sleepTimeout != SleepTimeout.NeverSleep)
         {
-            // -1 is Unity's SleepTimeout.NeverSleep.
-            Screen.sleepTimeout = -1;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
         }
-	num = delay;
         // The deadline uses scaled game time, so a pause with timeScale 0 also stops the
         // countdown.
-        _switchingTime = Time.time + num;
+        _switchingTime = Time.time + delay;
         _waitForSwitching = true;
     }
 
     public static void DisableDimming()
     {
         Debug.Log("DisableDimming at " + Time.time);
-        if (Screen.sleepTimeout != -1)
+        if (Screen.sleepTimeout != SleepTimeout.NeverSleep)
         {
-            Screen.sleepTimeout = -1;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
         }
         _waitForSwitching = false;
     }
@@ -49,8 +46,7 @@ public class ScreenDimmer : MonoBehaviour
     {
         if (_waitForSwitching && (Time.time > _switchingTime))
         {
-            // -2 is Unity's SleepTimeout.SystemSetting.
-            Screen.sleepTimeout = -2;
+            Screen.sleepTimeout = SleepTimeout.SystemSetting;
             _waitForSwitching = false;
         }
     }
