@@ -11,9 +11,8 @@ public class SendAnalEvent_Script : MonoBehaviour
 		sendAnalEvent (eventName);
 	}
 
-	private void sendAnalEvent (string s)
+	private void sendAnalEvent (string eventNameString)
 	{
-		string eventNameString = s;
 		// "Event_Game" is sent as event "Event" with gameName "Game". Only the first underscore
 		// splits the name.
 		if (eventNameString.Contains ("_")) {   // в имени есть разделитель в виде "_"
