@@ -18,9 +18,9 @@ public class IsChildWithNameExist : FsmStateAction
 
     private bool IsChildExist()
     {
-        foreach (var go in neededGo.Value.transform)
+        foreach (Transform child in neededGo.Value.transform)
         {
-            if ((go as Transform).name.Contains(searchedName.Value))
+            if (child.name.Contains(searchedName.Value))
             {
                 return true;
             }
