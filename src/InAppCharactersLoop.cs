@@ -26,21 +26,21 @@ public class InAppCharactersLoop : MonoBehaviour
 		// Letters are numbered from 1, so container i-1 gets letter i.
 		for(int i = 1; i <= containers.Count; i++)
 		{
-			var tempGo = InstantiateNewLetter(i, containers[i - 1].transform);
+			InstantiateNewLetter(i, containers[i - 1].transform);
 		}
 	}
 
 	void CheckIsOutside()
 	{
-		var tempGo = containers[0];
+		var firstContainer = containers[0];
 		// Once the first container passes x = -1000 it is emptied and moved to the back, receiving
 		// the letter after the last one shown.
-		if(tempGo.transform.localPosition.x <= -1000f)
+		if(firstContainer.transform.localPosition.x <= -1000f)
 		{
 			var lastName = containers.LastOrDefault().transform.GetChild(0).name;
-			var @number = Alphabets.instance.getNum(lastName);
-			DestroyChild(tempGo);
-			InstantiateNewLetter(@number + 1, containers.LastOrDefault().transform);
+			var number = Alphabets.instance.getNum(lastName);
+			DestroyChild(firstContainer);
+			InstantiateNewLetter(number + 1, containers.LastOrDefault().transform);
 		}
 	}
 	void DestroyChild(GameObject currentGo)
@@ -49,9 +49,8 @@ public class InAppCharactersLoop : MonoBehaviour
 			return;
 		var child = currentGo.transform.GetChild(0).gameObject;
 		Destroy(child);
-		var tempGo = currentGo;
 		// Rotating the list keeps containers[0] as the leftmost container.
-		containers.Add(tempGo);
+		containers.Add(currentGo);
 		containers.RemoveAt(0);
 	}
 	GameObject InstantiateNewLetter(int index, Transform parent)
@@ -66,7 +65,7 @@ public class InAppCharactersLoop : MonoBehaviour
 		GameObject tempGo = ((GameObject)Resources.Load("PREFABS/LettersCharacters/" + tempName));
 		// Only the prefab's first child is cloned, with its state machine disabled so it just
 		// plays the loop animation.
-		tempGo = (GameObject)Instantiate(tempGo.transform.GetChild(0).gameObject
+		tempGo = Instantiate(tempGo.transform.GetChild(0).gameObject
 		                                , Vector3.zero
 		                                , Quaternion.identity);
 		tempGo.GetComponent<PlayMakerFSM>().enabled = false;
@@ -110,8 +109,8 @@ public class InAppCharactersLoop : MonoBehaviour
 	void TurnOnAnimation(GameObject currentLetter)
 	{
 		// About 30% of letters jump, the rest run.
-		string tempString = Random.value < 0.3f ? letterJumpingAnim : letterRunningAnim;
-		Beldero.Utils.Anim.PlayWithSound(currentLetter, tempString);
+		string animName = Random.value < 0.3f ? letterJumpingAnim : letterRunningAnim;
+		Beldero.Utils.Anim.PlayWithSound(currentLetter, animName);
 	}
 	
 }
