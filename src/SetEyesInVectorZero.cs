@@ -35,14 +35,14 @@ public class SetEyesInVectorZero : FsmStateAction
         var rightEye = gameObject.Value.FindChild(rightEyeName);
         if (rightEye != null)
         {
-            GetNeededParams(rightEye);
+            CenterPupil(rightEye);
         }
 
         var leftEye = gameObject.Value.FindChild(leftEyeName);
 
         if (leftEye != null)
         {
-            GetNeededParams(leftEye);
+            CenterPupil(leftEye);
         }
 
         // With neither pupil found the action finishes even if everyFrame is set.
@@ -53,7 +53,7 @@ public class SetEyesInVectorZero : FsmStateAction
         
     }
 
-    private void GetNeededParams(GameObject eye)
+    private void CenterPupil(GameObject eye)
     {
         var neededPos = eye.transform.localPosition;
 
