@@ -52,7 +52,7 @@ public class UIViewRecognizer : MonoBehaviour
                 // forced to -9900.
                 if (!_exitViewObj)
                 {
-                      _exitViewObj = (GameObject)Instantiate(exitView);
+                      _exitViewObj = Instantiate(exitView);
                       _exitViewObj.transform.position = Camera.main.transform.position + Vector3.forward*10;
 					Vector3 setPos = _exitViewObj.transform.position;
 					setPos.z = -9900;
