@@ -40,12 +40,12 @@ public class ObjLangSwitcher_Fixed : MonoBehaviour
 		_curentLang = !settings.langObjects.ContainsKey(newLang)?AppSettings.instance.ui.defaultLang:newLang;
 
 		// Выключаем объект текущего языка и включаем все остальные.
-		foreach (var elementary in settings.langObjects.Keys)
+		foreach (var lang in settings.langObjects.Keys)
 		{
 			// Null entries are skipped so a partially filled dictionary still works.
-			if (settings.langObjects[elementary] != null) 
+			if (settings.langObjects[lang] != null) 
 			{
-				settings.langObjects[elementary].SetActive (_curentLang!=elementary);
+				settings.langObjects[lang].SetActive (_curentLang!=lang);
 			}
 		}
 	}
