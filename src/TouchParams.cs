@@ -14,17 +14,17 @@ public class TouchParams : MonoBehaviour
     void Update()
     {
         var trailr = point.GetComponent<TrailRenderer>();
-        var parentGo = point.transform.parent;
+        var parent = point.transform.parent;
 
         if (thirdGame.activeSelf)
         {
             trailr.startWidth = 390;
-            parentGo.localScale = new Vector3(7, 7, 1);
+            parent.localScale = new Vector3(7, 7, 1);
         }
         else
         {
             trailr.startWidth = 130;
-            parentGo.localScale = new Vector3(2, 2, 1);
+            parent.localScale = new Vector3(2, 2, 1);
         }
     }
 }
