@@ -22,8 +22,8 @@ namespace Assets.Scripts.Lornetra
         private string _currentLetter;
         private bool _isFlagShowed;
         private bool _isPainted;
-        private float _xPos1;
-        private float _xPos2;
+        private float _xPos;
+        private float _lastXPos;
         private bool _isMoving = true;
 
         public override void OnEnter()
@@ -41,14 +41,14 @@ namespace Assets.Scripts.Lornetra
         public override void OnUpdate()
         {
             float itemWidth = swiperObject.Value.GetComponent<HScrollProxyWidget>().settings.itemWidth;
-            _xPos1 = swiperObject.Value.transform.localPosition.x;
+            _xPos = swiperObject.Value.transform.localPosition.x;
 
             // The swiper counts as stopped when its x is unchanged since the last frame.
-            if (_xPos1 == _xPos2)
+            if (_xPos == _lastXPos)
             {
                 // With itemWidth 300, x = -600 lands on a slot boundary and triggers the check; x
                 // = -450 does not.
-                if ((int)_xPos1 % itemWidth == 0 && _isMoving)
+                if ((int)_xPos % itemWidth == 0 && _isMoving)
                 {
                     CheckIsPainted();
                     SendEvent(_isPainted);
@@ -61,7 +61,7 @@ namespace Assets.Scripts.Lornetra
                 _isMoving = true;
             }
 
-            _xPos2 = _xPos1;
+            _lastXPos = _xPos;
 
             // Flag colliders are off during scrolling and on again once it settles.
             if (_isMoving)
