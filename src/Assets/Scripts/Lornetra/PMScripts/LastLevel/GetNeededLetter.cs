@@ -41,7 +41,7 @@ namespace Assets.Scripts.Lornetra.PMScripts.LastLevel
         /// The first entry always shows the target letter, so the player sees it before any
         /// distractor.
         /// </summary>
-        public FsmBool isFirstEntry = (FsmBool)true;
+        public FsmBool isFirstEntry = true;
 
         private GameObject _currentLetterGo;
         private GameObject _neededParent;
@@ -273,10 +273,10 @@ namespace Assets.Scripts.Lornetra.PMScripts.LastLevel
                 // Entries are read as "<number>_..." and the leading number is parsed. For
                 // example, letterIndex 0 reads entry 1, and with "1_x" the skin group is
                 // _objectsIndexes[0], which is 0.
-                var lett = charater[letterIndex + 1].Split('_')[0];
+                var characterNum = charater[letterIndex + 1].Split('_')[0];
 
                 // Используем номер буквы для получения соответствующего тематического геймобъекта
-                var goSkinIndex = this._objectsIndexes[int.Parse(lett) - 1];
+                var goSkinIndex = this._objectsIndexes[int.Parse(characterNum) - 1];
 
                 var neededSkins = this.additionalObjects[goSkinIndex].Value;
                 // A random child of the chosen group is copied, so every group needs at least one
@@ -395,7 +395,7 @@ namespace Assets.Scripts.Lornetra.PMScripts.LastLevel
                 // Vertical entry uses four columns at plus or minus a quarter and three quarters
                 // of the world width. With half-width 800 these are ±200 and ±600.
                 var sizeStep = worldScreenWidth / 2f;
-                var sp = new List<float>
+                var spawnPoints = new List<float>
                                   {
                                       -sizeStep / 2,
                                       -(sizeStep / 2 + sizeStep),
@@ -403,7 +403,7 @@ namespace Assets.Scripts.Lornetra.PMScripts.LastLevel
                                       sizeStep / 2 + sizeStep
                                   };
 
-                return sp;
+                return spawnPoints;
             }
         }
     }
