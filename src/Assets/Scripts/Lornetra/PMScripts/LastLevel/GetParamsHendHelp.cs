@@ -107,11 +107,11 @@ namespace Assets.Scripts.Lornetra.PMScripts.LastLevel
             _lettersList.Clear();
             // Only direct children are checked, and a match needs the exact Unity clone suffix, so
             // a letter already renamed to "_Hinted" is not picked again.
-            foreach (var letters in lettersParent.Value.transform)
+            foreach (Transform child in lettersParent.Value.transform)
             {
-                if ((letters as Transform).name == letter.Value + "(Clone)")
+                if (child.name == letter.Value + "(Clone)")
                 {
-                    _lettersList.Add((letters as Transform).gameObject);
+                    _lettersList.Add(child.gameObject);
                 }
             }
         }
