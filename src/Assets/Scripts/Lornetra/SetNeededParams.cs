@@ -27,7 +27,7 @@ namespace Assets.Scripts.Lornetra
 		/// Per-character scale; a negative x mirrors the sprite horizontally while keeping its
 		/// size.
 		/// </summary>
-		private readonly SortedDictionary<string, Vector3> TypeOfMovementDictionary = new SortedDictionary<string, Vector3>
+		private readonly SortedDictionary<string, Vector3> CharacterScaleDictionary = new SortedDictionary<string, Vector3>
 		{
 			{ "AKULA", new Vector3(0.4f, 0.4f, 1f) },
 			{ "BABOCHKA", new Vector3(0.25f, 0.25f, 1f) },
@@ -116,7 +116,7 @@ namespace Assets.Scripts.Lornetra
             Vector3 currentScaleValue = Vector3.zero;
             // A name missing from the table yields default(Vector3), which is zero scale, so the
             // character would be invisible.
-            currentScaleValue = TypeOfMovementDictionary.FirstOrDefault(x => x.Key == neededName).Value;
+            currentScaleValue = CharacterScaleDictionary.FirstOrDefault(x => x.Key == neededName).Value;
             // Scaling the old object first means parts moved below keep their world size only
             // through the reset to one.
             currentCharacter.Value.transform.localScale = currentScaleValue;
