@@ -59,9 +59,9 @@ namespace Assets.Scripts.Lornetra
             currentBC.size *= scaleCoof.Value;
         }
 
-        private void CheckChildRecursively(GameObject owner)
+        private void CheckChildRecursively(GameObject parent)
         {
-            foreach (Transform detail in owner.transform)
+            foreach (Transform detail in parent.transform)
             {
                 if ((detail.gameObject.GetComponent<BoxCollider>() != null) && (IsNeededToIncrease(detail.gameObject)))
                 {
