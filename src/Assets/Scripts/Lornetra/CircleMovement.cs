@@ -31,7 +31,7 @@ namespace Assets.Scripts.Lornetra
 			_amplitude = Random.Range(0.02f, 0.04f);
 			_scaleSpeed = Random.Range(1f, 2f);
 			// About 20% of instances take the mirrored path.
-			_randChance = Random.value > 0.8f ? true : false;
+			_randChance = Random.value > 0.8f;
 
 		}
 		
