@@ -30,8 +30,7 @@ namespace HutongGames.PlayMaker.Actions
 			go = Fsm.GetOwnerDefaultTarget(gameObject);
 			parent = go.transform.parent.gameObject;
             // Перемещаем родителя в позицию объекта
-            Vector3 aaa = go.transform.position;
-            parent.transform.position = aaa;
+            parent.transform.position = go.transform.position;
 
             // Обнуляем объект
            go.transform.localPosition = Vector3.zero;
