@@ -18,8 +18,8 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter()
 		{
-			float num = posTo.Value.x - Fsm.GetOwnerDefaultTarget(owner).transform.position.x;
-			if (num > 0f)
+			float offsetX = posTo.Value.x - Fsm.GetOwnerDefaultTarget(owner).transform.position.x;
+			if (offsetX > 0f)
 			{
 				storeAnim.Value = animR.Value;
 			}

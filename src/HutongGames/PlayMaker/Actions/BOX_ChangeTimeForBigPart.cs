@@ -18,18 +18,16 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			GameObject ownerDefaultTarget = Fsm.GetOwnerDefaultTarget(owner);
 			BoxCollider component = ownerDefaultTarget.GetComponent<BoxCollider>();
-			float num;
+			float longestSide;
 			if (component.size.x > component.size.y)
 			{
-				Vector3 size = component.size;
-				num = size.x;
+				longestSide = component.size.x;
 			}
 			else
 			{
-				Vector3 size = component.size;
-				num = size.y;
+				longestSide = component.size.y;
 			}
-			if (num > maxSize.Value)
+			if (longestSide > maxSize.Value)
 			{
 				time.Value *= timeMuliply.Value;
 			}

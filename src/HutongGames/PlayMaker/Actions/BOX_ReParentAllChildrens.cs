@@ -18,9 +18,9 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				// Iterating backward keeps the indices valid, because each reparent removes a
 				// child from the list.
-				for (int num = ownerDefaultTarget.transform.childCount - 1; num >= 0; num--)
+				for (int i = ownerDefaultTarget.transform.childCount - 1; i >= 0; i--)
 				{
-					Transform child = ownerDefaultTarget.transform.GetChild(num);
+					Transform child = ownerDefaultTarget.transform.GetChild(i);
 					child.transform.parent = NewParent.Value.transform;
 				}
 			}

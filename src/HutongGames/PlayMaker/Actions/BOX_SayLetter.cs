@@ -21,15 +21,15 @@ namespace HutongGames.PlayMaker.Actions
 			string text = Letter.Value;
 			if (text.Contains("_") && !isCharacter.Value)
 			{
-				int num = 0;
+				int lastUnderscore = 0;
 				for (int i = 0; i < text.Length; i++)
 				{
 					if (text[i] == '_')
 					{
-						num = i;
+						lastUnderscore = i;
 					}
 				}
-				text = text.Substring(num + 1);
+				text = text.Substring(lastUnderscore + 1);
 			}
 			string path = Path.Value + AppState.instance.currentLangStr + "/" + text;
 			AudioClip audioClip = Resources.Load(path) as AudioClip;
