@@ -33,14 +33,14 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				// With isLeftFly off the scroll runs on Y, and minX and xSize then act as the Y
 				// limit and wrap distance.
-				float num = ((!isLeftFly.Value) ? (speedY.Value * Time.deltaTime) : (speedX.Value * Time.deltaTime));
-				Vector3 vector = ((!isLeftFly.Value) ? new Vector3(0f, num, 0f) : new Vector3(num, 0f, 0f));
+				float step = ((!isLeftFly.Value) ? (speedY.Value * Time.deltaTime) : (speedX.Value * Time.deltaTime));
+				Vector3 offset = ((!isLeftFly.Value) ? new Vector3(0f, step, 0f) : new Vector3(step, 0f, 0f));
 				for (int i = 0; i < _go.transform.childCount; i++)
 				{
 					Transform child = _go.transform.GetChild(i);
 					// Movement is applied in world space, but the wrap test reads localPosition,
 					// so minX is measured in the owner's local frame.
-					child.position -= vector;
+					child.position -= offset;
 					if (isLeftFly.Value)
 					{
 						Vector3 localPosition = child.localPosition;

@@ -86,9 +86,9 @@ namespace HutongGames.PlayMaker.Actions
 			}
 			// Marks two 300-unit corner zones at the top; a target inside either one skips
 			// movement for that frame.
-			float num = _cameraWidth - 300f;
-			float num2 = _cameraHeight - 300f;
-			if ((!(_newPos.x < 0f - num) || !(_newPos.y > num2)) && (!(_newPos.x > num) || !(_newPos.y > num2)))
+			float cornerX = _cameraWidth - 300f;
+			float cornerY = _cameraHeight - 300f;
+			if ((!(_newPos.x < 0f - cornerX) || !(_newPos.y > cornerY)) && (!(_newPos.x > cornerX) || !(_newPos.y > cornerY)))
 			{
 				// The target is held inside the borders before the step toward it is computed.
 				IsOutside();
