@@ -21,10 +21,10 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter()
 		{
-			GameObject tmpObj = Fsm.GetOwnerDefaultTarget(own);
+			GameObject go = Fsm.GetOwnerDefaultTarget(own);
 
 			//Getting box colider and set box as content of the component
-			box = tmpObj.GetComponent<BoxCollider>();
+			box = go.GetComponent<BoxCollider>();
 
 			//Get size and center	
 			size = box.size * 0.5f;
@@ -33,7 +33,7 @@ namespace HutongGames.PlayMaker.Actions
 			center = box.center;
 
 			//Creating new mesh
-			Mesh _mesh = new Mesh
+			Mesh mesh = new Mesh
 			{
 				//Set name 
 				name = "Scripted_New_Mesh",
@@ -55,12 +55,12 @@ namespace HutongGames.PlayMaker.Actions
                 triangles = new int[] {0, 2, 1, 0, 3, 2}
 			};
 			// Normals follow the winding 0-2-1, 0-3-2, which decides which side the quad faces.
-			_mesh.RecalculateNormals();
+			mesh.RecalculateNormals();
 
             //Creating MeshColider
-            MeshCollider mesh = tmpObj.AddComponent<MeshCollider>();
+            MeshCollider meshCollider = go.AddComponent<MeshCollider>();
             //Set mesh as our mesh
-            mesh.sharedMesh = _mesh;
+            meshCollider.sharedMesh = mesh;
 			//Deactivate Box Collider
 			box.enabled = false;
 			// The box is only disabled, not removed. Each run adds another MeshCollider.
