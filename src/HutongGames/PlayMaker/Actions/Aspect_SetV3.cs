@@ -19,8 +19,7 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnEnter()
 		{
 			float value = aspect.Value;
-			Vector3 value2 = ((!(value < 1.5f)) ? Vector3.Lerp(p4.Value, p5.Value, Mathf.Clamp01((value - 1.5f) / 0.27f)) : Vector3.Lerp(pad.Value, p4.Value, Mathf.Clamp01(value - 1.3f) / 0.2f));
-			store.Value = value2;
+			store.Value = ((!(value < 1.5f)) ? Vector3.Lerp(p4.Value, p5.Value, Mathf.Clamp01((value - 1.5f) / 0.27f)) : Vector3.Lerp(pad.Value, p4.Value, Mathf.Clamp01(value - 1.3f) / 0.2f));
 			Finish();
 		}
 	}

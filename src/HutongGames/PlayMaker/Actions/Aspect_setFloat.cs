@@ -21,8 +21,7 @@ namespace HutongGames.PlayMaker.Actions
 			float value = aspect.Value;
 			// For example, aspect 1.4 gives the halfway point between pad and p4; anything at or
 			// below 1.3 gives pad.
-			float value2 = ((!(value < 1.5f)) ? Mathf.Lerp(p4.Value, p5.Value, Mathf.Clamp01((value - 1.5f) / 0.27f)) : Mathf.Lerp(pad.Value, p4.Value, Mathf.Clamp01((value - 1.3f) / 0.2f)));
-			store.Value = value2;
+			store.Value = ((!(value < 1.5f)) ? Mathf.Lerp(p4.Value, p5.Value, Mathf.Clamp01((value - 1.5f) / 0.27f)) : Mathf.Lerp(pad.Value, p4.Value, Mathf.Clamp01((value - 1.3f) / 0.2f)));
 			Finish();
 		}
 	}
