@@ -66,8 +66,8 @@ namespace HutongGames.PlayMaker.Actions
 			y1 = position.y;
 			y2 = value.y;
 			z = position.z;
-			float y3 = Camera.main.orthographicSize + Camera.main.transform.position.y;
-			ym = (y2 + y3) / 2f;
+			float screenTop = Camera.main.orthographicSize + Camera.main.transform.position.y;
+			ym = (y2 + screenTop) / 2f;
 			// The start and target must lie below the peak; Abs hides a negative height instead of
 			// failing on it.
 			h = ym - y1;

@@ -14,7 +14,7 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnEnter()
 		{
 			GameObject ownerDefaultTarget = Fsm.GetOwnerDefaultTarget(gameObject);
-			Vector3 value = ownerDefaultTarget.transform.position;
+			Vector3 position = ownerDefaultTarget.transform.position;
 			float x;
 			float y = Random.Range(-1600f, 1600f);
 			if (Random.value > 0.5f)
@@ -25,9 +25,9 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				x = Random.Range(-3000f, -2000f);
 			}
-			value.x = x;
-			value.y = y;
-			StoreV3.Value = value;
+			position.x = x;
+			position.y = y;
+			StoreV3.Value = position;
 			Finish();
 		}
 	}

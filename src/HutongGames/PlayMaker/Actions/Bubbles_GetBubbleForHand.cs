@@ -42,12 +42,12 @@ namespace HutongGames.PlayMaker.Actions
 				//Условие по тому, правильное ли имя и правильная ли позиция
                 if(curObject.name == rightName.Value)
 				{
-					Vector3 curObj = curObject.transform.position;
+					Vector3 curPos = curObject.transform.position;
 					float sizeY = Camera.main.orthographicSize;
                     float sizeX = sizeY * Camera.main.aspect;
                     // Accept a letter only if it lies at least 150 units inside every edge of the
                     // main orthographic view, measured from the origin.
-                    if (curObj.x < sizeX - 150f && curObj.x > 150f - sizeX && curObj.y < sizeY - 150f && curObj.y > 150f - sizeY) 
+                    if (curPos.x < sizeX - 150f && curPos.x > 150f - sizeX && curPos.y < sizeY - 150f && curPos.y > 150f - sizeY) 
 					{
                         storeGObj.Value = curObject;
                         return true;

@@ -47,7 +47,7 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				vector.z = 0f;
 			}
-			float magnitude = vector.magnitude;
+			float nearestDistance = vector.magnitude;
 			storeNum.Value = 0;
 			storeGO.Value = objects[0].Value;
 			for (int i = 1; i < objects.Length; i++)
@@ -58,9 +58,9 @@ namespace HutongGames.PlayMaker.Actions
 					vector.z = 0f;
 				}
 				// A strict less-than means that on a tie the earliest index wins.
-				if (vector.magnitude < magnitude)
+				if (vector.magnitude < nearestDistance)
 				{
-					magnitude = vector.magnitude;
+					nearestDistance = vector.magnitude;
 					storeNum.Value = i;
 					storeGO.Value = objects[i].Value;
 				}

@@ -78,10 +78,10 @@ namespace HutongGames.PlayMaker.Actions
         public bool CheckDistance(Vector3 V1)
 		{
 			//Вычисляем по формуле расстояния оно меньше минимально заданного растояния или нет
-            float c = Mathf.Sqrt(V1.x * V1.x + V1.y * V1.y);
+            float planarDistance = Mathf.Sqrt(V1.x * V1.x + V1.y * V1.y);
             // Only x and y count, so objects at different depths still clash. The test is strict,
             // so exactly distance apart is allowed. Example: an offset of (3,4,z) is 5 away.
-            return c < distance.Value;
+            return planarDistance < distance.Value;
         }
 	}
 }
