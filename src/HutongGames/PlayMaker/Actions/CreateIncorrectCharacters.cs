@@ -32,29 +32,29 @@ namespace HutongGames.PlayMaker.Actions
 	    private void GenerateIncorrectCharacter()
 		{
 		    int maxCharactersCount = GetMaxCharactersCount();
-		    int trueCharacterCount = 0;
-		    while (trueCharacterCount < maxCharactersCount)
+		    int createdCount = 0;
+		    while (createdCount < maxCharactersCount)
 		    {
 			    // Random.Range with ints excludes the maximum: index 15 draws 1 to 14, and any
 			    // index of 10 or less draws 1 to 9. Enough allowed, distinct candidates must exist
 			    // in that range, or the loop never ends.
-			    var chancesToContinue = correctCharacterIndex.Value > 10
+			    var candidateIndex = correctCharacterIndex.Value > 10
 		            ? UnityEngine.Random.Range(1, correctCharacterIndex.Value)
 			        : UnityEngine.Random.Range(1, 10);
-				if (IsCanCreateNewCharacter(chancesToContinue, trueCharacterCount))
+				if (IsRejectedCandidate(candidateIndex, createdCount))
 					continue;
 
-			    var neededName = Alphabets.instance.GetRightNameOfCharacter(characterIndexes[chancesToContinue]);
+			    var neededName = Alphabets.instance.GetRightNameOfCharacter(characterIndexes[candidateIndex]);
 			    var neededGo = Resources.Load("PREFABS/MiniGames/Characters/" + neededName) as GameObject;
 			    var neededAnimPref = Alphabets.instance.GetAnimTag(neededName);
 				// The scale is written on the loaded prefab itself, so the clone inherits it.
 				neededGo.transform.localScale = Assets.Scripts.Lornetra.ChangeCharacterScale.SetNeededScale(neededName);
-			    SetParamsForParentGO(neededGo, trueCharacterCount, neededAnimPref);
-		        trueCharacterCount ++;
+			    SetParamsForParentGO(neededGo, createdCount, neededAnimPref);
+		        createdCount ++;
 		    }
 		}
 
-		private bool IsCorrectCharacter(int index)
+		private bool IsAllowedCharacter(int index)
 		{
 			var neededNamgAnimRoot = Alphabets.instance.GetRightNameOfCharacter(characterIndexes[index]);
 			switch (neededNamgAnimRoot)
@@ -79,12 +79,12 @@ namespace HutongGames.PlayMaker.Actions
 		/// True means reject the candidate: it is the correct one, one of the excluded names, or a
 		/// name already spawned.
 		/// </summary>
-		private bool IsCanCreateNewCharacter(int index, int currentCount)
+		private bool IsRejectedCandidate(int index, int currentCount)
 		{
 			if (index == correctCharacterIndex.Value)
 				return true;
 
-			if (!IsCorrectCharacter(index))
+			if (!IsAllowedCharacter(index))
 				return true;
 
 			if (currentCount > 0)
@@ -128,8 +128,7 @@ namespace HutongGames.PlayMaker.Actions
 			characterGO.transform.localPosition = Vector3.zero;
 			characterGO.transform.localScale = Vector3.one;
 
-			GameObject neededParentGO = parentGO;
-			incorrectCharacters[i] = neededParentGO;
+			incorrectCharacters[i] = parentGO;
 		}
 	}
 }
