@@ -12,11 +12,11 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnEnter()
 		{
 			Transform tr = Fsm.GetOwnerDefaultTarget(own).transform;
-			DO(tr);		//Вызов рекурсивного метода, который начиная с го go и проходя по всем ее ребенкам, дельает этот метод
+			ScaleXPositions(tr);		//Вызов рекурсивного метода, который начиная с го go и проходя по всем ее ребенкам, дельает этот метод
 			Finish();
 		}
 
-		void DO(Transform transform, float shift = 0f)
+		void ScaleXPositions(Transform transform, float shift = 0f)
 		{
 			// Objects within 3 units of x=0 are not moved themselves, so centred items don't
 			// shift. Elsewhere world x is scaled, e.g. x=5 with factor 0.8 becomes 4. shift is how
@@ -36,7 +36,7 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				// A Uni2DSmoothBindingBone child is skipped together with its whole subtree.
 				if(tr.GetComponent<Uni2DSmoothBindingBone>() == null) 
-					DO(tr, transform.position.x - x);
+					ScaleXPositions(tr, transform.position.x - x);
 			}
 		}
 
