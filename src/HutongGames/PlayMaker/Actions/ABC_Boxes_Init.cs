@@ -81,11 +81,11 @@ namespace HutongGames.PlayMaker.Actions
 			const float scenarWaitTime = 0.1f;
 			const float lettAnimStartDelay = 0.15f;
 			const float additionDelay = 0.5f;
-			// Random.Range with int bounds excludes the upper one, so num is 1 or 2 and picks one
-			// of two entrance animations.
-			var num = Random.Range(1, 3);
-			var waitName = "Box_In_" + num;
-			var waitName2 = "BoxXX_In_" + num;
+			// Random.Range with int bounds excludes the upper one, so animVariant is 1 or 2 and
+			// picks one of two entrance animations.
+			var animVariant = Random.Range(1, 3);
+			var inAnimName = "Box_In_" + animVariant;
+			var inAnimName2 = "BoxXX_In_" + animVariant;
 			var actName = Random.value < 0.5f ? "Prig" : "Skok";
 			var actName2 = "BoxXX_" + actName;
 			var actName1 = "Box_" + actName;
@@ -237,7 +237,7 @@ namespace HutongGames.PlayMaker.Actions
 				fsm.FsmVariables.GetFsmFloat("WaitTime").Value = betweenDelayFadeIn + (inDelay * i) + Random.Range(0f, 0.1f);
 				// A Letter_Control_3 child means a box of three or more letters, which uses the
 				// BoxXX animation set.
-				fsm.FsmVariables.GetFsmString("AnimName").Value = boxPart.gameObject.FindChild("Letter_Control_3") != null ? waitName2 : waitName;
+				fsm.FsmVariables.GetFsmString("AnimName").Value = boxPart.gameObject.FindChild("Letter_Control_3") != null ? inAnimName2 : inAnimName;
 				fsm.FsmVariables.GetFsmString("PrigName").Value = boxPart.gameObject.FindChild("Letter_Control_3") != null ? actName2 : actName1;
 				if (boxes[i].name != "-")
 				{
