@@ -60,11 +60,11 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			go = Fsm.GetOwnerDefaultTarget(gameObject);
 			Vector3 position = go.transform.position;
-			Vector3 value = TargetPosition.Value;
+			Vector3 target = TargetPosition.Value;
 			x1 = position.x;
-			x2 = value.x;
+			x2 = target.x;
 			y1 = position.y;
-			y2 = value.y;
+			y2 = target.y;
 			z = position.z;
 			float screenTop = Camera.main.orthographicSize + Camera.main.transform.position.y;
 			ym = (y2 + screenTop) / 2f;

@@ -167,8 +167,8 @@ namespace HutongGames.PlayMaker.Actions
 			Bounds bounds = GetBoundsSize.Instance.GetBounds(_currentGo.transform);
 			// Instantiated copies carry a "(Clone)" suffix, which is removed so they match the
 			// table keys.
-			string text = _currentGo.name.Replace("(Clone)", string.Empty);
-			if (text != null)
+			string baseName = _currentGo.name.Replace("(Clone)", string.Empty);
+			if (baseName != null)
 			{
 				Dictionary<string, int> dictionary = new Dictionary<string, int>(9)
 				{
@@ -183,7 +183,7 @@ namespace HutongGames.PlayMaker.Actions
 					{ "ELEPHANT", 8 }
 				};
 				int value;
-				if (dictionary.TryGetValue(text, out value))
+				if (dictionary.TryGetValue(baseName, out value))
 				{
 					switch (value)
 					{
