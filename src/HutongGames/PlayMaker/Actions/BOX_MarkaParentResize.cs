@@ -15,26 +15,26 @@ namespace HutongGames.PlayMaker.Actions
 			
 			// Children are collected first, because unparenting while iterating would change the
 			// indices.
-			var preds = new Transform[t.childCount];
-			for (var i=0;i < preds.Length; i++)
+			var children = new Transform[t.childCount];
+			for (var i=0;i < children.Length; i++)
 			{
-				preds[i] = t.GetChild(i);
+				children[i] = t.GetChild(i);
 			}
 			//Отлипаем
-			foreach (var pred in preds)
+			foreach (var child in children)
 			{
 				// Detached children keep their world size, so changing the parent's scale does not
 				// resize them.
-				pred.parent = null;
+				child.parent = null;
 			}
 			//Скейлим нуливой элемент и присваиваем его всем остальным.
 			if (!toOne.Value)
-				t.localScale = preds[0].localScale;
+				t.localScale = children[0].localScale;
 			else t.localScale = Vector3.one;
 			//Приклеиваем их обратно
-			foreach (var pred in preds)
+			foreach (var child in children)
 			{
-				pred.parent = t;
+				child.parent = t;
 			}
 			Finish();
 		}
