@@ -13,14 +13,14 @@ namespace HutongGames.PlayMaker.Actions
 
 		public FsmEvent finishEvent;
 
-		private ResourceRequest rr;
+		private ResourceRequest request;
 
 		/// <summary>
 		/// The loaded asset is not stored; only completion is reported.
 		/// </summary>
 		public override void OnEnter()
 		{
-			rr = Resources.LoadAsync(path.Value);
+			request = Resources.LoadAsync(path.Value);
 			
 		}
 		
@@ -28,7 +28,7 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			
 			// OnUpdate assumes OnEnter has already made the request.
-			if(rr.isDone)
+			if(request.isDone)
 			{
 				Fsm.Event(finishEvent);
 				Finish();

@@ -74,11 +74,11 @@ namespace HutongGames.PlayMaker.Actions
 		/// то возвращает true, иначе false.
 		/// </summary>
 		/// <returns><c>true</c>, if distance was checked, <c>false</c> otherwise.</returns>
-		/// <param name="V1">V1.</param>
-        public bool CheckDistance(Vector3 V1)
+		/// <param name="offset">Offset.</param>
+        public bool CheckDistance(Vector3 offset)
 		{
 			//Вычисляем по формуле расстояния оно меньше минимально заданного растояния или нет
-            float planarDistance = Mathf.Sqrt(V1.x * V1.x + V1.y * V1.y);
+            float planarDistance = Mathf.Sqrt(offset.x * offset.x + offset.y * offset.y);
             // Only x and y count, so objects at different depths still clash. The test is strict,
             // so exactly distance apart is allowed. Example: an offset of (3,4,z) is 5 away.
             return planarDistance < distance.Value;
