@@ -152,10 +152,10 @@ namespace HutongGames.PlayMaker.Actions
 		//Method which is checking time
         void SendUpdateTimerEvent()
         {
-            var fuckThatThing = Vedro.Value.GetComponent<PlayMakerFSM>();
-            if (fuckThatThing)
+            var vedroFsm = Vedro.Value.GetComponent<PlayMakerFSM>();
+            if (vedroFsm)
             {
-                fuckThatThing.SendEvent("UpdateTimer");
+                vedroFsm.SendEvent("UpdateTimer");
             }
         }
       void FollowMouse()
@@ -218,24 +218,24 @@ namespace HutongGames.PlayMaker.Actions
 		private void FindNearestObj()
         {
             //Get start position
-            var owner = _owner.transform.position;
+            var ownerPos = _owner.transform.position;
             //Set z with zero
-            owner.z = 0;
+            ownerPos.z = 0;
             for(var i = 0; i < _shadows.Count; i++)
             {
                 //get GO
-                var temp = _shadows[i].gameObject;
+                var shadow = _shadows[i].gameObject;
                 //get new position with the zero z position
-                var position = temp.transform.position;
+                var position = shadow.transform.position;
                 position.z = 0;
                 //Checking for the distance
-                var result = UnityEngine.Vector3.Distance(owner, position) < CheckedDistanceToVedro.Value;
+                var isInRange = UnityEngine.Vector3.Distance(ownerPos, position) < CheckedDistanceToVedro.Value;
                 //if it is in the checking distance send it to the store
-                if (result)
+                if (isInRange)
                 {
                     // Every shadow in range fires ArrivedEvent, and the last one checked stays in
                     // shadowStore.
-                    shadowStore.Value = temp;
+                    shadowStore.Value = shadow;
                     Fsm.Event(ArrivedEvent);
                 }
             }
