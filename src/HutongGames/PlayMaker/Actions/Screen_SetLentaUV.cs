@@ -16,18 +16,18 @@ namespace HutongGames.PlayMaker.Actions
 		public FsmFloat multiplier;
 
 
-		private Material go;
+		private Material material;
 
 		public override void OnEnter()
 		{
 			// .material gives this renderer its own material instance, so other objects sharing it
 			// are unaffected.
-			go = Fsm.GetOwnerDefaultTarget(gameObject).GetComponent<Renderer>().material;
+			material = Fsm.GetOwnerDefaultTarget(gameObject).GetComponent<Renderer>().material;
 		}
 
 		public override void OnUpdate()
 		{
-			go.mainTextureOffset = new Vector2((PosBobruisk.Value * multiplier.Value) % SizeItem.Value / SizeItem.Value, 0);
+			material.mainTextureOffset = new Vector2((PosBobruisk.Value * multiplier.Value) % SizeItem.Value / SizeItem.Value, 0);
 
 		}
 
