@@ -22,7 +22,7 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnEnter()
 		{
 			go = Fsm.GetOwnerDefaultTarget(gameObject);
-			if ((bool)go)
+			if (go)
 			{
 				go.SetActive(IsActive.Value);
 			}
