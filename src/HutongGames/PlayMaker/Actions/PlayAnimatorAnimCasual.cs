@@ -26,9 +26,9 @@ namespace HutongGames.PlayMaker.Actions
         private GameObject go;
         private GameObject audioSourceGO;
 
-        void StartClip(GameObject Obj, string ClipName, float Speed, WrapMode wrapmode)
+        void StartClip(GameObject target, string clipName, float speed, WrapMode wrapMode)
         {
-            var anim = ScenarioUtils.PlayWithSound(Obj, ClipName, Speed, false, wrapmode, 1f);
+            ScenarioUtils.PlayWithSound(target, clipName, speed, false, wrapMode, 1f);
 
             // For looping clips the sound object is assumed to be the last child of the main
             // camera, once a child named "Audio:" plus the clip name exists.

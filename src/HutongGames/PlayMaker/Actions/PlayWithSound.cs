@@ -76,11 +76,11 @@ namespace HutongGames.PlayMaker.Actions
         };
         
         
-        void StartClip(GameObject Obj, string ClipName, float Speed, WrapMode wrapmode)
+        void StartClip(GameObject target, string clipName, float speed, WrapMode wrapMode)
         {
             // This fills sound, and the extra sound below may replace it, so OnExit fades only the
             // later one.
-            var anim = Anim.PlayWithSound(out sound, Obj, ClipName, Speed, false, wrapmode, Volume.Value, null, true);
+            Anim.PlayWithSound(out sound, target, clipName, speed, false, wrapMode, Volume.Value, null, true);
 
             if(anotherSound.Value)
             {
@@ -109,9 +109,9 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     AnimsGroup = "Sounds/anim/" + typeOfAnim[effectsNumber] + "/" + animName.Value;
 
-                    var res = Resources.Load(AnimsGroup) as AudioClip;
-                    if(res != null)
-                        sound = ScenarioUtils.PlaySound(res, Volume.Value, Speed, false, wrapmode == WrapMode.Loop);
+                    var clip = Resources.Load(AnimsGroup) as AudioClip;
+                    if(clip != null)
+                        sound = ScenarioUtils.PlaySound(clip, Volume.Value, speed, false, wrapMode == WrapMode.Loop);
                 }
             }
             else
@@ -138,12 +138,12 @@ namespace HutongGames.PlayMaker.Actions
         {
             go = Fsm.GetOwnerDefaultTarget(gameObject);
 
-            var compA = go.GetComponent<Animator>();
-            var compB = go.GetComponent<Animation>();
+            var animator = go.GetComponent<Animator>();
+            var animation = go.GetComponent<Animation>();
 
             // With neither component present the action returns without calling Finish and stays
             // active.
-            if (compA == null && compB == null)
+            if (animator == null && animation == null)
                 return;
 
             if (go == null || string.IsNullOrEmpty(animName.Value))
