@@ -14,35 +14,35 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter()
 		{
-			var go = Fsm.GetOwnerDefaultTarget(owner).transform;
+			var ownerTransform = Fsm.GetOwnerDefaultTarget(owner).transform;
 
 			// Picks either prefab with equal odds.
-			var Obj = UnityEngine.Random.value > 0.5f ? FireCracker.Value : Salute.Value;
+			var prefab = UnityEngine.Random.value > 0.5f ? FireCracker.Value : Salute.Value;
 			
-			var num = UnityEngine.Random.Range(5, 8);
+			var rocketCount = UnityEngine.Random.Range(5, 8);
 			var posList = new List<Vector3>();
 			
 			posList.Add(Camera.main.transform.position + Vector3.up * Camera.main.orthographicSize / 3 + Vector3.forward * 1000);
-			var R = Camera.main.orthographicSize / 2;
+			var radius = Camera.main.orthographicSize / 2;
 
 			var angle = UnityEngine.Random.Range(0, 360f);
-			// Targets are spread by steps of rotTimes/num of a full turn, making a star pattern
-			// when the step count and num share no factor. The first target is the centre point
+			// Targets are spread by steps of rotTimes/rocketCount of a full turn, making a star pattern
+			// when the step count and rocketCount share no factor. The first target is the centre point
 			// itself.
-			var rotTimes = UnityEngine.Random.Range(1, num);
-			for (int t = 1; t < num; t++)
+			var rotTimes = UnityEngine.Random.Range(1, rocketCount);
+			for (int t = 1; t < rocketCount; t++)
 			{
-				posList.Add(posList[0] + (Vector3)RotateV2(Vector2.up, angle) * R);
-				angle += 360f * rotTimes / num;
+				posList.Add(posList[0] + (Vector3)RotateV2(Vector2.up, angle) * radius);
+				angle += 360f * rotTimes / rocketCount;
 			}
 
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < rocketCount; i++)
 			{
-				var t = UnityEngine.Object.Instantiate(Obj).transform;
-				t.position = go.position + Vector3.forward * 1000;
-				t.localScale = go.localScale / 2;
+				var rocket = UnityEngine.Object.Instantiate(prefab).transform;
+				rocket.position = ownerTransform.position + Vector3.forward * 1000;
+				rocket.localScale = ownerTransform.localScale / 2;
 
-				var rocketController = t.GetComponent<Raketa_Controller>();
+				var rocketController = rocket.GetComponent<Raketa_Controller>();
 				rocketController.PosTo = posList[i];
 				// Launches are staggered by 0.1 s.
 				rocketController.WaitTime = 1f + i * 0.1f;
@@ -55,12 +55,12 @@ namespace HutongGames.PlayMaker.Actions
 		public static Vector2 RotateV2(Vector2 p, float angle)
 		{
 			// Standard 2D rotation by an angle in degrees, counter-clockwise.
-			var da = Mathf.Sin(angle * Mathf.PI / 180);
-			var a = Mathf.Cos(angle * Mathf.PI / 180);
+			var sin = Mathf.Sin(angle * Mathf.PI / 180);
+			var cos = Mathf.Cos(angle * Mathf.PI / 180);
 
 			return new Vector2(
-				p.x * a - p.y * da,
-				p.x * da + p.y * a);
+				p.x * cos - p.y * sin,
+				p.x * sin + p.y * cos);
 		}
 	}
 }
