@@ -52,9 +52,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		private bool IsNewModeAllowed()
 		{
-			bool isOldModeNeeded = PlayerPrefs.GetInt("isOldRateThisApp") == 0;
-
-			return isOldModeNeeded;
+			return PlayerPrefs.GetInt("isOldRateThisApp") == 0;
 		}
 
 		private void CreateOldRateThisApp()
