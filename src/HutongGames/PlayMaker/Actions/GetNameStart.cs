@@ -28,16 +28,16 @@ namespace HutongGames.PlayMaker.Actions
 
 			// Stays zero when no '_' or '(' appears, so a name without either yields an empty
 			// string.
-			int count = 0;
+			int separatorIndex = 0;
 			for (int i = 0; i < _name.Length; i++) {
 				if (_name[i] == '_' || _name[i] == '(' ) {
-					count = i;
+					separatorIndex = i;
 					// Jumping the index to the end stops at the first separator, e.g. "Cat_03"
 					// gives "Cat".
 					i = _name.Length;
 				}
 			}
-			_name = _name.Substring(0, count);
+			_name = _name.Substring(0, separatorIndex);
 			storeValue.Value = _name;
 			Finish();
 		}
