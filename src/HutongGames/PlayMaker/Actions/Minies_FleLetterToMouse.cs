@@ -46,16 +46,16 @@ namespace HutongGames.PlayMaker.Actions
 			
 			go.transform.localScale = scaleTo.Value + (startScale-scaleTo.Value)*flyValue;
 			
-			Vector3 delta_x = (tGoal-curPos);
+			Vector3 delta = (tGoal-curPos);
 			
 			// When the remaining gap fits in one frame's step, it snaps to the goal instead of
 			// overshooting.
-			if ( Mathf.Abs(delta_x.magnitude) > speed.Value*Time.deltaTime )
+			if ( Mathf.Abs(delta.magnitude) > speed.Value*Time.deltaTime )
 			{
-				delta_x /= delta_x.magnitude;
-				delta_x *= Time.deltaTime*speed.Value;
+				delta /= delta.magnitude;
+				delta *= Time.deltaTime*speed.Value;
 				
-				go.transform.position +=delta_x;
+				go.transform.position +=delta;
 			}
 			else
 			{
