@@ -49,7 +49,7 @@ namespace HutongGames.PlayMaker.Actions
 				_endPosition += localBackDirect;
 			}
 
-			_alpha = Alp (_direct);
+			_alpha = AngleOf (_direct);
 
 		}
 
@@ -77,7 +77,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		}
 
-		float Alp(Vector2 dir)
+		float AngleOf(Vector2 dir)
 		{
 			// Angle in the range 0 to 2 pi; dir must be a unit vector.
 			float alpha = Mathf.Acos(dir.x);
