@@ -17,7 +17,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		public FsmEvent timerEvent;
 
-		private float zp;
+		private float zPos;
 		GameObject go;
 
 		public override void OnEnter ()
@@ -25,16 +25,16 @@ namespace HutongGames.PlayMaker.Actions
 
 			go = Fsm.GetOwnerDefaultTarget (gameObject);
 			// Depth is captured once and kept fixed during the flight.
-			zp = go.transform.position.z;
+			zPos = go.transform.position.z;
 
 		}
 
 		public override void OnUpdate ()
 		{
 
-			Vector3 ScreenPos = go.transform.position;
-			float posx = ScreenPos.x;
-			float posy = ScreenPos.y;
+			Vector3 position = go.transform.position;
+			float posx = position.x;
+			float posy = position.y;
 
 			float realdelta = Time.deltaTime;
 			// This writes back to the shared variable, so it must be reset before reuse.
@@ -44,9 +44,9 @@ namespace HutongGames.PlayMaker.Actions
 			// Vertical speed drops by gravity each frame, giving a parabolic arc.
 			Yspd.Value -= Gravity.Value * realdelta;
 
-			ScreenPos = new Vector3 (posx, posy, zp);
+			position = new Vector3 (posx, posy, zPos);
 
-			go.transform.position = ScreenPos;
+			go.transform.position = position;
 
 			go.transform.Rotate(Vector3.back, spdrotate.Value * Time.deltaTime);
 
