@@ -33,11 +33,11 @@ namespace HutongGames.PlayMaker.Actions
             FindShadows(shadowRoot.transform, "Shadow_" + ParentGO.Value.name.Substring(7));
             for (int i = 0; i < shadows.Count; i++)
             {
-                var curr_GO = shadows[i].gameObject;
+                var shadow = shadows[i].gameObject;
                 // Distance is measured in X and Y only, so a shadow at any depth still matches.
-                if (range(curr_GO.transform.position - go.transform.position) < Distance.Value)
+                if (range(shadow.transform.position - go.transform.position) < Distance.Value)
                 {
-                    store.Value = curr_GO;
+                    store.Value = shadow;
                     Fsm.Event(CorrectShadowFounded);
                     Finish();
                     return;
@@ -58,8 +58,8 @@ namespace HutongGames.PlayMaker.Actions
             {
                 shadows.Add(t);
             }
-            foreach (Transform tt in t)
-                FindShadows(tt, name);
+            foreach (Transform child in t)
+                FindShadows(child, name);
         }
 
         /// <summary>
