@@ -143,19 +143,19 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnUpdate()
 		{
 			_pos = PosBobruisk.Value;
-			var p = GetOffset(_oldpos, SizeItem.Value);
-			var pn = GetOffset(_pos, SizeItem.Value);
-			int n = p - pn;
-			n = -n;
-			while (n > 0)
+			var oldItem = GetOffset(_oldpos, SizeItem.Value);
+			var newItem = GetOffset(_pos, SizeItem.Value);
+			int steps = oldItem - newItem;
+			steps = -steps;
+			while (steps > 0)
 			{
 				LeftAdd();
-				n--;
+				steps--;
 			}
-			while (n < 0)
+			while (steps < 0)
 			{
 				RightAdd();
-				n++;
+				steps++;
 			}
 			_oldpos = _pos;
 		}
@@ -277,19 +277,19 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			// letterNumber is 1-based.
 			var characterName = _lettersList[letterNumber - 1];
-			GameObject shadowClone;
+			GameObject characterClone;
 			
 			if (characterName.Contains(promoName))
 			{
-				shadowClone = CreatePromoCharacter(characterName);
+				characterClone = CreatePromoCharacter(characterName);
 			}
 			else
 			{
-				shadowClone = CreatePlayebleCharacter(characterName, neededTablichkaIndex, letterNumber);
+				characterClone = CreatePlayebleCharacter(characterName, neededTablichkaIndex, letterNumber);
 			}
 
-			shadowClone.transform.parent = _characterControls[neededTablichkaIndex].transform;
-			SetTransformParams(shadowClone);
+			characterClone.transform.parent = _characterControls[neededTablichkaIndex].transform;
+			SetTransformParams(characterClone);
 		}
 
 		private GameObject CreatePlayebleCharacter(string characterName, int nameplateIndex, int neededLetterIndex)
@@ -315,11 +315,11 @@ namespace HutongGames.PlayMaker.Actions
 			GameObject clone = Object.Instantiate(Resources.Load("PREFABS/StartScreen/Promo/Icon/" + "Promo_Icon")) as GameObject;
 			Transform parent = clone.transform.GetChild(1).GetChild(0).GetChild(0);
 
-			GameObject shadowClone = Object.Instantiate(Resources.Load("PREFABS/StartScreen/Promo/Icon/" + characterName)) as GameObject;
-			shadowClone.transform.SetParent(parent);
-			PromoInitialize.SetTransformParams(shadowClone.name.Replace("(Clone)", string.Empty), shadowClone);
+			GameObject promoClone = Object.Instantiate(Resources.Load("PREFABS/StartScreen/Promo/Icon/" + characterName)) as GameObject;
+			promoClone.transform.SetParent(parent);
+			PromoInitialize.SetTransformParams(promoClone.name.Replace("(Clone)", string.Empty), promoClone);
 
-			clone.name = shadowClone.name;
+			clone.name = promoClone.name;
 			return clone;
 		}
 
