@@ -391,7 +391,7 @@ namespace HutongGames.PlayMaker.Actions
 				n -= 1;
 			}
 			// The int casts truncate a fractional size, so sizes are expected to be whole numbers.
-			n += (int)((int)f / (int)size);
+			n += (int)f / (int)size;
 			return n;
 		}
 	}
