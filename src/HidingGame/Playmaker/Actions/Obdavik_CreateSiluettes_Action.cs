@@ -36,11 +36,11 @@ namespace HidingGame.Playmaker.Actions
 			StoreObj = StoreGOVal.Value;
 			StoreObj.name = Example.name + "_Siluette";
 
-			GameObject ParentTransf;
+			GameObject copy;
 				// The silhouette is built on a copy; the example object is left untouched.
-				ParentTransf = GameObject.Instantiate(Example);
-				ParentTransf.transform.parent = StoreObj.transform;
-            MakeObjSiluette(ParentTransf.transform);
+				copy = GameObject.Instantiate(Example);
+				copy.transform.parent = StoreObj.transform;
+            MakeObjSiluette(copy.transform);
 			Finish();
 		}
 
@@ -51,28 +51,27 @@ namespace HidingGame.Playmaker.Actions
                 gObj.transform.localScale = Vector3.zero;
             	return;
         	}
-			GameObject _gObj = gObj;
-			_gObj.name += "_siluette";
+			gObj.name += "_siluette";
 			// Textures are read before the material swap so the silhouette keeps the original
 			// shape and alpha mask.
-			Texture Tex1 = _gObj.GetComponent<Renderer> ().sharedMaterial.mainTexture;
-			Texture Tex2 = _gObj.GetComponent<Renderer> ().sharedMaterial.GetTexture ("_AlphaMap");
+			Texture mainTexture = gObj.GetComponent<Renderer> ().sharedMaterial.mainTexture;
+			Texture alphaMap = gObj.GetComponent<Renderer> ().sharedMaterial.GetTexture ("_AlphaMap");
 
 			Material NewMaterial = new Material (BasicMat);
 			NewMaterial.name += "_sil";
-			_gObj.GetComponent<Renderer> ().material = NewMaterial;
+			gObj.GetComponent<Renderer> ().material = NewMaterial;
 
-			_gObj.GetComponent<Renderer> ().material.mainTexture = Tex1;
-			_gObj.GetComponent<Renderer> ().material.SetTexture ("_AlphaMap", Tex2);
+			gObj.GetComponent<Renderer> ().material.mainTexture = mainTexture;
+			gObj.GetComponent<Renderer> ().material.SetTexture ("_AlphaMap", alphaMap);
 
-			_gObj.GetComponent<Renderer> ().material.color = ShadowColor.Value;
+			gObj.GetComponent<Renderer> ().material.color = ShadowColor.Value;
 
 			// Colliders are removed at once so the silhouette cannot take clicks meant for the
 			// real object.
-			if (!!_gObj.GetComponent<BoxCollider> ())
-				UnityEngine.Object.DestroyImmediate (_gObj.GetComponent<BoxCollider> ());
-	        if (!!_gObj.GetComponent<MeshCollider> ())
-				UnityEngine.Object.DestroyImmediate (_gObj.GetComponent<MeshCollider> ());
+			if (gObj.GetComponent<BoxCollider> ())
+				UnityEngine.Object.DestroyImmediate (gObj.GetComponent<BoxCollider> ());
+	        if (gObj.GetComponent<MeshCollider> ())
+				UnityEngine.Object.DestroyImmediate (gObj.GetComponent<MeshCollider> ());
 		}
 
 		void MakeObjSiluette (Transform Parent)
