@@ -24,53 +24,53 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter()
 		{
-			// Path length with the arcs taken as 2*l each; f2 and f3 are the side and arc shares
+			// Path length with the arcs taken as 2*l each, then the side and arc shares
 			// of it.
-			float f1 = x.Value + y.Value * 2f + l.Value * 4;
-			float f2 = y.Value / f1;
-			float f3 = l.Value * 2f / f1;
-			float f4 = Random.value;
+			float pathLength = x.Value + y.Value * 2f + l.Value * 4;
+			float sideShare = y.Value / pathLength;
+			float arcShare = l.Value * 2f / pathLength;
+			float pick = Random.value;
 			float fx, fy;
-			if (f4 < f2)
+			if (pick < sideShare)
 			{
 				fx = -x.Value / 2f - l.Value;
-				fy = -f4 / f2 * y.Value - y.Value * 0.5f;
+				fy = -pick / sideShare * y.Value - y.Value * 0.5f;
 			}
-			else if (f4 >= f2 && f4 < f2 + f3)
+			else if (pick >= sideShare && pick < sideShare + arcShare)
 			{
-				float l1 = (f4 - f2) / f3;
-				// Maps the arc share onto 0..90 degrees; m2 is the matching sine.
-				float m1 = Mathf.Cos(l1 * Mathf.PI / 2);
-				float m2 = Mathf.Sqrt(1 - m1 * m1);
-				fx = -x.Value / 2f - l.Value - l.Value * m1 + l.Value;
-				fy = -y.Value * 1.5f - l.Value * m2;
+				float alongArc = (pick - sideShare) / arcShare;
+				// Maps the arc share onto 0..90 degrees.
+				float cos = Mathf.Cos(alongArc * Mathf.PI / 2);
+				float sin = Mathf.Sqrt(1 - cos * cos);
+				fx = -x.Value / 2f - l.Value - l.Value * cos + l.Value;
+				fy = -y.Value * 1.5f - l.Value * sin;
                 
 			}
-			else if (f4 < 1 - f2 - f3)
+			else if (pick < 1 - sideShare - arcShare)
 			{
 				fy = -y.Value * 1.5f - l.Value;
-				float f5 = (f4 - f2 - f3) / (1 - 2 * f2 - 2 * f3);
-				fx = -x.Value / 2f + f5 * x.Value;
+				float alongBottom = (pick - sideShare - arcShare) / (1 - 2 * sideShare - 2 * arcShare);
+				fx = -x.Value / 2f + alongBottom * x.Value;
 			}
-			else if (f4 < 1 - f2)
+			else if (pick < 1 - sideShare)
 			{
 				// Mirrors the value so the right arc reuses the left arc formula, then x is
 				// negated.
-				f4 = 1 - f4;
+				pick = 1 - pick;
 
-				float l1 = (f4 - f2) / f3;
-				float m1 = Mathf.Cos(l1 * Mathf.PI / 2);
-				float m2 = Mathf.Sqrt(1 - m1 * m1);
-				fx = -x.Value / 2f - l.Value - l.Value * m1 + l.Value;
-				fy = -y.Value * 1.5f - l.Value * m2;
+				float alongArc = (pick - sideShare) / arcShare;
+				float cos = Mathf.Cos(alongArc * Mathf.PI / 2);
+				float sin = Mathf.Sqrt(1 - cos * cos);
+				fx = -x.Value / 2f - l.Value - l.Value * cos + l.Value;
+				fy = -y.Value * 1.5f - l.Value * sin;
 				fx = -fx;
                 
 			}
 			else
 			{
 				fx = x.Value / 2f + l.Value;
-				f4 = 1 - f4;
-				fy = -f4 / f2 * y.Value - y.Value * 0.5f;
+				pick = 1 - pick;
+				fy = -pick / sideShare * y.Value - y.Value * 0.5f;
 			}
 			StoreVector.Value = new Vector3(fx, fy, z.Value);
 			Finish();
