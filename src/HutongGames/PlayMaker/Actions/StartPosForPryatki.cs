@@ -32,26 +32,26 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter()
 		{
-			float f1 = x.Value + y.Value * 2;
-			float f2 = y.Value / f1;
-			float f3 = Random.value;
+			float pathLength = x.Value + y.Value * 2;
+			float sideShare = y.Value / pathLength;
+			float pick = Random.value;
 			float fx, fy;
-			if (f3 < f2)
+			if (pick < sideShare)
 			{
 				fx = -x.Value / 2f - lx.Value;
 				// Side heights are squeezed, by 0.5 on the left and 0.6 on the right, and lowered
 				// by 0.1*y.
-				fy = (-f3 / f2 * y.Value + y.Value * 0.5f) * 0.5f - 0.1f * y.Value;
+				fy = (-pick / sideShare * y.Value + y.Value * 0.5f) * 0.5f - 0.1f * y.Value;
 				Bottom.Value = false;
 				Right.Value = false;
 			}
-			else if (f3 >= f2 && f3 < 1 - f2)
+			else if (pick >= sideShare && pick < 1 - sideShare)
 			{
 				fy = -y.Value / 2f - ly.Value;
-				float f5 = (f3 - f2) / (1 - 2 * f2);
-				fx = (-x.Value / 2f + f5 * x.Value) * 0.8f;
+				float alongBottom = (pick - sideShare) / (1 - 2 * sideShare);
+				fx = (-x.Value / 2f + alongBottom * x.Value) * 0.8f;
 				Bottom.Value = true;
-				if (f5 > 0.5f)
+				if (alongBottom > 0.5f)
 				{
 					Right.Value = true;
 				}
@@ -63,8 +63,8 @@ namespace HutongGames.PlayMaker.Actions
 			else
 			{
 				fx = x.Value / 2f + lx.Value;
-				f3 = 1 - f3;
-				fy = (-f3 / f2 * y.Value + y.Value * 0.5f) * 0.6f - 0.1f * y.Value;
+				pick = 1 - pick;
+				fy = (-pick / sideShare * y.Value + y.Value * 0.5f) * 0.6f - 0.1f * y.Value;
 				Bottom.Value = false;
 				Right.Value = true;
 			}
