@@ -47,7 +47,7 @@ namespace HutongGames.PlayMaker.Actions
 				Vector3 camPos = Camera.main.transform.position;
 
 
-				float f3 = Random.value;
+				float pick = Random.value;
 				float minx = -camSizeX.Value * 0.5f * colrad - center.x + size.magnitude / 2f + camPos.x;
 				float maxx = camSizeX.Value * 0.5f * colrad - center.x - size.magnitude / 2f + camPos.x;
 				float miny = -camSizeY.Value * 0.5f * colrad - center.y + size.magnitude / 2f + camPos.y;
@@ -73,9 +73,9 @@ namespace HutongGames.PlayMaker.Actions
 					}
 				}
 
-				// Quarters of f3: bottom, top, then the side; for "F" the upper half is split
+				// Quarters of pick: bottom, top, then the side; for "F" the upper half is split
 				// between left and right.
-				if (f3 < 0.25f)
+				if (pick < 0.25f)
 				{
 					fy = -camSizeY.Value / 2f + camPos.y;
 					if (IsRightVec)
@@ -94,11 +94,11 @@ namespace HutongGames.PlayMaker.Actions
 							continue;
 						}
 					}
-					// f3*4 maps 0..0.25 onto 0..1 along the edge.
-					fx = minx + (maxx - minx) * f3 * 4;
+					// pick*4 maps 0..0.25 onto 0..1 along the edge.
+					fx = minx + (maxx - minx) * pick * 4;
 					SecondAnimSuff = "D" + SecondAnimSuff;
 				}
-				else if (f3 < 0.5f)
+				else if (pick < 0.5f)
 				{
 					fy = camSizeY.Value / 2f + camPos.y;
 					if (IsRightVec)
@@ -118,7 +118,7 @@ namespace HutongGames.PlayMaker.Actions
 						}
 					}
 
-					fx = minx + (maxx - minx) * (f3 - 0.25f) * 4;
+					fx = minx + (maxx - minx) * (pick - 0.25f) * 4;
 					SecondAnimSuff = "U" + SecondAnimSuff;
 				}
 				else if (SecondAnimSuff == "R")
@@ -132,7 +132,7 @@ namespace HutongGames.PlayMaker.Actions
 							continue;
 						}
 					}
-					fy = miny + (maxy - miny) * (f3 - 0.5f) * 2;
+					fy = miny + (maxy - miny) * (pick - 0.5f) * 2;
 					fx = camSizeX.Value / 2f + camPos.x;
 				}
 				else if (SecondAnimSuff == "L")
@@ -146,12 +146,12 @@ namespace HutongGames.PlayMaker.Actions
 							continue;
 						}
 					}
-					fy = miny + (maxy - miny) * (f3 - 0.5f) * 2;
+					fy = miny + (maxy - miny) * (pick - 0.5f) * 2;
 					fx = -camSizeX.Value / 2f + camPos.x;
 				}
 				else if (SecondAnimSuff == "F")
 				{
-					if (f3 < 0.75f)
+					if (pick < 0.75f)
 					{
 						if (IsRightVec)
 						{
@@ -163,7 +163,7 @@ namespace HutongGames.PlayMaker.Actions
 							}
 						}
 						fx = -camSizeX.Value / 2f + camPos.x;
-						fy = miny + (maxy - miny) * (f3 - 0.5f) * 4;
+						fy = miny + (maxy - miny) * (pick - 0.5f) * 4;
 						SecondAnimSuff = "L";
 					}
 					else
@@ -178,7 +178,7 @@ namespace HutongGames.PlayMaker.Actions
 							}
 						}
 						fx = camSizeX.Value / 2f + camPos.x;
-						fy = miny + (maxy - miny) * (f3 - 0.75f) * 4;
+						fy = miny + (maxy - miny) * (pick - 0.75f) * 4;
 						SecondAnimSuff = "R";
 					}
 				}
