@@ -30,10 +30,10 @@ namespace HutongGames.PlayMaker.Actions
         private float _cameraHeight;
 
         /// <summary>
-        /// Despite the names these are z depths; Random.Range picks between -1500 and -4500.
+        /// Z depths; Random.Range picks between -1500 and -4500.
         /// </summary>
-        private const int minCountOfLayers = -1500;
-        private const int maxCountOfLayers = -4500;
+        private const int zPosRangeStart = -1500;
+        private const int zPosRangeEnd = -4500;
         private const float minPosY = -800;
         private const float maxPosY = 400;
         /// <summary>
@@ -114,7 +114,7 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     // Repeats until z is a multiple of 20, e.g. -2340 is kept and -2345 is drawn
                     // again.
-                    _zPos = UnityEngine.Random.Range(minCountOfLayers, maxCountOfLayers);
+                    _zPos = UnityEngine.Random.Range(zPosRangeStart, zPosRangeEnd);
                 } while (Math.Abs(_zPos % 20) > 0.5f);
 
                 // Types 1 and 2 start to the right of the camera, type 3 at the cloud, type 4 to
