@@ -31,11 +31,11 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter()
 		{
-			ConstIsFast();
+			ScreenSizeInitialize();
 			Finish();
 		}
 
-		private void ConstIsFast()
+		private void ScreenSizeInitialize()
 		{
 			_screenHeight = Camera.main.orthographicSize;
 			// Extended 25% past the visible half-width, and the object's extent is added later, so
