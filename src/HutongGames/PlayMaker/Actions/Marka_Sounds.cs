@@ -11,8 +11,8 @@ namespace HutongGames.PlayMaker.Actions
 		public FsmString sylName;
 		public FsmFloat timeForLetter;
 		private List<string> sounds;
-		private float t, dt;
-		private int n;
+		private float elapsed, dt;
+		private int soundIndex;
 		public FsmBool onlySyl = false;
 		private Transform go;
 		public FsmFloat volume;
@@ -65,21 +65,21 @@ namespace HutongGames.PlayMaker.Actions
 				}
 			}
 
-			n = 0;
-			t = 0;
+			soundIndex = 0;
+			elapsed = 0;
 			if (!onlySyl.Value)
 			{
-				var par = new GameObject();
-				par.transform.position = go.position;
-				par.transform.parent = go;
-				par.transform.localScale = Vector3.one;
+				var lettersHolder = new GameObject();
+				lettersHolder.transform.position = go.position;
+				lettersHolder.transform.parent = go;
+				lettersHolder.transform.localScale = Vector3.one;
 				// Moves every child but the last under a new animated holder, so the letters can
 				// scale as a group.
 				while (go.childCount > 1)
 				{
-					go.GetChild(0).parent = par.transform;
+					go.GetChild(0).parent = lettersHolder.transform;
 				}
-				par.AddComponent<Animation>();
+				lettersHolder.AddComponent<Animation>();
 			}
 			
 			if (!oneCharMode)
@@ -91,20 +91,20 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnUpdate()
 		{
 			dt = Time.deltaTime;
-			t += dt;
-			if (t > timeForLetter.Value * n)
+			elapsed += dt;
+			if (elapsed > timeForLetter.Value * soundIndex)
 			{
 				// In syllable mode every entry but the last is a letter; the last one is the
 				// syllable.
-				var str = (oneCharMode || (n != sounds.Count-1 && !onlySyl.Value))  ? "Letters/" :  "Syllables/";
+				var folder = (oneCharMode || (soundIndex != sounds.Count-1 && !onlySyl.Value))  ? "Letters/" :  "Syllables/";
 				if (AppState.instance.currentLangStr == "ru")
 				{
 					// For Russian, a first sound from a single letter is played from the letter
 					// folder.
-					if (n == 0 && (go.childCount == 1 || go.name.Contains("LETTER_")))  str = "Letters/";
+					if (soundIndex == 0 && (go.childCount == 1 || go.name.Contains("LETTER_")))  folder = "Letters/";
 				}
-				PlaySound(str, sounds[n]);
-				var objSound = oneCharMode ? go.gameObject.FindChild("BODY_CONTROL") : ((n != go.childCount &&go.childCount != 1 && !onlySyl.Value) ? go.GetChild(n).gameObject.FindChild("BODY_CONTROL") : go.gameObject);
+				PlaySound(folder, sounds[soundIndex]);
+				var objSound = oneCharMode ? go.gameObject.FindChild("BODY_CONTROL") : ((soundIndex != go.childCount &&go.childCount != 1 && !onlySyl.Value) ? go.GetChild(soundIndex).gameObject.FindChild("BODY_CONTROL") : go.gameObject);
 				if (objSound != null)
 				{
 					objSound.PlayWithSound("BOX_SCALE");
@@ -113,10 +113,10 @@ namespace HutongGames.PlayMaker.Actions
 				{
 					Debug.Log("Cant Play BOX_SCALE");
 				}
-				n++;
+				soundIndex++;
 			}
 			// Ends once every queued sound has played.
-			if (n >= sounds.Count || (n == sounds.Count && sounds.Count == 1)) Finish();
+			if (soundIndex >= sounds.Count || (soundIndex == sounds.Count && sounds.Count == 1)) Finish();
 		}
 
 		void PlaySound(string type, string name)
