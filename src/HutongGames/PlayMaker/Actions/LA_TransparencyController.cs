@@ -132,11 +132,10 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			foreach (var materialData in _cachedMaterials)
 			{
-				var tempMaterial = materialData;
 				// Only alpha comes from the argument; RGB is the colour saved at collection or by
 				// SaveColor.
-				tempMaterial.savedMaterial.color = new Color(tempMaterial.savedColor.r,
-					tempMaterial.savedColor.g, tempMaterial.savedColor.b, value);
+				materialData.savedMaterial.color = new Color(materialData.savedColor.r,
+					materialData.savedColor.g, materialData.savedColor.b, value);
 			}
 		}
 
