@@ -33,12 +33,12 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			// C# % keeps the sign of the dividend, so negative positions give a negative time and
 			// are wrapped into 0..length.
-			var n = PosBobruisk.Value % SizeItem.Value / SizeItem.Value * length;
-			while (n < 0f)
+			var animTime = PosBobruisk.Value % SizeItem.Value / SizeItem.Value * length;
+			while (animTime < 0f)
 			{
-				n += length;
+				animTime += length;
 			}
-			state.time = n;
+			state.time = animTime;
 			// The state is enabled only for Sample so the animation does not play on by itself.
 			state.enabled = true;
 			anim.Sample();
