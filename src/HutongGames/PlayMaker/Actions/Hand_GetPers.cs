@@ -99,20 +99,20 @@ namespace HutongGames.PlayMaker.Actions
 
 					// The silhouette child must share the part's name exactly.
 					GameObject shadowDetalGO = parentSiluette.Value.FindChild(detal.name);
-					MeshRenderer meshRsh = shadowDetalGO.GetComponent<MeshRenderer>();
-					if (meshRsh)
+					MeshRenderer meshRenderer = shadowDetalGO.GetComponent<MeshRenderer>();
+					if (meshRenderer)
 					{
-						Bounds forCenterPos_ = meshRsh.bounds;
+						Bounds shadowBounds = meshRenderer.bounds;
 						
-						storePosTo.Value = forCenterPos_.center;
+						storePosTo.Value = shadowBounds.center;
 					}
 					else
 					{
 						// Falls back to a skinned renderer; one of the two must exist on the
 						// shadow part.
-						SkinnedMeshRenderer meshRsh_ = shadowDetalGO.GetComponent<SkinnedMeshRenderer>();
-						Bounds forCenterPos_ = meshRsh_.bounds;
-						storePosTo.Value = forCenterPos_.center;
+						SkinnedMeshRenderer skinnedRenderer = shadowDetalGO.GetComponent<SkinnedMeshRenderer>();
+						Bounds shadowBounds = skinnedRenderer.bounds;
+						storePosTo.Value = shadowBounds.center;
 					}
 					storeShadow.Value = parentSiluette.Value.FindChild(detal.name);
 					return true;
