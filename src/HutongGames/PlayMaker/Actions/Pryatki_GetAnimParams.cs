@@ -18,9 +18,8 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter()
 		{
-            string str = charName.Value;
             // A name not listed leaves storeAnim and storeGO unchanged from their earlier values.
-            switch (str)
+            switch (charName.Value)
             {
                 case "AKULA":
                     SetStoreParams("AKULA_1_1", "AKULA_PERS");
