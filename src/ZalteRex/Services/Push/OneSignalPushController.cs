@@ -30,13 +30,13 @@ namespace ZalteRex.Services.Push
 
         static string GetAppId(string key, Dictionary<string, object> data)
         {
-            var size = string.Empty;
-            object sz;
-            if (data != null && data.TryGetValue(key, out sz))
+            var appId = string.Empty;
+            object value;
+            if (data != null && data.TryGetValue(key, out value))
             {
-                size = sz.ToString();
+                appId = value.ToString();
             }
-            return size;
+            return appId;
         }
         
         /// <summary>
@@ -115,9 +115,9 @@ namespace ZalteRex.Services.Push
                 // taken as a banner.
                 if(string.IsNullOrEmpty(www.error) && www.bytesDownloaded > 16384)
                 {
-                    Texture2D tw = new Texture2D(4, 4, TextureFormat.ARGB32, false);
-                    www.LoadImageIntoTexture(tw);
-                    PushNotificationState.banner = tw == null ? Texture2D.blackTexture : tw;
+                    Texture2D texture = new Texture2D(4, 4, TextureFormat.ARGB32, false);
+                    www.LoadImageIntoTexture(texture);
+                    PushNotificationState.banner = texture == null ? Texture2D.blackTexture : texture;
                 }
             }
 
