@@ -61,11 +61,11 @@ namespace RemoteAssets
 
 				if (ProgressOccured != null)
 				{
-					var d = request.request.GetResponseHeaders();
-					if (d != null)
+					var responseHeaders = request.request.GetResponseHeaders();
+					if (responseHeaders != null)
 					{
-						var v = (float)request.request.downloadedBytes / (float)Convert.ToDouble(d["Content-Length"]);
-						ProgressOccured(new BundleDownloadEventArgs(bundleName, request.request.error, request.request.downloadedBytes, v));
+						var progress = request.request.downloadedBytes / (float)Convert.ToDouble(responseHeaders["Content-Length"]);
+						ProgressOccured(new BundleDownloadEventArgs(bundleName, request.request.error, request.request.downloadedBytes, progress));
 					}
 				}
 				yield return null;
