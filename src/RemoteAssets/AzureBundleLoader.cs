@@ -84,7 +84,6 @@ namespace RemoteAssets
 					yield break;
 				}
 
-				var pathFolder = Application.streamingAssetsPath;
 				DownloadCompleted(new BundleDownloadEventArgs(bundle.name, string.Empty, request.request.downloadedBytes, 1f, bundle));
 				Destroy(gameObject);
 			}
