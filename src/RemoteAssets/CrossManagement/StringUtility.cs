@@ -13,10 +13,9 @@ namespace RemoteAssets.CrossManagement
 			// The parts are joined with '-' in a fixed order, so a tag or code that itself
 			// contains '-' cannot be split back apart. The order has to match the names the
 			// bundles were built with.
-			var name = string.Format("{0}-{1}-{2}-{3}-{4}-{5}-{6}", 
+			return string.Format("{0}-{1}-{2}-{3}-{4}-{5}-{6}", 
 				os, Utils.Constants.defaultIcoBundleName, appTag, "icon", 
 				state.assetBundleCode.ToString(), state.assetBundleRevision, locale.ToString());
-			return name;
 		}
 
 		public static string BannerBundleNameForLocale(CyreDorUILang locale, BannerState state, string tag)
@@ -24,9 +23,8 @@ namespace RemoteAssets.CrossManagement
 			var os = MgUnityExtension.AutoDetect(CyreDorStore.std);
 			// Unlike the icon name, "prefab" and the tag come before the default bundle name. The
 			// two schemes are not interchangeable.
-			var name = string.Format("{0}-prefab-{1}-{2}-{3}-{4}-{5}", 
+			return string.Format("{0}-prefab-{1}-{2}-{3}-{4}-{5}", 
 				os, tag, Utils.Constants.defaultBannerBundleName, state.assetBundleCode.ToString(), state.assetBundleRevision, locale.ToString());
-			return name;
 		}
 
 		public static string TagNameForPriorityIndex(BannerState state, int priorityIndex, List<string> excludedTags)

@@ -71,8 +71,7 @@ namespace RENNOVIA.Services.DynamicLinks
         
         public static AppsIdentifiersState CreateDefaultInstance()
         {
-            var obj = CreateInstance(localResource);
-            return obj;
+            return CreateInstance(localResource);
         }
 
         /// <summary>
