@@ -17,8 +17,8 @@ namespace RemoteAssets
 			{
 				if (bundles[i].BundleName == data.BundleName)
 				{
-					ref var d = ref bundles[i];
-					d = data;
+					ref var record = ref bundles[i];
+					record = data;
 				}
 			}
 			UpdateInfo(bundles);

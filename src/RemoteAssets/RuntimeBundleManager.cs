@@ -53,9 +53,9 @@ namespace RemoteAssets
 		public static bool CheckBundleLoaded(string bundleName)
 		{
 			var names = _instance._cachedBundles.Keys;
-			foreach (var n in names)
+			foreach (var cachedName in names)
 			{
-				if (bundleName.Contains(n))
+				if (bundleName.Contains(cachedName))
 				{
 					return true;
 				}

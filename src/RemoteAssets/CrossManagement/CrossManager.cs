@@ -61,10 +61,10 @@ namespace RemoteAssets.CrossManagement
 
         private static void OnRemoteSettingsUpdate()
         {
-            string versionColumn = UnityEngine.RemoteSettings.GetString("\u200BBannerState_configVersion");
+            string remoteConfigVersion = UnityEngine.RemoteSettings.GetString("\u200BBannerState_configVersion");
 			BannerState state = BannerState.CreateDefaultInstance();
 			// Runs Init again only when the remote config version differs from the default state.
-			if (!state.isEqualVersion(versionColumn))
+			if (!state.isEqualVersion(remoteConfigVersion))
             {
                 Init();
             }            

@@ -73,9 +73,9 @@ namespace RENNOVIA.Services.CrossPromotion
             }
             // If the file step yielded nothing, the copy bundled under Resources is tried next.
             if( entityState == null ){
-                TextAsset s = Resources.Load<TextAsset>( nestedFolder + "/" + assetName );
-                if( s != null ){
-                    entityState = BannerState.CreateFromString( System.Text.Encoding.UTF8.GetString( s.bytes ) );
+                TextAsset asset = Resources.Load<TextAsset>( nestedFolder + "/" + assetName );
+                if( asset != null ){
+                    entityState = BannerState.CreateFromString( System.Text.Encoding.UTF8.GetString( asset.bytes ) );
                 }
             }
             if( entityState == null ){
