@@ -81,9 +81,8 @@ public class ScreenFader : MonoBehaviour
                 flash_material.SetPass(0);
                 GL.PushMatrix();
                 GL.LoadOrtho();
-                // 7 is GL.QUADS; the four vertices cover the 0..1 ortho space, which is the whole
-                // screen.
-                GL.Begin(7);
+                // The four vertices cover the 0..1 ortho space, which is the whole screen.
+                GL.Begin(GL.QUADS);
                 GL.TexCoord2(0f, 0f);
                 GL.Vertex3(0f, 0f, 0f);
                 GL.TexCoord2(0f, 1f);

@@ -164,6 +164,7 @@ namespace UnityEngine
     /// <summary>Immediate-mode drawing; nothing is drawn.</summary>
     public static class GL
     {
+        public const int QUADS = 7;
         public static void PushMatrix() { }
         public static void PopMatrix() { }
         public static void LoadOrtho() { }
